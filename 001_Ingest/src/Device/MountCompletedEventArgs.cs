@@ -1,0 +1,25 @@
+using System;
+namespace Ingest.Device
+{
+    ///<summary>마운트 이벤트 인자</summary>
+    public class MountCompletedEventArgs : TransferInfoEventArgs
+    {
+        public MountCompletedEventArgs(int serverId, string deviceId)
+            : base(serverId)
+        {
+            DeviceId = deviceId;
+        }
+
+        public MountCompletedEventArgs(int serverId, string deviceId, NDCPWrapper.Exception exception)
+            : base(serverId, exception)
+        {
+            DeviceId = deviceId;
+        }
+
+        /// <summary>
+        /// 마운트 디바이스
+        /// </summary>
+        public string DeviceId { get; private set; }
+    }
+
+}

@@ -1,0 +1,9 @@
+namespace Ingest.Device
+{
+    public class RecStopNotificationEventArgs : PortInfoEventArgs
+    {
+        public RecStopNotificationEventArgs(int serverId, int portId)
+            : base(serverId, portId)
+        { }
+    }
+}

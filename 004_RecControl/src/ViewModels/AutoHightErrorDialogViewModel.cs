@@ -1,0 +1,12 @@
+using RecControl.MVVM;
+
+namespace RecControl.ViewModels
+{
+    class AutoHightErrorDialogViewModel : ErrorDialogViewModel
+    {
+        public AutoHightErrorDialogViewModel()
+            : base()
+        {
+        }
+    }
+}

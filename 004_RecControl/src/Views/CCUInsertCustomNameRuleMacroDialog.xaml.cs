@@ -1,0 +1,19 @@
+using ProUI.Controls;
+
+using System.Windows;
+using System.Windows.Controls;
+
+using RecControl.ViewModels;
+using Utility.ModelTemplate;
+
+
+namespace RecControl.Views
+{
+	public partial class CCUInsertCustomNameRuleMacroDialog : CustomWindow
+	{
+		public CCUInsertCustomNameRuleMacroDialog()
+		{
+			InitializeComponent();
+		}
+	}
+}

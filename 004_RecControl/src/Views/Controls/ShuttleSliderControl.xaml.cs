@@ -1,0 +1,16 @@
+using ProUI.Controls;
+
+namespace RecControl.Views.Controls
+{
+    /// <summary>
+    /// ShuttleSliderControl.xaml の相互作用ロジック
+    /// </summary>
+    public partial class ShuttleSliderControl : HorizontalSimpleSlider
+    {
+        public ShuttleSliderControl()
+        {
+            InitializeComponent();
+            Value = 10;
+        }
+    }
+}

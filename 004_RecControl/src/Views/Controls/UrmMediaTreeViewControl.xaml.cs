@@ -1,0 +1,40 @@
+using RecControl.ViewModels;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace RecControl.Views.Controls
+{
+    /// <summary>
+    /// UrmMediaTreeViewControl.xaml の相互作用ロジック
+    /// </summary>
+    public partial class UrmMediaTreeViewControl : UserControl
+    {
+        public UrmMediaTreeViewControl()
+        {
+            InitializeComponent();
+        }
+
+        private void OnMouseRightButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            var tvItem = sender as TreeViewItem;
+            var model = tvItem.Header as TreeViewModel;
+        }
+
+        private void OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            var tvItem = sender as TreeViewItem;
+            var model = tvItem.Header as TreeViewModel;
+        }
+
+        private void OnPreviewMouseWheel(object sender, MouseWheelEventArgs e)
+        {
+            e.Handled = true;
+            MouseWheelEventArgs eventArg = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta)
+            {
+                RoutedEvent = UIElement.MouseWheelEvent
+            };
+            (sender as UIElement).RaiseEvent(eventArg);
+        }
+    }
+}

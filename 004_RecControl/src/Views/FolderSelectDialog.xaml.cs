@@ -1,0 +1,40 @@
+using ProUI.Controls;
+using RecControl.ViewModels;
+using System.Windows;
+using Utility;
+
+namespace RecControl.Views
+{
+    /// <summary>
+    /// FolderSelectDialog.xaml の相互作用ロジック
+    /// </summary>
+    public partial class FolderSelectDialog : CustomWindow
+    {
+        public FolderSelectDialog()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// OKボタンクリック
+        /// </summary>
+        private void OkButton_Click(object sender, RoutedEventArgs e)
+        {
+            Logger.WriteOperation("Clicked FoldeerSelectDialog OK.");
+
+            FolderSelectDialogViewModel viewModel = this.DataContext as FolderSelectDialogViewModel;
+
+            string errorMessage = viewModel.CheckInputValue();
+            if (!string.IsNullOrEmpty(errorMessage))
+            {
+                // 入力エラー
+                this.InputErrorMessageField.Text = errorMessage;
+                e.Handled = true;
+            }
+            else
+            {
+                e.Handled = false;
+            }
+        }
+    }
+}
