@@ -49,8 +49,8 @@ namespace LangResource
                 filename = "Resources.xml";
             }
 
-            Uri uri = new Uri(Path.GetDirectoryName(System.Reflection.Assembly.GetAssembly(typeof(XmlResourceManager)).CodeBase));
-            string xmlDocumentPath = Path.Combine(uri.LocalPath, filename);
+            Uri uri = new Uri(System.Reflection.Assembly.GetAssembly(typeof(XmlResourceManager)).CodeBase);
+            string xmlDocumentPath = Path.Combine(Path.GetDirectoryName(uri.LocalPath), filename);
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             xmlDoc.Load(xmlDocumentPath);
@@ -114,8 +114,8 @@ namespace LangResource
         /// <param name="fileName"></param>
         public static void ReadXmlResource(string fileName)
         {
-            Uri uri = new Uri(Path.GetDirectoryName(System.Reflection.Assembly.GetAssembly(typeof(XmlResourceManager)).CodeBase));
-            string langResourceXmlPath = Path.Combine(uri.LocalPath, fileName);
+            Uri uri = new Uri(System.Reflection.Assembly.GetAssembly(typeof(XmlResourceManager)).CodeBase);
+            string langResourceXmlPath = Path.Combine(Path.GetDirectoryName(uri.LocalPath), fileName);
 
             StreamReader sr = null;
 
@@ -154,8 +154,8 @@ namespace LangResource
         /// </summary>
         public static void ReadXmlLangResource()
         {
-            Uri uri = new Uri(Path.GetDirectoryName(System.Reflection.Assembly.GetAssembly(typeof(XmlResourceManager)).CodeBase));
-            string langResourceXmlPath = Path.Combine(uri.LocalPath, "LangResourceConfig.xml");
+            Uri uri = new Uri(System.Reflection.Assembly.GetAssembly(typeof(XmlResourceManager)).CodeBase);
+            string langResourceXmlPath = Path.Combine(Path.GetDirectoryName(uri.LocalPath), "LangResourceConfig.xml");
 
             StreamReader sr = null;
             LangResourceConfigInfo tempLangResourceConfigInfo = null;
