@@ -24,7 +24,7 @@ namespace NDCPWrapper
         }
     }
 
-    public class ResponseReceivedEventArgs : EventArgs
+    public partial class ResponseReceivedEventArgs : EventArgs
     {
         protected uint messageId;
         protected Exception exception;
@@ -68,15 +68,15 @@ namespace NDCPWrapper
 
     public class GetPropertyResponseReceivedEventArgs : ResponseReceivedEventArgs
     {
-        private Dictionary<String, Dictionary<String, Object>> property;
+        private Dictionary<String, Dictionary<String, object>> property;
         public GetPropertyResponseReceivedEventArgs(uint messageId, Exception exception) : base(messageId, exception) { }
 
-        public GetPropertyResponseReceivedEventArgs(uint messageId, Dictionary<String, Dictionary<String, Object>> result) : base(messageId)
+        public GetPropertyResponseReceivedEventArgs(uint messageId, Dictionary<String, Dictionary<String, object>> result) : base(messageId)
         {
             this.Result = result;
         }
 
-        public Dictionary<String, Dictionary<String, Object>> Result
+        public Dictionary<String, Dictionary<String, object>> Result
         {
             get
             {
@@ -91,15 +91,15 @@ namespace NDCPWrapper
 
     public class GetCapabilityResponseReceivedEventArgs : ResponseReceivedEventArgs
     {
-        private Dictionary<string, Dictionary<string, Object>> property;
+        private Dictionary<string, Dictionary<string, object>> property;
         public GetCapabilityResponseReceivedEventArgs(uint messageId, Exception exception) : base(messageId, exception) { }
 
-        public GetCapabilityResponseReceivedEventArgs(uint messageId, Dictionary<String, Dictionary<String, Object>> result) : base(messageId)
+        public GetCapabilityResponseReceivedEventArgs(uint messageId, Dictionary<String, Dictionary<String, object>> result) : base(messageId)
         {
             this.Result = result;
         }
 
-        public Dictionary<String, Dictionary<String, Object>> Result
+        public Dictionary<String, Dictionary<String, object>> Result
         {
             get
             {
@@ -114,13 +114,13 @@ namespace NDCPWrapper
 
     public class PropertyChangedNotifyReceivedEventArgs : EventArgs
     {
-        private Dictionary<String, Object> property;
+        private Dictionary<String, object> property;
 
         public PropertyChangedNotifyReceivedEventArgs()
         {
         }
 
-        public Dictionary<String, Object> Property
+        public Dictionary<String, object> Property
         {
             get
             {
@@ -136,42 +136,42 @@ namespace NDCPWrapper
 
 namespace NDCPWrapper.Storage
 {
-    public class GetClipListResponseReceivedEventArgs : ResponseReceivedEventArgs
+    public partial class GetClipListResponseReceivedEventArgs : ResponseReceivedEventArgs
     {
         private List<string> clipList;
         public GetClipListResponseReceivedEventArgs(uint messageId, Exception exception) : base(messageId, exception) { }
         public List<string> ClipList { get { return clipList; } private set { clipList = value; } }
     }
 
-    public class GetClipInfoResponseReceivedEventArgs : ResponseReceivedEventArgs
+    public partial class GetClipInfoResponseReceivedEventArgs : ResponseReceivedEventArgs
     {
         private ClipInfo clipInfo;
         public GetClipInfoResponseReceivedEventArgs(uint messageId, Exception exception) : base(messageId, exception) { }
         public ClipInfo ClipInfo { get { return clipInfo; } private set { clipInfo = value; } }
     }
 
-    public class MountResponseReceivedEventArgs : ResponseReceivedEventArgs
+    public partial class MountResponseReceivedEventArgs : ResponseReceivedEventArgs
     {
         private string deviceId;
         public MountResponseReceivedEventArgs(uint messageId, Exception exception) : base(messageId, exception) { }
         public string DeviceId { get { return deviceId; } private set { deviceId = value; } }
     }
 
-    public class UnMountResponseReceivedEventArgs : ResponseReceivedEventArgs
+    public partial class UnMountResponseReceivedEventArgs : ResponseReceivedEventArgs
     {
         private string deviceId;
         public UnMountResponseReceivedEventArgs(uint messageId, Exception exception) : base(messageId, exception) { }
         public string DeviceId { get { return deviceId; } private set { deviceId = value; } }
     }
 
-    public class USBFormatResponseReceivedEventArgs : ResponseReceivedEventArgs
+    public partial class USBFormatResponseReceivedEventArgs : ResponseReceivedEventArgs
     {
         private string deviceId;
         public USBFormatResponseReceivedEventArgs(uint messageId, Exception exception) : base(messageId, exception) { }
         public string DeviceId { get { return deviceId; } private set { deviceId = value; } }
     }
 
-    public class NewFolderResponseReceivedEventArgs : ResponseReceivedEventArgs
+    public partial class NewFolderResponseReceivedEventArgs : ResponseReceivedEventArgs
     {
         private string path;
         public NewFolderResponseReceivedEventArgs(uint messageId, Exception exception) : base(messageId, exception) { }
@@ -181,7 +181,7 @@ namespace NDCPWrapper.Storage
 
 namespace NDCPWrapper.Transferer
 {
-    public class RetrievePartialFileResponseReceivedEventArgs : ResponseReceivedEventArgs
+    public partial class RetrievePartialFileResponseReceivedEventArgs : ResponseReceivedEventArgs
     {
         private string jobId;
         private string physicalFilePath;

@@ -229,21 +229,48 @@ namespace NDCPWrapper
 			}
 		}
 
-		public virtual uint SetProperty(Dictionary<string, object> properties)
+		public virtual unsafe uint SetProperty(Dictionary<string, object> properties)
 		{
-			return 0u;
+			return Module1.SetProperty(this.object_impl_, NDCPWrapper.Type.PropertyConverter.ToWire(properties));
 		}
 
 		internal virtual unsafe void RaiseGetPropertyResponseReceived(ms.ndcp.common.GetPropertyResponse* response_impl)
 		{
+			ms.ndcp.Response* response = (ms.ndcp.Response*)response_impl;
+			GetPropertyResponseReceivedEventArgs args;
+			if (Module1.IsResponseSuccessful(response))
+			{
+				ResponseReceivedEventArgs error = this.GetErrorEventArgs(response);
+				args = new GetPropertyResponseReceivedEventArgs(error.MessageId, error.Exception);
+			}
+			else
+			{
+				args = new GetPropertyResponseReceivedEventArgs(Module1.GetMessageId(response), NDCPWrapper.Type.PropertyConverter.ToResult(Module1.GetResponseValue(response, "Result"), false));
+			}
+			this.raise_GetPropertyResponseReceived(this, args);
 		}
 
 		internal virtual unsafe void RaiseGetCapabilityResponseReceived(ms.ndcp.common.GetCapabilityResponse* response_impl)
 		{
+			ms.ndcp.Response* response = (ms.ndcp.Response*)response_impl;
+			GetCapabilityResponseReceivedEventArgs args;
+			if (Module1.IsResponseSuccessful(response))
+			{
+				ResponseReceivedEventArgs error = this.GetErrorEventArgs(response);
+				args = new GetCapabilityResponseReceivedEventArgs(error.MessageId, error.Exception);
+			}
+			else
+			{
+				args = new GetCapabilityResponseReceivedEventArgs(Module1.GetMessageId(response), NDCPWrapper.Type.PropertyConverter.ToResult(Module1.GetResponseValue(response, "Result"), true));
+			}
+			this.raise_GetCapabilityResponseReceived(this, args);
 		}
 
 		internal virtual unsafe void RaisePropertyChangedNotifyReceived(StdLib.ErrorInfo* property_impl)
 		{
+			PropertyChangedNotifyReceivedEventArgs args = new PropertyChangedNotifyReceivedEventArgs();
+			args.Property = NDCPWrapper.Type.PropertyConverter.ToProperties(Module1.GetNotifiedProperties(property_impl), false);
+			this.raise_PropertyChangedNotifyReceived(this, args);
 		}
 
 		/// <summary>

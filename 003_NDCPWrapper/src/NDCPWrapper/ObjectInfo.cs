@@ -15,11 +15,7 @@ namespace NDCPWrapper
 		private string id;
 		private List<string> className;
 		private string name;
-		/// <summary>
-		/// Typed as ValueType, so it holds any boxed value type or null. It starts as null, and
-		/// readers must cast it to the expected type.
-		/// </summary>
-		private ValueType isDisplay;
+		private bool isDisplay;
 
 		public ObjectInfo()
 		{
@@ -61,7 +57,7 @@ namespace NDCPWrapper
 			}
 		}
 
-		public ValueType IsDisplay
+		public bool IsDisplay
 		{
 			get
 			{

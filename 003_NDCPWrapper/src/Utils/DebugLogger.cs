@@ -12,7 +12,7 @@ using System.Globalization;
 using System.Reflection;
 using System.Threading;
 
-namespace Utils
+namespace NDCPWrapper.Utils
 {
     internal static class DebugLogger
     {

@@ -4,7 +4,7 @@ using System.Text;
 
 namespace NDCPWrapper.Type
 {
-    public class ClipInfo
+    public partial class ClipInfo
     {
         private string clipName;
         private Int64 fileSize;
@@ -54,7 +54,7 @@ namespace NDCPWrapper.Type
         }
     }
 
-    public class Product
+    public partial class Product
     {
         private string manufacturer;
         private string modelName;
@@ -69,7 +69,7 @@ namespace NDCPWrapper.Type
         }
     }
 
-    public class AudioLevel
+    public partial class AudioLevel
     {
         private string unit;
         private List<float> value;
@@ -91,16 +91,16 @@ namespace NDCPWrapper.Type
     public class Mode
     {
         private string type;
-        private Object value;
+        private object value;
 
-        public Mode(string type, Object value)
+        public Mode(string type, object value)
         {
             this.type = type;
             this.value = value;
         }
 
         public string Type { get { return type; } private set { type = value; } }
-        public Object Value { get { return value; } private set { this.value = value; } }
+        public object Value { get { return value; } private set { this.value = value; } }
 
         public override string ToString()
         {

@@ -45,7 +45,7 @@ namespace NDCPWrapper.Type
     /// One status entry with code, severity and message, all kept as plain strings with no checks
     /// on their content.
     /// </summary>
-    public class StatusMessage
+    public partial class StatusMessage
     {
         private string code;
         private string severity;
@@ -77,7 +77,7 @@ namespace NDCPWrapper.Type
     /// <summary>
     /// Server status text plus its list of StatusMessage entries.
     /// </summary>
-    public class Status
+    public partial class Status
     {
         private string status;
         private List<StatusMessage> messageList; 
@@ -111,7 +111,7 @@ namespace NDCPWrapper.Type
     /// Video encoding settings: sizes, rate and bit depth as ints, codec, color space and frame
     /// rate as strings, plus an Option dictionary of extra settings.
     /// </summary>
-    public class Video
+    public partial class Video
     {
         private string codec;
         private int codecRate;
@@ -178,7 +178,7 @@ namespace NDCPWrapper.Type
     /// Audio encoding settings with one bool flag per entry in Channel and an Option dictionary of
     /// extra settings.
     /// </summary>
-    public class Audio
+    public partial class Audio
     {
         private string codec;
         private int codecRate;
@@ -237,7 +237,7 @@ namespace NDCPWrapper.Type
     /// <summary>
     /// Container format and packaging, both kept as plain strings.
     /// </summary>
-    public class Container
+    public partial class Container
     {
         private string format;
         private string packaging;
@@ -263,7 +263,7 @@ namespace NDCPWrapper.Type
     /// <summary>
     /// Groups one Video, one Audio and one Container; each part is shared by reference, not copied.
     /// </summary>
-    public class Transform
+    public partial class Transform
     {
         private Video video;
         private Audio audio;
@@ -298,7 +298,7 @@ namespace NDCPWrapper.Type
     /// Date and time kept as six separate ints with no range checks and no conversion to
     /// System.DateTime, so values print exactly as stored.
     /// </summary>
-    public class Datetime
+    public partial class Datetime
     {
         private int year; 
         private int month;
@@ -353,7 +353,7 @@ namespace NDCPWrapper.Type
         public int Minute { get { return minute; } private set { minute = value; } } 
         public int Second { get { return second; } private set { second = value; } }
         public int Frame { get { return frame; } private set { frame = value; } }
-        public bool Field { get { return field; } private set { field = value; } }
+        public bool Field { get { return this.field; } private set { this.field = value; } }
 
         /// <summary>
         /// Prints the fields in constructor order, with the field flag shown as True or False.

@@ -1,0 +1,65 @@
+/*
+ * Stand-in for the native ms::ndcp::pws4000series object (types, listener slots, requests) and the
+ * simulated server block behind it: the clip list of its storage as directory-listing lines, and
+ * the recording time left.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ms.ndcp.sim;
+
+namespace ms.ndcp.pws4000series
+{
+    public struct Object { internal ms.ndcp.Object @base; }
+
+    internal struct ObjectListener
+    {
+        internal ms.ndcp.ObjectListener @base;
+        internal const int OnGetClipListResponse = ms.ndcp.ObjectListener.FirstKindSlot, OnGetRemainingTimeResponse = OnGetClipListResponse + 1,
+            VtableSize = OnGetClipListResponse + 2;
+    }
+
+    internal struct GetClipListResponse { internal ms.ndcp.Response @base; }
+    internal struct GetRemainingTimeResponse { internal ms.ndcp.Response @base; }
+}
+
+internal unsafe partial class Module1
+{
+    internal static uint Pws4000SeriesGetClipList(ms.ndcp.pws4000series.Object* o) => Impl<SimObject>(o).Send(ms.ndcp.pws4000series.ObjectListener.OnGetClipListResponse, d => ((Pws4000SeriesSim)d).GetClipList());
+    internal static uint Pws4000SeriesGetRemainingTime(ms.ndcp.pws4000series.Object* o, List<string> objectIds) => Impl<SimObject>(o).Send(ms.ndcp.pws4000series.ObjectListener.OnGetRemainingTimeResponse, d => ((Pws4000SeriesSim)d).GetRemainingTime(objectIds));
+}
+
+namespace ms.ndcp.sim
+{
+    public class Pws4000SeriesSim : DeviceObject
+    {
+        public Pws4000SeriesSim(string id) : base("PWS4000Series", id, "0")
+        {
+        }
+
+        /// <summary>"ls -l" style line of one clip: mode, links, owner, group, size, month, day, time, path.</summary>
+        internal static string ListingLine(Dictionary<string, object> clip, string directory)
+        {
+            Dictionary<string, object> t = (Dictionary<string, object>)clip["ModifyDatetime"];
+            DateTime m = new DateTime((int)(long)t["Year"], (int)(long)t["Month"], (int)(long)t["Day"], (int)(long)t["Hour"], (int)(long)t["Minute"], 0);
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "-rw-r--r-- 1 root root {0} {1:MMM} {1:%d} {1:HH:mm} {2}{3}", clip["FileSize"], m, directory, clip["ClipName"]);
+        }
+
+        internal Reply GetClipList()
+        {
+            StorageSim storage = Device.Find<StorageSim>();
+            IEnumerable<object> lines = storage == null ? Enumerable.Empty<object>() : storage.Clips.Values.Select(c => (object)ListingLine(c, "/"));
+            return Reply.Ok(("ClipList", Wire.List(lines)));
+        }
+
+        /// <summary>Recording time left, in seconds, on the storage the given ports record to.</summary>
+        internal Reply GetRemainingTime(List<string> objectIds)
+        {
+            StorageSim storage = Device.Find<StorageSim>();
+            if (storage == null)
+                return Refuse(40002, "no storage");
+            long bytesPerSecond = 200000L * 30 * Math.Max(1, objectIds.Count);
+            return Reply.Ok(("RemainingTime", (long)storage.Properties["AvailableSize"] / bytesPerSecond));
+        }
+    }
+}
