@@ -435,7 +435,7 @@ namespace Ingest
                         var src = data.InputDetailsList.First(x => x.Key == "src");
                         if (Utils.GetLocationFromInputSource(src.Value) == location) {
                             //dest取得
-                            var dest = data.InputDetailsList.First(x => x.Key == "dest");
+                            var dest = data.InputDetailsList.First(x => x.Key == "dests");
                             string ArchiveRawPath = Utils.GetArchiveRawPathFromInputSource(src.Value);
                             string ArchiveHighPath = Utils.GetArchiveHighPathFromInputSource(dest.Value);
                             string fileName = Utils.GetFileNameFromInputSource(src.Value);
@@ -443,6 +443,7 @@ namespace Ingest
                             serverFileList[serverId].Add(ArchiveHighPath + "\\" + fileName);
                         }
                     }
+                    NotifyTransferStatusList(serverId, archiveList, list2, serverFileList);
                 });
             }
             this.OnAllTransferStatusListChanged();

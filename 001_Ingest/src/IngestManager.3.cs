@@ -8,6 +8,7 @@ using Ingest.MWA;
 using Ingest.MWA.Data;
 using Ingest.Device;
 using NDCPWrapper;
+using Exception = System.Exception;
 using Utility;
 
 namespace Ingest
@@ -865,7 +866,7 @@ namespace Ingest
             bool flag = false;
             if ( serverInfo.Name.Equals(serverInfo.LocationName) )
             {
-                serverInfo.LocationName = serverInfo.TransferConnectionInfo.Host.GetHashCode().ToString();
+                serverInfo.LocationName = Utils.ToLocationName(serverInfo.TransferConnectionInfo.Host);
                 flag = true;
             }
             return flag;

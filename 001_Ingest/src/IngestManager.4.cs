@@ -6,13 +6,12 @@ using System.Threading.Tasks;
 using System.Text.RegularExpressions;
 using Utility;
 using NDCPWrapper;
-using NDCPWrapper.Registory;
-using NDCPWrapper.SystemInfo;
 using Ingest.Data;
 using Ingest.Device;
 using Ingest.MWA;
 using Ingest.MWA.Data;
-using Ingest.Factory;
+using ServerInfoEventArgs = Ingest.Device.ServerInfoEventArgs;
+using Exception = System.Exception;
 using System.IO;
 using System.Net;
 

@@ -505,6 +505,8 @@ namespace Ingest
 
                 ingestServer.OpenClipCompleted += OnIngestServerOpenClipCompleted;
                 ingestServer.CloseClipCompleted += OnIngestServerCloseClipCompleted;
+                ingestServer.StartPlaybackCompleted += (sender, e) => OnStartPlaybackCompleted(e);
+                ingestServer.StopPlaybackCompleted += (sender, e) => OnStopPlaybackCompleted(e);
                 ingestServer.AudioLevelChanged += (sender, e) =>
                 {
                     OnAudioLevelChanged(e);

@@ -18,9 +18,10 @@ using System.IO;
 using System.Collections.Concurrent;
 using Ingest.Data;
 using Ingest.Device;
-using Ingest.Utility;
+using Utility;
 using Ingest.MWA;
 using NDCPWrapper;
+using Exception = System.Exception;
 using System.Collections.Specialized;
 
 namespace Ingest

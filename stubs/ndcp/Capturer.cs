@@ -1,12 +1,16 @@
 /*
  * Stand-in for the native ms::ndcp::capturer object (types, listener slots, requests; recorder
- * ports of both the Capturer and the Rp class use it) and the simulated recorder behind it: Open
- * sets the destination file, recording runs from Start (or an AUTOSTART Open) to Stop, and Stop
- * leaves the recorded clip on the destination storage.
+ * ports of both the Capturer and the Rp class use it) and the simulated recorder behind it. Open
+ * names the destination clip on a storage (mode "AUTOSTART" starts recording at once). While
+ * recording, the port's frame clock counts FrameCount and FileTimecode (the position in the clip)
+ * and runs CurrentTimecode (the port's timecode generator, which runs only while recording), and
+ * reports each tick to subscribers; Stop leaves the recorded clip on the destination storage.
+ * Status words: IDLE (nothing opened yet), STANDBY (opened), CAPTURING, READY (stopped).
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using ms.ndcp.sim;
 
 namespace ms.ndcp.capturer
@@ -34,9 +38,53 @@ internal unsafe partial class Module1
 
 namespace ms.ndcp.sim
 {
+    /// <summary>
+    /// A port's frame clock: while running, it calls the port's tick under the device lock every
+    /// TickMilliseconds; a tick is FramesPerTick frames at 30 frames a second.
+    /// </summary>
+    public sealed class FrameClock
+    {
+        public const int TickMilliseconds = 100, FramesPerTick = 3;
+        readonly DeviceObject port;
+        readonly Action tick;
+        Timer timer;
+
+        public FrameClock(DeviceObject port, Action tick)
+        {
+            this.port = port;
+            this.tick = tick;
+        }
+
+        public void Start()
+        {
+            if (timer != null)
+                return;
+            Timer t = null;
+            t = timer = new Timer(_ => Tick(t));
+            t.Change(TickMilliseconds, TickMilliseconds);
+        }
+
+        public void Stop()
+        {
+            timer?.Dispose();
+            timer = null;
+        }
+
+        void Tick(Timer t)
+        {
+            lock (port.Device.Sync)
+            {
+                if (timer == t)
+                    tick();
+            }
+        }
+    }
+
     public class CapturerSim : DeviceObject
     {
-        DateTime recordingSince;
+        protected readonly FrameClock Clock;
+        long frames;
+        long generator;
 
         public CapturerSim(string id, string port) : this("Capturer", id, port)
         {
@@ -56,42 +104,61 @@ namespace ms.ndcp.sim
             Properties["Loop"] = false;
             Writable.Add("ProxyFileMode");
             Writable.Add("GangList");
+            Clock = new FrameClock(this, Tick);
         }
 
         public bool Recording { get; private set; }
 
-        internal Reply Open(Dictionary<string, object> filePath, string mode)
+        /// <summary>The storage a file path names by its id (the storage's Name), or null.</summary>
+        internal static StorageSim StorageOf(Device device, Dictionary<string, object> filePath)
+        {
+            return device.Objects.OfType<StorageSim>().FirstOrDefault(s => s.Name == (string)filePath["Id"]);
+        }
+
+        internal virtual Reply Open(Dictionary<string, object> filePath, string mode)
         {
             if (Recording)
                 return Refuse(409, "recording");
+            if (StorageOf(Device, filePath) == null)
+                return Refuse(404, "no such storage: " + filePath["Id"]);
             Change("Destination", filePath);
             return mode == "AUTOSTART" ? Start() : Changed("STANDBY");
         }
 
-        internal Reply Start()
+        internal virtual Reply Start()
         {
             if (Recording)
                 return Refuse(409, "recording");
+            if ((string)((Dictionary<string, object>)Properties["Destination"])["Name"] == "")
+                return Refuse(409, "no destination open");
             Recording = true;
-            recordingSince = DateTime.Now;
-            return Changed("REC");
+            frames = 0;
+            Change(new Dictionary<string, object> { { "FrameCount", 0L }, { "FileTimecode", Wire.Timecode(0) } });
+            Clock.Start();
+            return Changed("CAPTURING");
+        }
+
+        /// <summary>One tick of recording: the frames recorded in it.</summary>
+        protected virtual void Tick()
+        {
+            frames += FrameClock.FramesPerTick;
+            generator += FrameClock.FramesPerTick;
+            Change(new Dictionary<string, object> { { "FrameCount", frames }, { "FileTimecode", Wire.Timecode(frames) }, { "CurrentTimecode", Wire.Timecode(generator) } });
         }
 
         /// <summary>Ends a recording and leaves its clip on the destination storage.</summary>
-        internal Reply Stop()
+        internal virtual Reply Stop()
         {
             if (!Recording)
                 return Reply.Ok();
             Recording = false;
-            long frames = Math.Max(1L, (long)((DateTime.Now - recordingSince).TotalSeconds * 30));
+            Clock.Stop();
             Dictionary<string, object> dest = (Dictionary<string, object>)Properties["Destination"];
-            StorageSim storage = Device.Objects.OfType<StorageSim>().FirstOrDefault(s => s.Name == (string)dest["Id"]) ?? Device.Find<StorageSim>();
-            storage?.AddClip((string)dest["Name"], frames);
-            Change(new Dictionary<string, object> { { "FrameCount", frames }, { "CurrentTimecode", Wire.Timecode(frames) } });
-            return Changed("STANDBY");
+            StorageOf(Device, dest)?.AddClip((string)dest["Name"], frames);
+            return Changed("READY");
         }
 
-        Reply Changed(string status)
+        protected Reply Changed(string status)
         {
             Change("Status", Wire.Status(status));
             return Reply.Ok();

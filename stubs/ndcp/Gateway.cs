@@ -125,6 +125,14 @@ namespace ms.ndcp.sim
         readonly List<DeviceObject> objects = new List<DeviceObject>();
         internal readonly List<SimConnection> connections = new List<SimConnection>();
 
+        /// <summary>The password the device's login takes (the query's pass=); null takes any.</summary>
+        public string Password { get; set; }
+
+        internal bool Accepts(string query)
+        {
+            return Password == null || (query ?? string.Empty).Split('&').Contains("pass=" + Password);
+        }
+
         public List<DeviceObject> Objects
         {
             get { lock (Sync) return objects.ToList(); }
@@ -344,7 +352,7 @@ namespace ms.ndcp.sim
 
         internal SimConnection CreateConnection(string address, int port, string path, string query)
         {
-            return new SimConnection(this, address, port);
+            return new SimConnection(this, address, port, query);
         }
 
         internal SimConnection CreateUrmConnection(string address, string port, string path, string query, string rId, string key, string iv)
@@ -352,9 +360,9 @@ namespace ms.ndcp.sim
             try
             {
                 Gateway g = Gateway.Instance;
-                SimConnection c = new SimConnection(this, Encoding.UTF8.GetString(g.Decrypt(address)), BitConverter.ToInt32(g.Decrypt(port), 0));
+                SimConnection c = new SimConnection(this, Encoding.UTF8.GetString(g.Decrypt(address)), BitConverter.ToInt32(g.Decrypt(port), 0),
+                    Encoding.UTF8.GetString(g.Decrypt(query)));
                 g.Decrypt(path);
-                g.Decrypt(query);
                 using (Aes aes = Aes.Create())
                 {
                     aes.Key = g.Decrypt(key);
@@ -386,17 +394,19 @@ namespace ms.ndcp.sim
         internal readonly SimClient Client;
         readonly string address;
         readonly int port;
+        readonly string query;
         internal ms.ndcp.Connection* Native;
         internal byte[] EId;
         internal bool Inserted;
         Device device;
         readonly List<SimObject> objects = new List<SimObject>();
 
-        internal SimConnection(SimClient client, string address, int port)
+        internal SimConnection(SimClient client, string address, int port, string query)
         {
             Client = client;
             this.address = address;
             this.port = port;
+            this.query = query;
             Native = (ms.ndcp.Connection*)Module1.NewHandleBlock(this, 8ul);
         }
 
@@ -412,7 +422,7 @@ namespace ms.ndcp.sim
             Client.Post(() =>
             {
                 Device d = Gateway.Instance.Find(address, port);
-                if (d == null)
+                if (d == null || !d.Accepts(query))
                 {
                     Client.RaiseClient(ms.ndcp.ClientListener.OnDisconnected, this);
                     return;

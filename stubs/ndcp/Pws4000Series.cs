@@ -37,12 +37,23 @@ namespace ms.ndcp.sim
         {
         }
 
-        /// <summary>"ls -l" style line of one clip: mode, links, owner, group, size, month, day, time, path.</summary>
+        /// <summary>
+        /// "ls -l" style line: mode, links, owner, group, size, month, day, time (the year for
+        /// entries older than half a year), name.
+        /// </summary>
+        internal static string ListingLine(bool folder, long size, Dictionary<string, object> modified, string name)
+        {
+            Func<string, int> f = k => (int)(long)modified[k];
+            DateTime m = new DateTime(f("Year"), f("Month"), f("Day"), f("Hour"), f("Minute"), 0);
+            string timeOrYear = m > DateTime.Now.AddMonths(-6) ? "{1:HH:mm}" : "{1:yyyy}";
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{2}r--r-- 1 root root {0} {1:MMM} {1:%d} " + timeOrYear + " {3}",
+                size, m, folder ? "drwx" : "-rw-", name);
+        }
+
+        /// <summary>The listing line of one clip, named by its path in the given directory.</summary>
         internal static string ListingLine(Dictionary<string, object> clip, string directory)
         {
-            Dictionary<string, object> t = (Dictionary<string, object>)clip["ModifyDatetime"];
-            DateTime m = new DateTime((int)(long)t["Year"], (int)(long)t["Month"], (int)(long)t["Day"], (int)(long)t["Hour"], (int)(long)t["Minute"], 0);
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "-rw-r--r-- 1 root root {0} {1:MMM} {1:%d} {1:HH:mm} {2}{3}", clip["FileSize"], m, directory, clip["ClipName"]);
+            return ListingLine(false, (long)clip["FileSize"], (Dictionary<string, object>)clip["ModifyDatetime"], directory + clip["ClipName"]);
         }
 
         internal Reply GetClipList()

@@ -1,5 +1,7 @@
 /*
- * Stand-in for the native ms::ndcp::sdi object and the simulated SDI output behind it (its status).
+ * Stand-in for the native ms::ndcp::sdi object and the simulated SDI input behind it: named
+ * "SDI-" and its port number, with the status of its signal (LOCKED, UNLOCK, NOT EXIST or
+ * NO AUDIO), which the device reports to subscribers when it changes.
  */
 using ms.ndcp.sim;
 
@@ -18,9 +20,9 @@ namespace ms.ndcp.sim
 {
     public class SdiSim : DeviceObject
     {
-        public SdiSim(string id, string port) : base("SDI", id, port)
+        public SdiSim(string id, string port) : base("SDI", id, "SDI-" + port)
         {
-            Properties["Status"] = Wire.Status("READY");
+            Properties["Status"] = Wire.Status("LOCKED");
         }
     }
 }

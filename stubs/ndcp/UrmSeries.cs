@@ -1,11 +1,13 @@
 /*
  * Stand-in for the native ms::ndcp::urmseries object (types, listener slots, requests) and the
- * simulated recorder block behind it: clip lists of its storage and of external directories, NAS
- * destinations, the CCU configuration text, storage warnings and the recording time left.
+ * simulated recorder block behind it: clip lists of its storage and of the external media's
+ * folders, NAS destinations and the CCU basic configuration as hex records, warnings from the media's
+ * mount state and the recording time left.
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using ms.ndcp.sim;
 
 namespace ms.ndcp.urmseries
@@ -48,57 +50,106 @@ namespace ms.ndcp.sim
 {
     public class UrmSeriesSim : DeviceObject
     {
-        /// <summary>External directories and the clips (ClipInfo maps) in each.</summary>
-        public Dictionary<string, List<Dictionary<string, object>>> ExternalDirectories { get; } = new Dictionary<string, List<Dictionary<string, object>>>();
-        public List<string> NasDestinations { get; } = new List<string>();
-        public string CcuBasicConfig { get; set; } = "";
-        /// <summary>Warning flags: ExternalStorage1/2, NasStorage1/2/3; alias names NasAliasName1/2/3.</summary>
-        public Dictionary<string, object> Warnings { get; } = new Dictionary<string, object>
-        {
-            { "ExternalStorage1", false }, { "ExternalStorage2", false }, { "NasStorage1", false }, { "NasStorage2", false }, { "NasStorage3", false },
-            { "NasAliasName1", "" }, { "NasAliasName2", "" }, { "NasAliasName3", "" },
-        };
+        /// <summary>The CCU number of the basic configuration; model and serial number come from the system object.</summary>
+        public string CcuNumber { get; set; } = "1";
 
         public UrmSeriesSim(string id) : base("UrmSeries", id, "0")
         {
         }
 
+        /// <summary>A zeroed record of the given size with ASCII fields (cut to their length) at byte offsets.</summary>
+        public static byte[] Record(int size, params (int offset, int length, string text)[] fields)
+        {
+            byte[] record = new byte[size];
+            foreach (var f in fields)
+            {
+                byte[] text = Encoding.ASCII.GetBytes(f.text ?? "");
+                Array.Copy(text, 0, record, f.offset, Math.Min(text.Length, f.length));
+            }
+            return record;
+        }
+
+        /// <summary>A CCU basic configuration record: 12 header bytes, then model name, serial number and CCU number, 16 bytes each.</summary>
+        public static string CcuBasicConfigRecord(string modelName, string serialNumber, string ccuNumber)
+        {
+            return Convert.ToHexString(Record(60, (12, 16, modelName), (28, 16, serialNumber), (44, 16, ccuNumber)));
+        }
+
+        /// <summary>
+        /// A NAS destination record: 8 header bytes, the NAS number, the enabled flag, 2 reserved
+        /// bytes, the alias (16 bytes) and the root directory path (160 bytes).
+        /// </summary>
+        public static string NasConfigRecord(int nasNo, bool enabled, string alias, string rootDirectoryPath)
+        {
+            byte[] record = Record(188, (12, 16, alias), (28, 160, rootDirectoryPath));
+            record[8] = (byte)nasNo;
+            record[9] = (byte)(enabled ? 1 : 0);
+            return Convert.ToHexString(record);
+        }
+
+        StorageSim Storage { get { return Device.Find<StorageSim>(); } }
+
+        IEnumerable<ExternalMedium> Media { get { return Storage?.Media ?? Enumerable.Empty<ExternalMedium>(); } }
+
         internal Reply GetClipList(string path)
         {
-            StorageSim storage = Device.Find<StorageSim>();
+            StorageSim storage = Storage;
             IEnumerable<object> lines = storage == null ? Enumerable.Empty<object>() : storage.Clips.Values.Select(c => (object)Pws4000SeriesSim.ListingLine(c, "/"));
             return Reply.Ok(("ClipList", Wire.List(lines)));
         }
 
+        /// <summary>The mounted media at the root (""), else the folders and clips in a folder of one.</summary>
         internal Reply GetExternalClipList(string path)
         {
-            List<Dictionary<string, object>> clips;
-            if (!ExternalDirectories.TryGetValue(path, out clips))
-                return Reply.Ok(("DirectoryPath", path)).WithError(Refuse(404, "no such directory: " + path));
-            return Reply.Ok(("DirectoryPath", path), ("ClipList", Wire.List(clips.Select(c => (object)Pws4000SeriesSim.ListingLine(c, path.TrimEnd('/') + "/")))));
+            StorageSim storage = Storage;
+            ExternalMedium medium;
+            string rest;
+            IEnumerable<string> lines;
+            if (string.IsNullOrEmpty(path))
+                lines = Media.Where(m => m.Mounted).Select(m => Pws4000SeriesSim.ListingLine(true, 0, Wire.Datetime(DateTime.Now), m.Name));
+            else if (storage != null && storage.Locate(path, out medium, out rest) && medium.IsFolder(rest))
+                lines = medium.Children(rest).Select(c => c.Value.ContainsKey("ClipName")
+                    ? Pws4000SeriesSim.ListingLine(false, (long)c.Value["FileSize"], (Dictionary<string, object>)c.Value["ModifyDatetime"], c.Key)
+                    : Pws4000SeriesSim.ListingLine(true, 0, (Dictionary<string, object>)c.Value["ModifyDatetime"], c.Key));
+            else
+                return Reply.Ok(("DirectoryPath", path)).WithError(storage == null ? Refuse(40002, "no storage") : storage.NoSuchPath(path));
+            return Reply.Ok(("DirectoryPath", path), ("ClipList", Wire.List(lines)));
         }
 
+        /// <summary>One record per NAS share, numbered from 0.</summary>
         internal Reply GetNasTransferDestPathConfig()
         {
-            return Reply.Ok(("ConfigList", Wire.List(NasDestinations)));
+            List<ExternalMedium> nas = Media.Where(m => !m.IsUsb).ToList();
+            return Reply.Ok(("ConfigList", Wire.List(nas.Select((m, i) => (object)NasConfigRecord(i, true, m.Name, "/" + m.RootDirectoryPath + "/")))));
         }
 
+        /// <summary>Empty when the device has no system object to name its model.</summary>
         internal Reply GetCcuBasicConfig()
         {
-            return Reply.Ok(("CcuBasicConfigData", CcuBasicConfig));
+            SystemSim system = Device.Find<SystemSim>();
+            Dictionary<string, object> product = system == null ? null : (Dictionary<string, object>)system.Properties["Product"];
+            return Reply.Ok(("CcuBasicConfigData", product == null ? "" : CcuBasicConfigRecord((string)product["ModelName"], (string)product["SerialNumber"], CcuNumber)));
         }
 
+        /// <summary>Whether each USB slot and each of the first three NAS shares is mounted, with the shares' aliases.</summary>
         internal Reply GetWarning()
         {
+            List<ExternalMedium> usb = Media.Where(m => m.IsUsb).ToList();
+            List<ExternalMedium> nas = Media.Where(m => !m.IsUsb).ToList();
             Reply r = Reply.Ok();
-            foreach (var w in Warnings)
-                r.Fields[w.Key] = w.Value;
+            for (int i = 0; i < 2; i++)
+                r.Fields["ExternalStorage" + (i + 1)] = i < usb.Count && usb[i].Mounted;
+            for (int i = 0; i < 3; i++)
+            {
+                r.Fields["NasStorage" + (i + 1)] = i < nas.Count && nas[i].Mounted;
+                r.Fields["NasAliasName" + (i + 1)] = i < nas.Count ? nas[i].Name : "";
+            }
             return r;
         }
 
         internal Reply GetRemainingTime(List<string> objectIds)
         {
-            StorageSim storage = Device.Find<StorageSim>();
+            StorageSim storage = Storage;
             if (storage == null)
                 return Refuse(40002, "no storage");
             long bytesPerSecond = 200000L * 30 * Math.Max(1, objectIds.Count);

@@ -48,7 +48,7 @@ namespace RecControl.Tests.NDCPWrapper
         {
             T received = default(T);
             ManualResetEventSlim done = new ManualResetEventSlim();
-            subscribe((s, e) => { received = e; done.Set(); });
+            subscribe((s, e) => { if (!done.IsSet) received = e; done.Set(); });
             Assert.NotEqual(0u, request());
             Assert.True(done.Wait(Wait));
             return received;
@@ -165,14 +165,14 @@ namespace RecControl.Tests.NDCPWrapper
             storage.InitializeListener();
 
             MountResponseReceivedEventArgs refused = Await<MountResponseReceivedEventArgs>(h => storage.MountResponseReceived += h, () => storage.Mount("no-such-device"));
-            MountResponseReceivedEventArgs mounted = Await<MountResponseReceivedEventArgs>(h => storage.MountResponseReceived += h, () => storage.Mount("usb-1"));
+            MountResponseReceivedEventArgs mounted = Await<MountResponseReceivedEventArgs>(h => storage.MountResponseReceived += h, () => storage.Mount("0"));
 
             global::NDCPWrapper.Exception exception = Assert.IsType<global::NDCPWrapper.Exception>(refused.Exception);
             Assert.Equal(404, exception.Code);
             Assert.Contains("no-such-device", exception.Message);
             Assert.Null(refused.DeviceId);
             Assert.Null(mounted.Exception);
-            Assert.Equal("usb-1", mounted.DeviceId);
+            Assert.Equal("0", mounted.DeviceId);
         }
 
         [Fact]

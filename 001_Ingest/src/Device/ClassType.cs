@@ -12,5 +12,6 @@ namespace Ingest.Device
         Storage,
         Transferer,
         Sdi,
+        Port,
     };
 }

@@ -104,6 +104,12 @@ namespace Ingest.Device
         /// framing lines and line breaks and parses the DER body into modulus and exponent.
         /// </summary>
         private string pubKey = "-----BEGIN RSA PUBLIC KEY-----MIIBCgKCAQEAyddXcQ9ylcX7NuWSz41lHiIpf0aCFBCxgcLgDuVXv+xiFjINd2gHaI/2sohZ7Z1fajj4aNMEjZvY9Bnd8j72RwunE2HWNZIsfzozp7mEK049HQLxunBI3Fdn3r5yRV1InPsd23XQDfXCgnFUmBv5xgIfFnUyF9hca6TXVVXh570u7SA5l/kfJA3/uXZAjDhmIxZAGzNKHV/HXZ2HjZrYfaepbAXU+D2AkMILTF8HPPB1KQmt7eGMi7APAkVGHeT4Qpx/aWBaJP62cUoQJZMm3Y8pPpYnzEgfeoIAIHelK13ECTxYrC6BCUduc3Fq/8PhCdSkIJKVNQ59OpO6wbmR6QIDAQAB-----END RSA PUBLIC KEY-----";
+        /// <summary>
+        /// Names of the setting that points the handshake at another public key file (see
+        /// GatewayPublicKey); without it pubKey is used.
+        /// </summary>
+        public static readonly string GatewayPublicKeyFileSettingKey = "GatewayPublicKeyFile";
+        public static readonly string GatewayPublicKeyFileEnvironmentVariable = "GATEWAY_PUBLIC_KEY_FILE";
 
         #endregion Variants
 

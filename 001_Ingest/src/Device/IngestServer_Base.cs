@@ -634,6 +634,43 @@ namespace Ingest.Device
         }
 
         /// <summary>
+        /// The client is shared by every server, so only this server's connection counts: it
+        /// marks the server connected, creates the objects the device lists and raises
+        /// ConnectCompleted.
+        /// </summary>
+        private void OnClientConnected(object sender, EventArgs e)
+        {
+            if (Connection == null || sender != Connection) { return; }
+            Logger.WriteDebug("ServerId: {0}", ServerId);
+            Connected = true;
+            CreateObject(Connection.ObjectIds);
+            OnConnectCompleted();
+        }
+
+        /// <summary>
+        /// Tears this server down when its own connection is lost.
+        /// </summary>
+        private void OnClientDisconnected(object sender, EventArgs e)
+        {
+            if (Connection == null || sender != Connection) { return; }
+            Logger.WriteDebug("ServerId: {0}", ServerId);
+            ClientDisconnect();
+        }
+
+        /// <summary>
+        /// Records for each object whether the device accepted its unsubscribe.
+        /// </summary>
+        private void OnObjectUnsubscribe(object sender, ResponseReceivedEventArgs e)
+        {
+            NDCPWrapper.Object obj = sender as NDCPWrapper.Object;
+            WriteCommandNDCPWrapperException(obj?.Id, -1, e.Exception);
+            if (obj != null)
+            {
+                lock (ObjectUnsubscribeDictionary) { ObjectUnsubscribeDictionary[obj.Id] = e.Exception == null; }
+            }
+        }
+
+        /// <summary>
         /// Single teardown path: deletes every kind of object, disposes the connection, detaches
         /// the client handlers, clears CommandPool, hands the server's gateway back through
         /// GatewayHolder, sets Connected to false, and raises DisconnectCompleted last. Connected
@@ -695,10 +732,29 @@ namespace Ingest.Device
         private void Load(out RSAParameters param)
         {
             byte[] pbyDER = null;
-            string Key = pubKey.Replace("-----BEGIN RSA PUBLIC KEY-----", string.Empty).Replace("-----END RSA PUBLIC KEY-----", string.Empty);
+            string Key = GatewayPublicKey().Replace("-----BEGIN RSA PUBLIC KEY-----", string.Empty).Replace("-----END RSA PUBLIC KEY-----", string.Empty);
             Key = new Regex(@"\r?\n").Replace(Key, string.Empty);
             pbyDER = Convert.FromBase64String(Key);
             param = CreateParameter(pbyDER);
+        }
+
+        /// <summary>
+        /// The public key the handshake encrypts with: the PEM file named by the environment
+        /// variable GATEWAY_PUBLIC_KEY_FILE or the appSettings key GatewayPublicKeyFile (the
+        /// variable wins; a relative path is taken from the application folder), else pubKey.
+        /// </summary>
+        private string GatewayPublicKey()
+        {
+            string file = Environment.GetEnvironmentVariable(GatewayPublicKeyFileEnvironmentVariable);
+            if (string.IsNullOrEmpty(file))
+            {
+                file = System.Configuration.ConfigurationManager.AppSettings[GatewayPublicKeyFileSettingKey];
+            }
+            if (string.IsNullOrEmpty(file))
+            {
+                return pubKey;
+            }
+            return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, file)).Trim();
         }
 
         /// <summary>

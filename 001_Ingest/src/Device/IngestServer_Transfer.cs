@@ -58,7 +58,7 @@ namespace Ingest.Device
         /// <summary>
         /// Same as the other overload, limited to frameCount frames starting at startFrame.
         /// </summary>
-        public bool RetrievePartialFileAsync(string jobId, string fileName, string filePath, int startFrame, int frameCount, bool onSafix)
+        public bool RetrievePartialFileAsync(string jobId, string fileName, string filePath, int startFrame, int frameCount, bool onSafix = false)
         {
             if (transferObjectList[0].RetrievePartialFile(jobId, fileName, filePath, startFrame, frameCount, onSafix) != 0) return true;
             return false;

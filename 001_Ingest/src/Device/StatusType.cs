@@ -101,5 +101,6 @@ namespace Ingest.Device
         /// No audio
         /// </summary>
         NoAudio,
+        SignalOutStop,
     }
 }

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Utility;
-using Ingest.Utility;
 
 using Ingest.MWA.Data;
+using KeyValuePair = Ingest.MWA.Data.KeyValuePair;
 
 namespace Ingest.MWA
 {

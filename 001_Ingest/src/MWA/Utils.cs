@@ -9,6 +9,7 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Serialization;
 using Logger = Utility.Logger;
+using KeyValuePair = Ingest.MWA.Data.KeyValuePair;
 
 namespace Ingest.MWA
 {
@@ -412,6 +413,43 @@ namespace Ingest.MWA
         public static string GetFileNameFromInputSource(string srcPath)
         {
             return srcPath.Split('/').Last();
+        }
+
+        /// <summary>
+        /// 転送先ホストからロケーション名を作ります。string.GetHashCode と違い、実行ごとに変わりません (FNV-1a)。
+        /// </summary>
+        /// <param name="host">転送先ホスト</param>
+        /// <returns>ロケーション名</returns>
+        public static string ToLocationName(string host)
+        {
+            uint hash = 2166136261;
+            foreach (char c in host)
+            {
+                hash = (hash ^ c) * 16777619;
+            }
+            return ((int)hash).ToString();
+        }
+
+        /// <summary>
+        /// mwaから始まるURI文字列から、アーカイブ元ファイルのあるディレクトリ（ロケーション）を返します。
+        /// </summary>
+        /// <param name="srcPath">mwaから始まるURI文字列</param>
+        /// <returns>アーカイブ元のディレクトリ</returns>
+        public static string GetArchiveRawPathFromInputSource(string srcPath)
+        {
+            return GetLocationFromInputSource(DecodeMwaSrc(srcPath)).Replace("/", "\\");
+        }
+
+        /// <summary>
+        /// 移動先パスのリスト（dests）から、最初の移動先のディレクトリを返します。
+        /// </summary>
+        /// <param name="dests">移動先パスのリストのXml文字列</param>
+        /// <returns>アーカイブ先のディレクトリ</returns>
+        public static string GetArchiveHighPathFromInputSource(string dests)
+        {
+            var destPath = (ToDataClassByXml<DestPathListData>(dests).DestPaths?.FirstOrDefault() ?? string.Empty).Replace("/", "\\");
+            var index = destPath.LastIndexOf('\\');
+            return index < 0 ? string.Empty : destPath.Substring(0, index);
         }
     }
 }

@@ -12,7 +12,7 @@ namespace RecControl.Behaviors
     /// <summary>
     /// カスタム名ルールのマクロ挿入ダイアログを表示するTriggerAction
     /// </summary>
-    public class CCUInsertCustomNameRuleMacroDialogAction : DialogActionBase<InsertCustomNameRuleMacroDialog>
+    public class CCUInsertCustomNameRuleMacroDialogAction : DialogActionBase<CCUInsertCustomNameRuleMacroDialog>
     {
         #region コンストラクタ
 

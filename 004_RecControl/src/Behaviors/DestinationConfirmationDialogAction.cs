@@ -12,7 +12,6 @@ using System.Windows.Input;
 using System.Windows.Interactivity;
 using Ingest.Data;
 using Ingest.Device;
-using RecControl.Controls;
 using RecControl.Models;
 using RecControl.Utilitys;
 using RecControl.ViewModels;

@@ -71,7 +71,7 @@ namespace RecControl.Behaviors
                             // A first row whose FileInfoViewModel or ViewPort has the Header type
                             // is not used, so tabbing into a list that starts with a header leaves
                             // focus unchanged.
-                            if ((fileInfoModel == null || fileInfoModel.Type != ViewModels.MediaListDataType.Header) &&
+                            if ((fileInfoModel == null || fileInfoModel.Type != ViewModels.FileSystemType.Header) &&
                                 (viewPort == null || viewPort.Type != ViewModels.MediaListDataType.Header))
                             {
                                 var cellsPresenter = GetVisualChild<DataGridCellsPresenter>(row);

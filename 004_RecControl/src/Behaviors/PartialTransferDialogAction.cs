@@ -16,6 +16,7 @@ using RecControl.ViewModels;
 using RecControl.Views;
 using RecControl.Utilitys;
 using System.IO;
+using Ingest.Device;
 
 
 namespace RecControl.Behaviors

@@ -14,7 +14,7 @@ namespace RecControl.Converters
             if (value is TimecodeTypes && parameter is string)
             {
                 TimecodeTypes target = (TimecodeTypes)value;
-                TimecodeTypes setting = TimecodeTypes.Invalid;
+                TimecodeTypes setting = TimecodeTypes.None;
 
                 if (Enum.TryParse(parameter as string, out setting))
                 {
@@ -27,7 +27,7 @@ namespace RecControl.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            TimecodeTypes type = TimecodeTypes.Invalid;
+            TimecodeTypes type = TimecodeTypes.None;
 
             if (value is bool && parameter is string)
             {
@@ -36,7 +36,7 @@ namespace RecControl.Converters
                     return DependencyProperty.UnsetValue;
                 }
 
-                TimecodeTypes setting = TimecodeTypes.Invalid;
+                TimecodeTypes setting = TimecodeTypes.None;
 
                 if (Enum.TryParse(parameter as string, out setting))
                 {

@@ -1,4 +1,4 @@
-using RecControl.ViewModels.WarningListControlViewModel;
+using static RecControl.ViewModels.WarningListControlViewModel;
 using System;
 using System.Collections.ObjectModel;
 

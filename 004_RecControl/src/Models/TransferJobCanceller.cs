@@ -7,7 +7,6 @@
  * StopCancelProcessRequestComplated.
  */
 using Ingest;
-using Ingest.IngestStore;
 using RecControl.InternalEventArgs;
 using System;
 using System.Collections.Generic;

@@ -158,10 +158,10 @@ namespace RecControl.Utilitys
             // Timecode作成
             return new Ingest.Data.Timecode(frameMode,
                 hour: (int)currentHour,
-                min: (int)currentMin,
-                sec: (int)currentSecond,
+                minute: (int)currentMin,
+                second: (int)currentSecond,
                 frame: (int)currentFrame,
-                isPreBlack: false);
+                field: false);
         }
 
         // GetElapsedTimeの逆処理

@@ -245,7 +245,7 @@ namespace RecControl.Utilitys
             {
                 case ServerModel.JS_2000S:
                 case ServerModel.PDW_HR1:
-                case ServerModel.PWS_4500:
+                case ServerModel.PWS4500:
                 case ServerModel.JS_510:
                 case ServerModel.JS_510H:
                 case ServerModel.JS_1010:

@@ -123,16 +123,16 @@ namespace RecControl.Utilitys
                 {
                     ret.TryGetValue(o.FileName, out currentStatus);
 
-                    if (o.Status.HasFlag(Ingest.MWA.TransferStatus.ERROR))
+                    if (o.Status.HasFlag(Ingest.MWA.TransferStatus.Error))
                     {
                         UpdateEndTimeIfNeeded(errorEndTimes, o);
                     }
-                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.CANCELED))
+                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.Cancelling))
                     {
                         ret[o.FileName] = TransferStatus.Cancelling;
                         UpdateCreateTimeIfNeeded(otherCreateTimes, o);
                     }
-                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.TRASNFERRING))
+                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.InProgress))
                     {
                         if (currentStatus != TransferStatus.Cancelling)
                         {
@@ -140,7 +140,7 @@ namespace RecControl.Utilitys
                             UpdateCreateTimeIfNeeded(otherCreateTimes, o);
                         }
                     }
-                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.WAITING) || o.Status.HasFlag(Ingest.MWA.TransferStatus.WAITING_BASE_ON_DEPEND))
+                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.Queued) || o.Status.HasFlag(Ingest.MWA.TransferStatus.Ready))
                     {
                         if (currentStatus != TransferStatus.Cancelling && currentStatus != TransferStatus.Transferring)
                         {
@@ -160,16 +160,16 @@ namespace RecControl.Utilitys
                 else if (!string.IsNullOrEmpty(o.DestFileName)) // Local From
                 {
                     ret.TryGetValue(o.DestFileName, out currentStatus);
-                    if (o.Status.HasFlag(Ingest.MWA.TransferStatus.RETRIEVE_ERROR))
+                    if (o.Status.HasFlag(Ingest.MWA.TransferStatus.Error_Retrieve))
                     {
                         UpdateEndTimeIfNeeded(errorEndTimes, o, false);
                     }
-                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.RETRIEVE_CANCELED))
+                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.Cancelling_Retrieve))
                     {
                         ret[o.DestFileName] = TransferStatus.Cancelling_Retrieve;
                         UpdateCreateTimeIfNeeded(otherCreateTimes, o, false);
                     }
-                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.RETRIEVING))
+                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.InProgress_Retrieve))
                     {
                         if (currentStatus != TransferStatus.Cancelling_Retrieve)
                         {
@@ -213,7 +213,7 @@ namespace RecControl.Utilitys
 
                 if (merged)
                 {
-                    ret[fileName] = fromServer ? TransferStatus.Error : TransferStatus.Retrieve_Error;
+                    ret[fileName] = fromServer ? TransferStatus.Error : TransferStatus.Error_Retrieve;
                 }
             });
             return ret;
@@ -229,22 +229,22 @@ namespace RecControl.Utilitys
                 if (o.FromServer) // FromServer
                 {
                     ret.TryGetValue(o.DestFileName, out currentStatus);
-                    if (o.Status.HasFlag(Ingest.MWA.TransferStatus.ERROR))
+                    if (o.Status.HasFlag(Ingest.MWA.TransferStatus.Error))
                     {
                         ret[o.DestFileName] = TransferStatus.Error;
                     }
-                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.CANCELED))
+                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.Cancelling))
                     {
                         ret[o.DestFileName] = TransferStatus.Cancelling;
                     }
-                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.TRASNFERRING))
+                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.InProgress))
                     {
                         if (currentStatus != TransferStatus.Cancelling)
                         {
                             ret[o.DestFileName] = TransferStatus.Transferring;
                         }
                     }
-                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.WAITING) || o.Status.HasFlag(Ingest.MWA.TransferStatus.WAITING_BASE_ON_DEPEND))
+                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.Queued) || o.Status.HasFlag(Ingest.MWA.TransferStatus.Ready))
                     {
                         if (currentStatus != TransferStatus.Cancelling && currentStatus != TransferStatus.Transferring)
                         {
@@ -262,22 +262,22 @@ namespace RecControl.Utilitys
                 else // FromLocal
                 {
                     ret.TryGetValue(o.FileName, out currentStatus);
-                    if (o.Status.HasFlag(Ingest.MWA.TransferStatus.RETRIEVE_ERROR))
+                    if (o.Status.HasFlag(Ingest.MWA.TransferStatus.Error_Retrieve))
                     {
                         ret[o.FileName] = TransferStatus.Error;
                     }
-                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.RETRIEVE_CANCELED))
+                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.Cancelling_Retrieve))
                     {
                         ret[o.FileName] = TransferStatus.Cancelling_Retrieve;
                     }
-                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.RETRIEVING))
+                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.InProgress_Retrieve))
                     {
                         if (currentStatus != TransferStatus.Cancelling_Retrieve)
                         {
                             ret[o.FileName] = TransferStatus.Retrieving;
                         }
                     }
-                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.WAITING) || o.Status.HasFlag(Ingest.MWA.TransferStatus.WAITING_BASE_ON_DEPEND))
+                    else if (o.Status.HasFlag(Ingest.MWA.TransferStatus.Queued) || o.Status.HasFlag(Ingest.MWA.TransferStatus.Ready))
                     {
                         if (currentStatus != TransferStatus.Cancelling_Retrieve && currentStatus != TransferStatus.Retrieving)
                         {

@@ -68,7 +68,7 @@ namespace RecControl.Utilitys
         /// スレッドコンテキストで変更が必要となるためです。
         /// </summary>
         /// <returns>ドライブのタイプ</returns>
-        public static System.IO.DriveType GetDriveType(DriveInfo driveInfo)
+        public static System.IO.DriveType GetDriveType(this DriveInfo driveInfo)
         {
             Logger.WriteDebug("driveInfo: {0}", driveInfo);
 
@@ -346,13 +346,11 @@ namespace RecControl.Utilitys
             switch (transferStatus)
             {
                 // 以下状態:なし
-                case Ingest.MWA.TransferStatus.InProgress_Prepare:
-                case Ingest.MWA.TransferStatus.WaitingNext:
                 default:
                     break;
                 // 以下状態:処理待ち
-                case Ingest.MWA.TransferStatus.Prepare:
-                case Ingest.MWA.TransferStatus.Waiting:
+                case Ingest.MWA.TransferStatus.Ready:
+                case Ingest.MWA.TransferStatus.Queued:
                     jobStatus = RecControl.ViewModels.TransferJobStatus.Waiting;
                     break;
                 // 以下状態:処理中
@@ -360,16 +358,15 @@ namespace RecControl.Utilitys
                     jobStatus = RecControl.ViewModels.TransferJobStatus.InProgress;
                     break;
                 // 以下状態:処理完了
-                case Ingest.MWA.TransferStatus.Complete:
+                case Ingest.MWA.TransferStatus.Completed:
                     jobStatus = RecControl.ViewModels.TransferJobStatus.Completed;
                     break;
                 // 以下状態:処理中断
-                case Ingest.MWA.TransferStatus.Cancel:
-                case Ingest.MWA.TransferStatus.CancelComplete:
+                case Ingest.MWA.TransferStatus.Cancelled:
                     jobStatus = RecControl.ViewModels.TransferJobStatus.Cancelled;
                     break;
                 // 以下状態:処理中断処理中
-                case Ingest.MWA.TransferStatus.CancelInProgress:
+                case Ingest.MWA.TransferStatus.Cancelling:
                     jobStatus = RecControl.ViewModels.TransferJobStatus.Cancelling;
                     break;
                 // 以下状態:転送エラー

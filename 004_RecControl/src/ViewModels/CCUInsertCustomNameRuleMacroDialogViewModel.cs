@@ -1,6 +1,7 @@
 using RecControl.Behaviors;
 using RecControl.MVVM;
 using RecControl.Utilitys;
+using Ingest.Core.Utility;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
@@ -16,7 +17,7 @@ namespace RecControl.ViewModels
         public CCUInsertCustomNameRuleMacroDialogViewModel()
             : base()
         {
-            NameRules = new ObservableCollection<NamingRulesMacro>(NamingRulesMacro.GetAllMacros(Ingest.Device.ServerModel.F55));
+            NameRules = new ObservableCollection<NamingRulesMacro>(NamingRulesMacro.GetAllMacros(Ingest.Device.ServerModel.HDCU3500));
             CloseDialogMessenger = new Messenger();
         }
 

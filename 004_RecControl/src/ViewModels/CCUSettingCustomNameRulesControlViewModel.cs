@@ -4,6 +4,7 @@ using LangResource;
 using System;
 using System.Windows.Input;
 using RecControl.Utilitys;
+using Ingest.Core.Utility;
 
 namespace RecControl.ViewModels
 {

@@ -11,6 +11,7 @@ using RecControl.Utilitys;
 using RecControl.Models;
 using RecControl.MVVM;
 using RecControl.Models.Checker;
+using Ingest.Core.Utility;
 
 namespace RecControl.ViewModels
 {

@@ -381,9 +381,9 @@ namespace RecControl.ViewModels
             ServerModel serverModel = ServerConnectionManager.GetInstance().GetServerModel(this.ServerId);
             switch (serverModel)
             {
-                case ServerModel.CcuBased:
-                case ServerModel.PwsUrsSeries:
-                case ServerModel.UrsSeries:
+                case ServerModel.HDCU3500:
+                case ServerModel.HDCU5500:
+                case ServerModel.HDCU5000:
                     string mainPath = this.TrimTransferDestination(this.MainPathVM.PathContent);
                     string subPath = this.TrimTransferDestination(this.subPathVM.PathContent);
 

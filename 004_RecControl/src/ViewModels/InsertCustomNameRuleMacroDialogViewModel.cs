@@ -4,6 +4,7 @@ using Ingest.Device;
 using RecControl.Behaviors;
 using RecControl.MVVM;
 using RecControl.Utilitys;
+using Ingest.Core.Utility;
 
 namespace RecControl.ViewModels
 {
@@ -81,7 +82,7 @@ namespace RecControl.ViewModels
         /// </summary>
         public InsertCustomNameRuleMacroDialogViewModel()
         {
-            this.NameRules = new ObservableCollection<NamingRulesMacro>(NamingRulesMacro.GetAllMacros(ServerModel.PWS4000));
+            this.NameRules = new ObservableCollection<NamingRulesMacro>(NamingRulesMacro.GetAllMacros(ServerModel.PWS4400));
             CloseDialogMessenger = new Messenger();
         }
 

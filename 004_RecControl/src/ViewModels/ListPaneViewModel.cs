@@ -134,7 +134,7 @@ namespace RecControl.ViewModels
 
             ServerModel serverModel = IngestManager.GetServerModel(currentServerId);
             string targetDir = "";
-            if (serverModel == ServerModel.PWS2K || serverModel == ServerModel.XDCAM || serverModel == ServerModel.URM) {
+            if (serverModel == ServerModel.PWS2K || serverModel == ServerModel.XDCAM || ServerModelUtil.IsUrm(serverModel)) {
                 targetDir = UrmMediaListPaneVM2.UrmMediaListControlVM.CurrentDirectory;
             }
             else {

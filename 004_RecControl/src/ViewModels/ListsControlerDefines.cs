@@ -12,6 +12,7 @@ namespace RecControl.ViewModels
         None = 0,
         Directory,
         File,
+        Header,
     }
 
     /// <summary>

@@ -19,6 +19,7 @@ using RecControl.MVVM;
 using RecControl.Utilitys;
 using RecControl.InternalEventArgs;
 using Utility;
+using Utils = RecControl.Utilitys.Utils;
 
 #endregion // Using Directives
 
@@ -39,7 +40,7 @@ namespace RecControl.ViewModels
         /// <summary>
         /// 要求対象TransferStatusのイニシャライズ.
         /// </summary>
-        private static readonly TransferStatus RequestTransIconVal = TransferStatusUtil.OtherAll(TransferStatus.Completed);
+        private static readonly Ingest.MWA.TransferStatus RequestTransIconVal = TransferStatusUtil.OtherAll(Ingest.MWA.TransferStatus.Completed);
 
         #endregion // Private Static Member Variables
 
@@ -1249,9 +1250,9 @@ namespace RecControl.ViewModels
                     //モデルタイプから一覧のデフォルトモードを切り替える.
                     switch (connectionManager.CurrentServerModel)
                     {
-                        case ServerModel.UR4Series:
-                        case ServerModel.UR1SAN:
-                        case ServerModel.UR1NAS:
+                        case ServerModel.HDCU3500:
+                        case ServerModel.HDCU5500:
+                        case ServerModel.HDCU5000:
                             this.ListPaneVM.IsUrmSeriesSelected = true;
                             this.ListPaneVM.IsPWS4000SeriesSelected = false;
                             break;
@@ -1325,7 +1326,7 @@ namespace RecControl.ViewModels
                     return;
                 }
 
-                if (serverInfo.ServerModel == ServerModel.UR4Series || serverInfo.ServerModel == ServerModel.UR1NAS || serverInfo.ServerModel == ServerModel.UR1SAN)
+                if (serverInfo.ServerModel == ServerModel.HDCU3500 || serverInfo.ServerModel == ServerModel.HDCU5000 || serverInfo.ServerModel == ServerModel.HDCU5500)
                 {
                     SettingPortDialogAction.OpenPortModalDialog(this.SettingPaneVM.UpdatePortsSettingCommand, serverInfo, this.SettingPaneVM.ServerCollection);
                 }

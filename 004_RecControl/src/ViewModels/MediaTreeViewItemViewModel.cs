@@ -15,7 +15,6 @@ using Utility.ExtentionMethods;
 
 using RecControl.Properties;
 
-using RecControl.MVVM.Binding;
 using RecControl.MVVM.Controls;
 
 namespace RecControl.ViewModels

@@ -7,7 +7,6 @@ using Ingest.Device;
 using Utility;
 
 using RecControl.Models;
-using RecControl.Models.Plugin;
 
 using XmlResources = LangResource.XmlResources;
 using RecControl.MVVM;

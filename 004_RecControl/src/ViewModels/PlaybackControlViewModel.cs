@@ -7,7 +7,6 @@ using Ingest.Data;
 using Ingest.Device;
 using RecControl.Behaviors;
 using RecControl.Converters;
-using RecControl.Enumerations;
 using RecControl.InternalEventArgs;
 using RecControl.MVVM;
 using RecControl.MVVM.Controls;
@@ -19,6 +18,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Input;
 using Utility;
+using Utils = RecControl.Utilitys.Utils;
 
 #endregion
 
@@ -723,13 +723,13 @@ namespace RecControl.ViewModels
         private void TopAction()
         {
             Logger.WriteOperation("Clicked Top button. PortId: {0}", this.PortId);
-            this.OnCueupPositionRequest(Position.ClipTop);
+            this.OnCueupPositionRequest(Position.Sof);
         }
 
         private void EndAction()
         {
             Logger.WriteOperation("Clicked End button. PortId: {0}", this.PortId);
-            this.OnCueupPositionRequest(Position.ClipEnd);
+            this.OnCueupPositionRequest(Position.Eof);
 
             if(this.IsBPU4800 && this.IsFrameChase)
             {
@@ -990,7 +990,7 @@ namespace RecControl.ViewModels
                             this.recordingFile = string.Empty;
                             this.selectedSpeedItem = this.SpeedSetValue == 1 ? this.fpsString[4] : this.fpsString[3];
                             this.RaisePropertyChanged(() => SelectedSpeedItem);
-                            this.OnCueupPositionRequest(Position.ClipEnd);
+                            this.OnCueupPositionRequest(Position.Eof);
                         }
                     }
                     else if (string.IsNullOrEmpty(this.selectedSpeedItem))
@@ -1014,7 +1014,7 @@ namespace RecControl.ViewModels
                 this.selectedSpeedItem = null;
             }
             // プレイ状態からのチェンジ
-            else if (e.Status == StatusType.Playback && String.IsNullOrEmpty(this.selectedSpeedItem))
+            else if (e.Status == StatusType.Playing && String.IsNullOrEmpty(this.selectedSpeedItem))
             {
                 if (!this.IsStartChasePlayback)
                 {

@@ -213,7 +213,7 @@ namespace RecControl.ViewModels
         /// <param name="e">StatusChangeイベントデータ</param>
         private void OnIngestManagerStatusChanged(object sender, StatusChangedEventArgs e)
         {
-            if (e.ClassType != ClassType.Status)
+            if (e.ClassType != ClassType.ClipPlayer)
             {
                 return;
             }
@@ -234,11 +234,11 @@ namespace RecControl.ViewModels
                     play.TimecodeVM.Hour = -1;
                     play.AudioList.Foreach((x) => x.AudioValue = x.AudioMinValue);
                     break;
-                case StatusType.Opened:                         // CLOSE_STATE
+                case StatusType.Pausing:                         // CLOSE_STATE
                     play.IsPlayback = false;
                     play.IsOpen = true;
                     break;
-                case StatusType.Playback:                       // PLAY_STATE
+                case StatusType.Playing:                       // PLAY_STATE
                     play.IsPlayback = true;
                     play.IsOpen = true;
                     break;
@@ -302,7 +302,7 @@ namespace RecControl.ViewModels
         /// <param name="e">CurrentTimecodeChangeイベントデータ</param>
         private void OnIngestManagerTimecodeChanged(object sender, TimecodeChangedEventArgs e)
         {
-            if (e.ClassType != ClassType.Status)
+            if (e.ClassType != ClassType.ClipPlayer)
             {
                 return;
             }
@@ -396,7 +396,7 @@ namespace RecControl.ViewModels
                 return;
             }
 
-            if (e.AudioList != null && e.AudioList.Any() && e.ClassType == ClassType.Status)
+            if (e.AudioList != null && e.AudioList.Any() && e.ClassType == ClassType.ClipPlayer)
             {
                 play.AudioList.Foreach((x) => x.AudioValue = e.AudioList[x.AudioNumber]);
             }
@@ -578,7 +578,7 @@ namespace RecControl.ViewModels
              });
 
             this.ServerIdList = new ConcurrentBag<int>(playPortList.Keys);
-            if (this.PortCollection.Any(x => x.ServerType == Ingest.Device.ServerModel.None))
+            if (this.PortCollection.Any(x => x.ServerType == Ingest.Device.ServerModel.NONE))
             {
                 // 一度でもInitializePlaybackCollectionほ呼ばれた場合のみ、Deviceテーブルから取得できる
                 var id = this.ServerIdList.First();

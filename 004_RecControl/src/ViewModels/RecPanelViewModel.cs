@@ -2,13 +2,11 @@ using Ingest;
 using Ingest.Data;
 using Ingest.Device;
 using Ingest.MWA;
-using RecControl.Interfaces;
 using RecControl.InternalEventArgs;
-using RecControl.Logging;
 using RecControl.Models;
 using RecControl.MVVM;
-using RecControl.Settings;
 using RecControl.Utilitys;
+using Ingest.Core.Utility;
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -23,6 +21,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using Utility;
+using Utils = RecControl.Utilitys.Utils;
+using TransferRequestEventArgs = RecControl.InternalEventArgs.TransferRequestEventArgs;
+using ServerInfoEventArgs = Ingest.MWA.ServerInfoEventArgs;
 
 namespace RecControl.ViewModels
 {
@@ -446,7 +447,7 @@ namespace RecControl.ViewModels
 						}
 						NameRuleInfo nameRuleInfo;
 						CustomNameRuleInfo customRuleInfo;
-						if (NamingRuleType.Name.Equals(serverInfo.NamingRuleType) && serverInfo.NameRuleInfoDictionary.TryGetValue(rec.Number, out nameRuleInfo))
+						if (NamingRuleType.F55.Equals(serverInfo.NamingRuleType) && serverInfo.NameRuleInfoDictionary.TryGetValue(rec.Number, out nameRuleInfo))
 						{
 							var fileName = Utils.CreateFileName(nameRuleInfo);
 							nameRuleInfo.ShotNo++;
@@ -590,7 +591,7 @@ namespace RecControl.ViewModels
 			if (port == null)
 				return;
 
-			if (ClassType.RecordingStatus == e.ClassType)
+			if (ClassType.Capturer == e.ClassType)
 			{
 				Logger.WriteInfo("Get IngestManagerStatusChanged by RecordingStatus. {0}, Status: {1}", Utils.CreatePortIdLog(port.ServerId, port.PortId), e.Status);
 				switch (e.Status)
@@ -605,7 +606,7 @@ namespace RecControl.ViewModels
 							});
 						break;
 
-					case StatusType.Recording:
+					case StatusType.Capturing:
 						port.IsRecording = true;
 						port.RecButtonClickedTime = DateTime.MinValue;
 						if (!string.IsNullOrEmpty(port.FilePath))
@@ -627,7 +628,7 @@ namespace RecControl.ViewModels
 
 				}
 			}
-			else if (ClassType.SdiStatus == e.ClassType)
+			else if (ClassType.Sdi == e.ClassType)
 			{
 				Logger.WriteInfo("Get IngestManagerStatusChanged by SDIStatus. {0}, Status: {1}", Utils.CreatePortIdLog(port.ServerId, port.PortId), e.Status);
 				port.Signal = e.Status;
@@ -640,10 +641,10 @@ namespace RecControl.ViewModels
 			if (port == null)
 				return;
 
-			if (ClassType.RecordingStatus == e.ClassType)
+			if (ClassType.Capturer == e.ClassType)
 			{
 				var timecodeVM = port.TimecodeVM;
-				if (timecodeVM.TimecodeType.HasFlag(TimecodeTypes.Timecode))
+				if (timecodeVM.TimecodeType.HasFlag(TimecodeTypes.LTC))
 				{
 					if (port.IsRecording)
 					{
@@ -673,7 +674,7 @@ namespace RecControl.ViewModels
 				return;
 
 			var timecodeVM = port.TimecodeVM;
-			if (timecodeVM.TimecodeType.HasFlag(TimecodeTypes.FrameCount))
+			if (timecodeVM.TimecodeType.HasFlag(TimecodeTypes.FTC))
 			{
 				if (port.IsRecording)
 				{
@@ -788,7 +789,7 @@ namespace RecControl.ViewModels
 			if (port == null)
 				return;
 
-			if (e.AudioList != null && e.AudioList.Any() && e.ClassType == ClassType.RecordingStatus)
+			if (e.AudioList != null && e.AudioList.Any() && e.ClassType == ClassType.Capturer)
 			{
 				port.AudioList.Foreach(x => x.AudioValue = e.AudioList[x.AudioNumber]);
 			}

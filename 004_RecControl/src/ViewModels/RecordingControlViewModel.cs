@@ -7,13 +7,13 @@ using Ingest;
 using Ingest.Data;
 using Ingest.Device;
 using LangResource;
-using RecControl.Dialog.ViewModels;
 using RecControl.InternalEventArgs;
 using RecControl.MVVM;
 using RecControl.MVVM.Controls;
 using RecControl.Models;
 using RecControl.Utilitys;
 using Utility;
+using TransferRequestEventArgs = RecControl.InternalEventArgs.TransferRequestEventArgs;
 namespace RecControl.ViewModels
 {
     public class RecordingControlViewModel

@@ -16,7 +16,6 @@ using Ingest.Device;
 
 using Utility;
 
-using RpControl.RpConfig;
 
 using RecControl.MVVM;
 using RecControl.Models;
@@ -25,6 +24,7 @@ using RecControl.MVVM.Controls;
 using RecControl.InternalEventArgs;
 
 using LangResource;
+using TransferRequestEventArgs = RecControl.InternalEventArgs.TransferRequestEventArgs;
 
 namespace RecControl.ViewModels
 {

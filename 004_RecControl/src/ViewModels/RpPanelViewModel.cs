@@ -8,6 +8,7 @@ namespace RecControl.ViewModels
     using RecControl.Models;
     using RecControl.MVVM;
     using RecControl.Utilitys;
+    using Ingest.Core.Utility;
     using System;
     using System.Collections;
     using System.Collections.Concurrent;
@@ -17,6 +18,8 @@ namespace RecControl.ViewModels
     using System.Threading.Tasks;
     using System.Windows.Threading;
     using Utility;
+    using Utils = RecControl.Utilitys.Utils;
+    using ServerInfoEventArgs = Ingest.MWA.ServerInfoEventArgs;
 
     public class RpPanelViewModel : PanelViewModelBase<RpControlViewModel>, ISelectorViewModel
     {
@@ -284,7 +287,7 @@ namespace RecControl.ViewModels
 
                         NameRuleInfo normalRule;
                         CustomNameRuleInfo customRule;
-                        if (NamingRuleType.Normal.Equals(serverInfo.NamingRuleType) && serverInfo.NameRuleInfoDictionary.TryGetValue(rec.Number, out normalRule))
+                        if (NamingRuleType.F55.Equals(serverInfo.NamingRuleType) && serverInfo.NameRuleInfoDictionary.TryGetValue(rec.Number, out normalRule))
                         {
                             var fileName = Utils.CreateFileName(normalRule);
                             normalRule.ShotNo++;
@@ -295,7 +298,7 @@ namespace RecControl.ViewModels
                                 serverInfoList.Add(serverInfo);
                             }
                         }
-                        else if (NamingRuleType.Customized.Equals(serverInfo.NamingRuleType) && serverInfo.CustomNameRuleInfoDictionary.TryGetValue(rec.Number, out customRule))
+                        else if (NamingRuleType.Custom.Equals(serverInfo.NamingRuleType) && serverInfo.CustomNameRuleInfoDictionary.TryGetValue(rec.Number, out customRule))
                         {
                             var servermodel = ServerConnectionManager.GetInstance().GetServerModel(serverInfo.ServerId);
                             var fileName = NamingRulesMacroManager.Convert(customRule.RuleExpression, servermodel, serverInfo.CCUNo);
@@ -388,7 +391,7 @@ namespace RecControl.ViewModels
                 return;
             }
 
-            if (e.ClassType == ClassType.RecordingStatus)
+            if (e.ClassType == ClassType.Rp)
             {
                 Logger.WriteInfo("Rp Get IngestManagerStatusChanged by RecordingStatus. {0}, Status: {1}", Utils.CreatePortIdLog(targetPort.ServerId, targetPort.PortId), e.Status);
 
@@ -397,7 +400,7 @@ namespace RecControl.ViewModels
 
                 switch (e.Status)
                 {
-                    case StatusType.Stop:
+                    case StatusType.Ready:
                         targetPort.IsRecording = false;
                         targetPort.TimecodeVM.Hour = -1;
                         Task.Run(() =>
@@ -406,7 +409,7 @@ namespace RecControl.ViewModels
                             this.GetAllRemainingTimeAsync();
                         });
                         break;
-                    case StatusType.Rec:
+                    case StatusType.Capturing:
                         targetPort.IsRecording = true;
                         targetPort.RecButtonClickedTime = DateTime.MinValue;
                         if (!string.IsNullOrEmpty(targetPort.FilePath))
@@ -427,16 +430,16 @@ namespace RecControl.ViewModels
                         break;
                 }
             }
-            else if (e.ClassType == ClassType.SDIStatus)
+            else if (e.ClassType == ClassType.Sdi)
             {
                 Logger.WriteInfo("Rp Get IngestManagerStatusChanged by SDIStatus. {0}, Status: {1}", Utils.CreatePortIdLog(targetPort.ServerId, targetPort.PortId), e.Status);
                 targetPort.Signal = e.Status;
             }
-            else if (e.ClassType == ClassType.Server)
+            else if (e.ClassType == ClassType.System)
             {
                 switch (e.Status)
                 {
-                    case StatusType.Stop:
+                    case StatusType.Ready:
                         var args = new ServerRequestEventArgs(e.ServerId);
                         this.OnStatusInitialized(args);
                         break;
@@ -457,7 +460,7 @@ namespace RecControl.ViewModels
             }
             var targetTimecode = targetPort.TimecodeVM;
 
-            if (targetTimecode.TimecodeType.HasFlag(TimecodeTypes.Internal))
+            if (targetTimecode.TimecodeType.HasFlag(TimecodeTypes.FTC))
             {
                 if (targetPort.IsRecording)
                 {
@@ -486,7 +489,7 @@ namespace RecControl.ViewModels
 
             if (e.AudioList != null && e.AudioList.Any())
             {
-                if (e.ClassType == ClassType.RecordingStatus)
+                if (e.ClassType == ClassType.Rp)
                 {
                     rec.AudioList.Foreach(x => x.AudioValue = e.AudioList[x.AudioNumber]);
                 }

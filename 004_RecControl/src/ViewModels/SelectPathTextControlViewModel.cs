@@ -171,9 +171,9 @@ namespace RecControl.ViewModels
 			} else {
 				var model = ServerConnectionManager.GetInstance().GetIngestManager ().GetServerModel (this.ServerId);
 				switch (model) {
-					case ServerModel.UdxF5500:
-					case ServerModel.UdxF5700:
-					case ServerModel.UdxF5800:
+					case ServerModel.HDCU3500:
+					case ServerModel.HDCU5500:
+					case ServerModel.HDCU5000:
 						using (var dialogVM = new UrmFolderSelectDialogViewModel (ServerConnectionManager.GetInstance ().GetIngestManager (), this.ServerId)) {
 							dialogVM.Caption = XmlResources.GetXmlResources ().ApplicationTitle;
 							dialogVM.Message = XmlResources.GetXmlResources ().FolderSelectDialogMessageByAutoTransfer;

@@ -11,8 +11,8 @@ namespace RecControl.ViewModels
 		private static Dictionary<ServerModel, object> serverModelMap = 
 			new Dictionary<ServerModel, object>()
 			{
-				{ServerModel.NDU2, "PWS-4400/PWS-4500/BPU4800"},
-				{ServerModel.UdxF5800, "HDCU3500/HDCU5500"},
+				{ServerModel.PWS4400, "PWS-4400/PWS-4500/BPU4800"},
+				{ServerModel.HDCU3500, "HDCU3500/HDCU5500"},
 			};
 
 		public ServerModelViewModel()
@@ -35,7 +35,7 @@ namespace RecControl.ViewModels
 			foreach(ServerModel model in Enum.GetValues(typeof(ServerModel))){
 				if(ServerModelViewModel.serverModelMap.ContainsKey(model)){
 					// オプションが導入されているかチェック
-					if (model == ServerModel.UdxF5800 && !OptionLicenseUtils.InstalledOptions [0]) {
+					if (model == ServerModel.HDCU3500 && !OptionLicenseUtils.InstalledOptions [0]) {
 						continue;
 					}
 					list.Add(new ServerModelViewModel(model, ServerModelViewModel.serverModelMap[model]));

@@ -2,6 +2,7 @@ using LangResource;
 using RecControl.Behaviors;
 using RecControl.MVVM;
 using RecControl.Utilitys;
+using Ingest.Core.Utility;
 using System;
 using System.Windows;
 using System.Windows.Input;

@@ -23,6 +23,7 @@ namespace RecControl.ViewModels
     using RecControl.Utilitys;
     using RecControl.Views;
     using Utility;
+    using ServerInfoEventArgs = Ingest.MWA.ServerInfoEventArgs;
 
     public partial class SettingPaneViewModel : ViewModelBase, ISelectorViewModel
     {
@@ -773,7 +774,7 @@ namespace RecControl.ViewModels
         private void CreateDeviceFileAction()
         {
             Logger.WriteDebug("Clicked create device file button.");
-            using (var viewModel = new FolderSelectDialogViewModel(isFolderOnly: false, extension: ""))
+            using (var viewModel = new FolderSelectDialogViewModel(isFileVisible: false, visibleExtension: ""))
             {
                 viewModel.Caption = XmlResources.GetXmlResources().ApplicationTitle;
                 viewModel.Message = XmlResources.GetXmlResources().FolderSelectDialogMessageByAutoTransfer;
@@ -822,7 +823,7 @@ namespace RecControl.ViewModels
         private void AddOptionAction()
         {
             Logger.WriteDebug("Clicked add option button.");
-            using (var viewModel = new FolderSelectDialogViewModel(isFolderOnly: true, extension: @"\.dat$"))
+            using (var viewModel = new FolderSelectDialogViewModel(isFileVisible: true, visibleExtension: @"\.dat$"))
             {
                 viewModel.Caption = XmlResources.GetXmlResources().ApplicationTitle;
                 viewModel.Message = XmlResources.GetXmlResources().FolderSelectDialogMessageByImportServer;

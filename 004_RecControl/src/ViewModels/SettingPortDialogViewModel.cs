@@ -203,7 +203,7 @@ namespace RecControl.ViewModels
                 }
             }
 
-            if (NamingRuleType == NamingRuleType.F55Compatible)
+            if (NamingRuleType == NamingRuleType.F55)
             {
                 foreach (var nameRuleInfoPair in serverInfo.NameRuleInfoDictionary)
                 {
@@ -302,7 +302,7 @@ namespace RecControl.ViewModels
         {
             bool result = true;
             //ファイル命名規則
-            if (NamingRuleType == NamingRuleType.F55Compatible)
+            if (NamingRuleType == NamingRuleType.F55)
             {
                 result = CheckInputValueForNameRulesF55();
             }

@@ -124,7 +124,7 @@ namespace RecControl.ViewModels
         private int second = 0;
         private int frame = 0;
         private bool field = false;
-        private TimecodeTypes timecodeType = TimecodeTypes.SMPTENonDrop;
+        private TimecodeTypes timecodeType = TimecodeTypes.LTC;
         private JumpModeBuffer jumpModeTmpBuffer;
 
         private Command enterKeyCommand;

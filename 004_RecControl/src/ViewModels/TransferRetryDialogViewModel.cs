@@ -284,9 +284,9 @@ namespace RecControl.ViewModels
             switch (model)
             {
                 //CCU系の機器の場合
-                case Ingest.Device.ServerModel.CcuWrp400:
-                case Ingest.Device.ServerModel.CcuWrp450:
-                case Ingest.Device.ServerModel.NasForCCU:
+                case Ingest.Device.ServerModel.HDCU3500:
+                case Ingest.Device.ServerModel.HDCU5500:
+                case Ingest.Device.ServerModel.HDCU5000:
                     return this.CheckValidCCUTranserDestination(this.MainPathVM.PathContent);
                 default:
                     return this.CheckValidTranserDestination(this.MainPathVM.PathContent);
@@ -362,9 +362,9 @@ namespace RecControl.ViewModels
                     // MediaMessengerは除外します。
                     if (info.ServerId != int.Parse(this.serverId) &&
                         info.ServerModel != Ingest.Device.ServerModel.MediaMessenger3000 &&
-                        info.ServerModel != Ingest.Device.ServerModel.CcuWrp400 &&
-                        info.ServerModel != Ingest.Device.ServerModel.CcuWrp450 &&
-                        info.ServerModel != Ingest.Device.ServerModel.NasForCCU)
+                        info.ServerModel != Ingest.Device.ServerModel.HDCU3500 &&
+                        info.ServerModel != Ingest.Device.ServerModel.HDCU5500 &&
+                        info.ServerModel != Ingest.Device.ServerModel.HDCU5000)
                     {
                         // 以下の転送は禁止する（バグ1409対応）
                         // XDCAM to sTrip Servers(Pop - up to fails transfer.The output should be the problem message and the job should be handled through fail handling).

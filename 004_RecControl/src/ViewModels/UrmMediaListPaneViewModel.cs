@@ -1,5 +1,4 @@
 using Ingest;
-using Ingest.Monitoring;
 using LangResource;
 using RecControl.InternalEventArgs;
 using RecControl.Models;
@@ -42,7 +41,7 @@ namespace RecControl.ViewModels
                 if (this.UrmMediaTreeViewControlVM != null &&
                     this.UrmMediaTreeViewControlVM.SelectedItem != null)
                 {
-                    ExternalMediaType type = this.UrmMediaTreeViewControlVM.SelectedItem.IsNasItem ? ExternalMediaType.Nas : ExternalMediaType.Urm;
+                    ExternalMediaType type = this.UrmMediaTreeViewControlVM.SelectedItem.IsNasItem ? ExternalMediaType.NAS : ExternalMediaType.USB;
                     LastActionScheduler.GetInstance().PushTask(UrmMediaListControlViewModel.InitializeFileInfoCollectionKey,
                             () => this.UrmMediaListControlVM.InitializeFileInfoCollection(e.SelectedPath, type));
 
@@ -56,7 +55,7 @@ namespace RecControl.ViewModels
                 if (this.UrmMediaTreeViewControlVM != null &&
                     this.UrmMediaTreeViewControlVM.SelectedItem != null)
                 {
-                    ExternalMediaType type = this.UrmMediaTreeViewControlVM.SelectedItem.IsNasItem ? ExternalMediaType.Nas : ExternalMediaType.Urm;
+                    ExternalMediaType type = this.UrmMediaTreeViewControlVM.SelectedItem.IsNasItem ? ExternalMediaType.NAS : ExternalMediaType.USB;
                     LastActionScheduler.GetInstance().PushTask(UrmMediaListControlViewModel.InitializeFileInfoCollectionKey,
                             () => this.UrmMediaListControlVM.InitializeFileInfoCollection(e.SelectedPath, type));
                 }

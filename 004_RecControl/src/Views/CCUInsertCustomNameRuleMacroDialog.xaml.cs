@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using RecControl.ViewModels;
-using Utility.ModelTemplate;
 
 
 namespace RecControl.Views

@@ -19,6 +19,7 @@ namespace RecControl.Views
         private void OkButton_Click(object sender, RoutedEventArgs e)
         {
             Logger.WriteOperation("Clicked SettingServerDialog OK.");
+            (DataContext as SettingServerDialogViewModel).FtpPassword = FtpPassField.Password;
             string error = (DataContext as SettingServerDialogViewModel).CheckInputValue();
             if (error != null)
             {

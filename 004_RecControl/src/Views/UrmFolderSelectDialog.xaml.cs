@@ -1,6 +1,5 @@
 using ProUI.Controls;
 using RecControl.Models;
-using RecControl.Models.Jobs;
 using System.Windows;
 using System.Windows.Controls;
 using Utility;

@@ -8,7 +8,6 @@ using System.Windows.Threading;
 using Utility;
 
 using System.Windows.Input;
-using RecControl.Common;
 
 namespace RecControl.Views.Controls
 {

@@ -6,7 +6,6 @@ using System.Linq;
 
 using Ingest.Device;
 using LangResource;
-using RecControl.Common;
 using RecControl.Models;
 using Utility;
 using System;
@@ -68,7 +67,7 @@ namespace RecControl.Views.Controls
 			}
 
 			// ミラー=フォルダの場合、無効
-			if ((dataGrid.Items.Count == 1) && (serverList.FileInfoCollection.First().Type == FileInfoType.Folder))
+			if ((dataGrid.Items.Count == 1) && (serverList.FileInfoCollection.First().Type == FileInfoType.Directory))
 			{
 				e.Handled = true;
 				return;

@@ -1,4 +1,3 @@
-using RecControl.Common;
 using RecControl.Models;
 using RecControl.ViewModels;
 using System.Windows;

@@ -18,13 +18,13 @@ namespace RecControl.Views.Controls
         private void OnMouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
             var tvItem = sender as TreeViewItem;
-            var model = tvItem.Header as TreeViewModel;
+            var model = tvItem.Header as UrmMediaTreeViewItemViewModel;
         }
 
         private void OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             var tvItem = sender as TreeViewItem;
-            var model = tvItem.Header as TreeViewModel;
+            var model = tvItem.Header as UrmMediaTreeViewItemViewModel;
         }
 
         private void OnPreviewMouseWheel(object sender, MouseWheelEventArgs e)

@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Ingest;
+using Ingest.Device;
+using ms.ndcp.sim;
+using Xunit;
+
+namespace RecControl.Tests.DeviceJobs
+{
+    /// <summary>Recording on capturer and Rp ports, and the SDI inputs, as the recording panels use them.</summary>
+    [Collection(IngestHarness.Collection)]
+    public class DeviceRecordingTests : DeviceHarness
+    {
+        [Fact]
+        public async Task Capturer_RecordsAClipWithItsEvents_ThenTheClipIsListed_AndTimeRemains()
+        {
+            var (manager, server) = await ConnectPws();
+            int id = server.ServerId;
+            var capturing = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h,
+                e => e.ClassType == ClassType.Capturer && e.PortId == 1 && e.Status == StatusType.Capturing);
+            var path = Next<FilePathChangedEventArgs>(h => manager.FilePathChanged += h, e => e.PortId == 1 && e.Name == "clip010");
+            var timecode = Next<TimecodeChangedEventArgs>(h => manager.CurrentTimecodeChanged += h,
+                e => e.ClassType == ClassType.Capturer && e.PortId == 1 && (e.Second > 0 || e.Frame > 0));
+            var frames = Next<FrameCountChangedEventArgs>(h => manager.FrameCountChanged += h, e => e.PortId == 1 && e.FrameCount > 0);
+
+            manager.StartRecordingAsync(id, 1, "clip010");
+            await capturing;
+            await path;
+            await timecode;
+            await frames;
+
+            var stopped = Next<PortInfoEventArgs>(h => manager.StopRecordingCompleted += h);
+            var standby = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h,
+                e => e.ClassType == ClassType.Capturer && e.PortId == 1 && e.Status != StatusType.Capturing);
+            manager.StopRecordingAsync(id, 1);
+            Assert.Equal(1, (await stopped).PortId);
+            await standby;
+            Assert.Contains("clip010", await DeviceStorageTests.ClipNames(manager, id));
+
+            uint messageId = 0;
+            var remaining = Next<GetRemainingTimeCompletedEventArgs>(h => manager.GetRemainingTimeCompleted += h, e => e.MessageId == messageId);
+            messageId = manager.GetRemainingTimeAsync(id, new List<int> { 1 });
+            Assert.NotEqual(0u, messageId);
+            Assert.True((await remaining).RemaingTime > 0);
+        }
+
+        [Fact]
+        public async Task Rp_RecordsAClip()
+        {
+            var (manager, server) = await ConnectHdcu();
+            int id = server.ServerId;
+            Assert.Contains(1, manager.GetRpPortInfoDictionary(id).Keys);
+
+            var capturing = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h,
+                e => e.ClassType == ClassType.Rp && e.PortId == 1 && e.Status == StatusType.Capturing);
+            manager.StartRpRecordingAsync(id, 1, "rp001");
+            await capturing;
+
+            var stopped = Next<PortInfoEventArgs>(h => manager.StopRecordingCompleted += h);
+            manager.StartRpRecordingAsync(id, 1, "rp002");
+            await stopped;
+            Assert.Contains("rp001", await DeviceStorageTests.ClipNames(manager, id));
+        }
+
+        [Fact]
+        public async Task Sdi_StatusReadAndPushed()
+        {
+            var (manager, server) = await ConnectPws();
+
+            var locked = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h, e => e.ClassType == ClassType.Sdi && e.PortId == 1);
+            manager.GetSdiStatusAsync(server.ServerId);
+            Assert.Equal(StatusType.Locked, (await locked).Status);
+
+            var unlocked = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h, e => e.ClassType == ClassType.Sdi && e.PortId == 1);
+            PwsDevice.Find<SdiSim>().Change("Status", Wire.Status("UNLOCK"));
+            Assert.Equal(StatusType.Unlock, (await unlocked).Status);
+        }
+    }
+}

@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Ingest;
+using Ingest.Device;
+using ms.ndcp.sim;
+using Xunit;
+
+namespace RecControl.Tests.DeviceJobs
+{
+    /// <summary>The internal storage of a server: its sizes and clips, as the media list uses them.</summary>
+    [Collection(IngestHarness.Collection)]
+    public class DeviceStorageTests : DeviceHarness
+    {
+        const long Terabyte = 1L << 40;
+
+        [Fact]
+        public async Task Storage_SizesClipListClipInfoRenameAndDelete()
+        {
+            var storage = PwsDevice.Find<StorageSim>();
+            storage.AddClip("clip001", 300);
+            storage.AddClip("clip002", 30);
+            var (manager, server) = await ConnectPws();
+            int id = server.ServerId;
+
+            var property = Next<GetStoragePropertyCompletedEventArgs>(h => manager.GetStoragePropertyCompleted += h);
+            manager.GetStorageInfoAsync(id);
+            var sizes = await property;
+            Assert.Equal(Terabyte, sizes.Capacity);
+            Assert.Equal(Terabyte - 330 * 200000, sizes.AvailableSize);
+
+            Assert.Equal(new[] { "clip001", "clip002" }, await ClipNames(manager, id));
+
+            var info = Next<GetClipInfoCompletedEventArgs>(h => manager.GetClipInfoCompleted += h);
+            manager.GetClipInfoAsync(id, "clip001");
+            var clip = (await info).ClipList.Single();
+            Assert.Equal(("clip001", 300), (clip.Name, clip.Duration));
+
+            var renamed = Next<StorageInfoEventArgs>(h => manager.RenameCompleted += h);
+            manager.RenameAsync(id, "clip001", "clip003");
+            Assert.Null((await renamed).Exception);
+            Assert.Equal(new[] { "clip002", "clip003" }, await ClipNames(manager, id));
+
+            var deleted = Next<StorageInfoEventArgs>(h => manager.DeleteCompleted += h);
+            manager.DeleteAsync(id, "clip003");
+            Assert.Null((await deleted).Exception);
+            Assert.Equal(new[] { "clip002" }, await ClipNames(manager, id));
+            var available = Next<AvailableSizeChangedEventArgs>(h => manager.AvailableSizeChanged += h);
+            manager.GetStorageInfoAsync(id);
+            Assert.Equal(Terabyte - 30 * 200000, (await available).AvailableSize);
+        }
+
+        [Fact]
+        public async Task Rename_RefusedByTheDevice_ReportsItsError()
+        {
+            var storage = PwsDevice.Find<StorageSim>();
+            storage.AddClip("clip001", 30);
+            storage.AddClip("clip002", 30);
+            var (manager, server) = await ConnectPws();
+
+            var renamed = Next<StorageInfoEventArgs>(h => manager.RenameCompleted += h);
+            manager.RenameAsync(server.ServerId, "clip001", "clip002");
+            var error = (await renamed).Exception;
+
+            Assert.NotNull(error);
+            Assert.Equal(409, error.Code);
+            Assert.Equal(new[] { "clip001", "clip002" }, await ClipNames(manager, server.ServerId));
+        }
+
+        internal static async Task<IEnumerable<string>> ClipNames(IngestManager manager, int serverId)
+        {
+            var listed = Next<GetClipListCompletedEventArgs>(h => manager.GetClipListCompleted += h);
+            manager.GetClipListAsync(serverId);
+            // The PWS listing names each clip by its path on the storage.
+            return (await listed).ClipList.Select(x => x.Name.TrimStart('/')).OrderBy(x => x).ToList();
+        }
+    }
+}
