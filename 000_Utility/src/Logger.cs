@@ -131,7 +131,10 @@ namespace Utility
 
                 lock (lockObj)
                 {
-                    GetWriter(logName).WriteLine(line);
+                    StreamWriter writer = GetWriter(logName);
+                    // Other processes (a second program using Ingest) may append to the same file.
+                    writer.BaseStream.Seek(0, SeekOrigin.End);
+                    writer.WriteLine(line);
                 }
             }
             catch (Exception)

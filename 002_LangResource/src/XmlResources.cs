@@ -2908,7 +2908,7 @@ namespace LangResource
 		/// <summary>
 		/// リソースファイルからエラーコードに対応するメッセージを返します。
 		/// </summary>
-		public string MWARC0000100
+		public string MWARC00001000
 		{
 			get
 			{

@@ -44,7 +44,11 @@ namespace System.Windows.Interactivity
     {
         private readonly TriggerActionCollection actions = new TriggerActionCollection();
 
-        internal TriggerBase() : base(typeof(DependencyObject))
+        internal TriggerBase() : this(typeof(DependencyObject))
+        {
+        }
+
+        internal TriggerBase(Type associatedType) : base(associatedType)
         {
             // Makes the trigger the context of its actions, so their bindings find the element.
             OnFreezablePropertyChanged(null, actions);
@@ -70,6 +74,16 @@ namespace System.Windows.Interactivity
                 action.CallInvoke(parameter);
             }
         }
+    }
+
+    /// <summary>Base of a trigger that can be attached only to a T.</summary>
+    public abstract class TriggerBase<T> : TriggerBase where T : DependencyObject
+    {
+        protected TriggerBase() : base(typeof(T))
+        {
+        }
+
+        protected new T AssociatedObject => (T)base.AssociatedObject;
     }
 
     public sealed class TriggerCollection : AttachableCollection<TriggerBase>
@@ -135,7 +149,14 @@ namespace System.Windows.Interactivity
             sourceEvent = source.GetType().GetEvent(EventName);
             if (sourceEvent == null)
             {
-                throw new ArgumentException(source.GetType().Name + " has no event " + EventName + ".");
+                // Only a source that was set must have the event: while a bound SourceObject is
+                // still null (no DataContext yet) the element stands in and nothing is hooked.
+                if (SourceObject != null)
+                {
+                    throw new ArgumentException(source.GetType().Name + " has no event " + EventName + ".");
+                }
+                source = null;
+                return;
             }
             handler = Delegate.CreateDelegate(sourceEvent.EventHandlerType, this, OnEventMethod);
             sourceEvent.AddEventHandler(source, handler);

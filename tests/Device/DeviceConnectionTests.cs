@@ -69,5 +69,22 @@ namespace RecControl.Tests.DeviceJobs
             await disconnected;
             Assert.False(connected);
         }
+
+        [Fact]
+        public async Task Commands_ToAPortThatIsNotConnected_AreDroppedWithoutThrowing()
+        {
+            var (manager, server) = await ConnectPws();
+            var disconnected = Next<ServerInfoEventArgs>(h => manager.DisconnectCompleted += h);
+            manager.DisconnectAsync(server.ServerId);
+            await disconnected;
+
+            manager.StartRecordingAsync(server.ServerId, 1, "clip010");
+            manager.StartPlaybackAsync(server.ServerId, 1, 1f);
+            manager.StartRecordingAsync(server.ServerId + 1, 1, "clip010");
+            await Task.Delay(300);
+
+            Assert.False(PwsDevice.Find<CapturerSim>().Recording);
+            Assert.Empty(PwsDevice.Find<StorageSim>().Clips);
+        }
     }
 }

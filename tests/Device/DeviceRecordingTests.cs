@@ -37,11 +37,12 @@ namespace RecControl.Tests.DeviceJobs
             await standby;
             Assert.Contains("clip010", await DeviceStorageTests.ClipNames(manager, id));
 
-            uint messageId = 0;
-            var remaining = Next<GetRemainingTimeCompletedEventArgs>(h => manager.GetRemainingTimeCompleted += h, e => e.MessageId == messageId);
-            messageId = manager.GetRemainingTimeAsync(id, new List<int> { 1 });
+            var remaining = Next<GetRemainingTimeCompletedEventArgs>(h => manager.GetRemainingTimeCompleted += h);
+            uint messageId = manager.GetRemainingTimeAsync(id, new List<int> { 1 });
             Assert.NotEqual(0u, messageId);
-            Assert.True((await remaining).RemaingTime > 0);
+            var time = await remaining;
+            Assert.Equal(messageId, time.MessageId);
+            Assert.True(time.RemaingTime > 0);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
@@ -32,13 +33,14 @@ namespace RecControl.Tests
         /// <summary>The MWA stand-in's gateway providers: PWS-4400Gateway at this port, URMGateway at the next.</summary>
         protected const int GatewayPort = 9000;
 
-        protected static readonly TimeSpan Timeout = TimeSpan.FromSeconds(15);
+        protected static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
 
         protected readonly List<IDisposable> owned = new List<IDisposable>();
 
         public virtual void Dispose()
         {
-            owned.ForEach(x => x.Dispose());
+            // Last started first: the managers go before the MWA stand-in they talk to.
+            Enumerable.Reverse(owned).ToList().ForEach(x => x.Dispose());
         }
 
         protected MwaServer StartMwa(int stepMilliseconds = 1000)
@@ -161,6 +163,9 @@ namespace RecControl.Tests
         public override void Dispose()
         {
             base.Dispose();
+            // Leaves default devices behind for the next test.
+            ms.ndcp.sim.Gateway.Instance.Serve("127.0.0.1", GatewayPort, ms.ndcp.sim.Device.CreateDefault());
+            ms.ndcp.sim.Gateway.Instance.Serve("127.0.0.1", GatewayPort + 1, ms.ndcp.sim.Device.CreateDefault());
             Environment.SetEnvironmentVariable(KeyFileVariable, null);
         }
 

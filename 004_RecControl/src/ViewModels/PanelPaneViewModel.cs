@@ -281,11 +281,7 @@ namespace RecControl.ViewModels
             if (recInfo.NotAny() && playInfo.NotAny() && rpInfo.NotAny())
             {
                 Logger.WriteInfo("No port. serverId: {0}", serverId);
-                this.PortList.Remove(serverId);
-                if (oldPage != null)
-                {
-                    oldPage.Clear();
-                }
+                this.ReleasePorts(serverId, oldPage);
                 this.Show(serverId);
                 return;
             }
@@ -298,6 +294,8 @@ namespace RecControl.ViewModels
 
             if (isRefreshed || !isSame)
             {
+                this.ReleasePorts(serverId, oldPage);
+
                 var ports = new List<PortViewModelBase>();
                 int number = 1;
                 recInfo.Foreach(x => ports.Add(new RecordingControlViewModel(number++, serverId, x, this.ingestManager)));
@@ -306,12 +304,6 @@ namespace RecControl.ViewModels
                 number = 1;
                 rpInfo.Foreach(x => ports.Add(new RpControlViewModel(number++, serverId, x, this.ingestManager)));
                 this.PortList[serverId] = ports;
-
-                // 旧ポートを保持するページは作り直すため一旦空にする
-                if (oldPage != null)
-                {
-                    oldPage.Clear();
-                }
             }
 
             var pageToPorts = this.GetPageToServerPortList();
@@ -325,6 +317,27 @@ namespace RecControl.ViewModels
             }
 
             this.Show(serverId);
+        }
+
+        /// <summary>
+        /// サーバの旧ポートを破棄します。ページに載っていればページごと空にします（ページがポートを破棄する）。
+        /// </summary>
+        private void ReleasePorts(int serverId, PageViewModel page)
+        {
+            List<PortViewModelBase> oldPorts;
+            if (this.PortList.TryGetValue(serverId, out oldPorts))
+            {
+                this.PortList.Remove(serverId);
+                if (page == null)
+                {
+                    oldPorts.Foreach(x => x.Dispose());
+                }
+            }
+
+            if (page != null)
+            {
+                page.Clear();
+            }
         }
 
         private void OnIngestManagerTransferRequest(object sender, Ingest.Device.TransferRequestEventArgs e)

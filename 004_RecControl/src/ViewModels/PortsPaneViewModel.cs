@@ -473,11 +473,30 @@ namespace RecControl.ViewModels
         }
 
         /// <summary>
-        /// サーバごとの警告（未接続、外部ストレージ・NAS未マウント）を集めるクラス
+        /// サーバごとの警告（未接続、外部ストレージ・NAS未マウント）と、PCのローカルストレージの空き容量の警告を集めるクラス。
+        /// ローカルストレージの空きが下限を下回ると強制終了を開始する。
         /// </summary>
         public class WarningDatas : ViewModelBase
         {
+            /// <summary>
+            /// ローカルストレージの警告を出す空き容量（バイト）
+            /// </summary>
+            private static readonly long LocalStorageWarningSize = 1024L * 1024 * 1024;
+
+            /// <summary>
+            /// 強制終了する空き容量（バイト）
+            /// </summary>
+            private static readonly long LocalStorageErrorSize = 100L * 1024 * 1024;
+
+            private static readonly int LocalStoragePollingPeriod = 60 * 1000;
+
             private IngestManager ingestManager;
+
+            private PollingTimer localStorageTimer;
+
+            private bool isLocalStorageSmall;
+
+            private bool isForceCloseStarted;
 
             private readonly object warningLock = new object();
 
@@ -491,6 +510,10 @@ namespace RecControl.ViewModels
             {
                 this.ingestManager = ingestManager;
                 this.ingestManager.GetWarningCompleted += this.OnIngestManagerGetWarningCompleted;
+
+                this.localStorageTimer = new PollingTimer(LocalStoragePollingPeriod);
+                this.localStorageTimer.SetAction(this.CheckLocalStorage, 1);
+                this.localStorageTimer.Run();
             }
 
             /// <summary>
@@ -520,6 +543,11 @@ namespace RecControl.ViewModels
                 lock (this.warningLock)
                 {
                     var ret = new Dictionary<int, List<string>>();
+                    if (this.isLocalStorageSmall)
+                    {
+                        // PC自身の警告はサーバIDなしで返す
+                        ret[ServerInfo.UndefinedServerId] = new List<string> { XmlResources.GetXmlResources().LocalStorageCapacityIsSmallWarningMessage };
+                    }
                     foreach (var serverId in this.disconnectedServers)
                     {
                         ret[serverId] = new List<string> { XmlResources.GetXmlResources().ServerNotConnectedWarningMessage };
@@ -567,7 +595,45 @@ namespace RecControl.ViewModels
                 {
                     this.ingestManager.GetWarningCompleted -= this.OnIngestManagerGetWarningCompleted;
                 }
+                if (disposing && this.localStorageTimer != null)
+                {
+                    this.localStorageTimer.Dispose();
+                }
                 base.Dispose(disposing);
+            }
+
+            /// <summary>
+            /// アプリケーションのあるドライブの空き容量を確認します。
+            /// </summary>
+            private void CheckLocalStorage()
+            {
+                long freeSize;
+                try
+                {
+                    freeSize = new DriveInfo(Path.GetPathRoot(AppDomain.CurrentDomain.BaseDirectory)).AvailableFreeSpace;
+                }
+                catch (Exception ex)
+                {
+                    Logger.WriteWarn("Get local storage capacity failed. exception={0}", ex.Message);
+                    return;
+                }
+
+                bool isSmall = freeSize < LocalStorageWarningSize;
+                if (isSmall != this.isLocalStorageSmall)
+                {
+                    Logger.WriteInfo("Local storage free size: {0}", freeSize);
+                    lock (this.warningLock)
+                    {
+                        this.isLocalStorageSmall = isSmall;
+                    }
+                    this.OnWarningsChanged();
+                }
+
+                if (freeSize < LocalStorageErrorSize && !this.isForceCloseStarted)
+                {
+                    this.isForceCloseStarted = true;
+                    this.ExecuteUIThreadAction(this.ForceClose);
+                }
             }
 
             private void OnIngestManagerGetWarningCompleted(object sender, GetWarningCompletedEventArgs e)

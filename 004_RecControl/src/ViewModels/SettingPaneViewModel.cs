@@ -732,7 +732,8 @@ namespace RecControl.ViewModels
 
             Action<Message> callback = m =>
                                            {
-                                               var server2 = m.Response as ServerInfo;
+                                               // The confirm dialog answers true/false; the server is the one the message was raised for.
+                                               var server2 = m.Response as bool? == true ? m.Body as ServerInfo : null;
                                                if (server2 != null)
                                                {
                                                    this.IngestManager.DeleteServerInfoAsync(server2);

@@ -529,7 +529,7 @@ namespace RecControl.ViewModels
                 return errorMessage;
             }
 
-            string key = "Error_" + errorCode.Replace(".", string.Empty);
+            string key = errorCode.Replace(".", string.Empty);
 
             XmlResources xmlResources = XmlResources.GetXmlResources();
             System.Reflection.PropertyInfo pi = xmlResources.GetType().GetProperty(key);

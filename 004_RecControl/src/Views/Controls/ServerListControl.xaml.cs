@@ -67,7 +67,7 @@ namespace RecControl.Views.Controls
 			}
 
 			// ミラー=フォルダの場合、無効
-			if ((dataGrid.Items.Count == 1) && (serverList.FileInfoCollection.First().Type == FileInfoType.Directory))
+			if ((dataGrid.Items.Count == 1) && (serverList.FileInfoCollection.First().Type == FileSystemType.Directory))
 			{
 				e.Handled = true;
 				return;
