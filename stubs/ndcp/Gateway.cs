@@ -86,8 +86,11 @@ namespace ms.ndcp.sim
             return device;
         }
 
-        /// <summary>The device at address and port; a default device is made on first use.</summary>
-        public Device Find(string address, int port)
+        /// <summary>
+        /// The device at address and port; a default device is made on first use, of the kind that
+        /// connects: an HDCU (encrypted handshake) has no PWS4000Series object, a PWS no UrmSeries object.
+        /// </summary>
+        public Device Find(string address, int port, bool urm = false)
         {
             if (!IsLoopback(address))
                 return null;
@@ -95,7 +98,10 @@ namespace ms.ndcp.sim
             {
                 Device device;
                 if (!devices.TryGetValue(Key(address, port), out device))
+                {
                     devices[Key(address, port)] = device = Device.CreateDefault();
+                    device.Remove(urm ? device.Find<Pws4000SeriesSim>().Id : device.Find<UrmSeriesSim>().Id);
+                }
                 return device;
             }
         }
@@ -421,7 +427,7 @@ namespace ms.ndcp.sim
         {
             Client.Post(() =>
             {
-                Device d = Gateway.Instance.Find(address, port);
+                Device d = Gateway.Instance.Find(address, port, Inserted);
                 if (d == null || !d.Accepts(query))
                 {
                     Client.RaiseClient(ms.ndcp.ClientListener.OnDisconnected, this);

@@ -182,13 +182,20 @@ namespace RecControl.Behaviors
         }
 
         /// <summary>
-        /// fromVM is true when the view model asked to close, and only then is DialogResult set.
-        /// For a modal window this ends ShowDialog with that value.
+        /// fromVM is true when the view model asked to close. A modal window then gets DialogResult,
+        /// which ends ShowDialog with that value; a modeless window has none and is closed instead.
         /// </summary>
         protected void CloseAction(bool fromVM, bool result = false)
         {
             if (dialog != null)
             {
+                if (fromVM && !IsModal)
+                {
+                    var modeless = dialog;
+                    dialog = null;
+                    modeless.Close();
+                    return;
+                }
                 if (fromVM)
                 {
                     dialog.DialogResult = result;
