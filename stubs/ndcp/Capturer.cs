@@ -97,7 +97,7 @@ namespace ms.ndcp.sim
             Properties["CurrentTimecode"] = Wire.Timecode(0);
             Properties["Destination"] = Wire.FilePath("0", "");
             Properties["FrameCount"] = 0L;
-            Properties["Format"] = Wire.Transform("XAVC", 1920, 1080, "29.97");
+            Properties["Format"] = Wire.Transform("H264", 1920, 1080, "29.97");
             Properties["ProxyFileMode"] = "HD";
             Properties["GangList"] = new List<object>();
             Properties["AudioLevel"] = Wire.AudioLevel("dBFS", Enumerable.Repeat(-60.0, 8).ToArray());

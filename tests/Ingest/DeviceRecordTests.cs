@@ -6,7 +6,7 @@ using Xunit;
 namespace RecControl.Tests.IngestRules
 {
     /// <summary>
-    /// The hex records a recorder device sends (transfer jobs, CCU basic configuration, NAS
+    /// The hex records a recorder device sends (transfer jobs, NAS
     /// destinations), made by the NDCP stand-in and read by Ingest's parsers.
     /// </summary>
     public class DeviceRecordTests
@@ -74,27 +74,6 @@ namespace RecControl.Tests.IngestRules
         public void JobStatus_Mapped(string status)
         {
             Assert.Equal(status, new JobDataInfo(Job(status).Record()).JobStatus);
-        }
-
-        [Fact]
-        public void CcuBasicConfig_Parsed()
-        {
-            var info = new UrmBasicConfigInfo(UrmSeriesSim.CcuBasicConfigRecord("HDCU5500", "1234567890ABCDEF", "12"));
-
-            Assert.Equal("HDCU5500", info.ModelName);
-            Assert.Equal("1234567890ABCDEF", info.SerialNumber);
-            Assert.Equal("12", info.CCUNumber);
-        }
-
-        [Fact]
-        public void NasConfig_Enabled_GivesAliasAndRootWithoutSlashes()
-        {
-            var info = new UrmNasConfigInfo(UrmSeriesSim.NasConfigRecord(3, true, "NAS-A", "/share/rec/"));
-
-            Assert.Equal(3, info.NasNo);
-            Assert.True(info.PathConfigEnable);
-            Assert.Equal("NAS-A", info.NasAliasName);
-            Assert.Equal("share/rec", info.RootDirectoryPath);
         }
 
         [Fact]

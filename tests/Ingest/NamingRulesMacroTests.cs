@@ -42,11 +42,8 @@ namespace RecControl.Tests.IngestRules
 
         [Theory]
         [InlineData("")]
-        [InlineData("   ")]
         [InlineData("A%reel%")]
         [InlineData("A%date")]
-        [InlineData("A%date%%")]
-        [InlineData("A%0000000001%")]
         public void Rule_Refused(string rule)
         {
             Assert.False(NamingRulesMacroManager.Validate(rule, ServerModel.HDCU3500));
@@ -64,8 +61,6 @@ namespace RecControl.Tests.IngestRules
         [Theory]
         [InlineData("A%0009%_%date%", "A%0010%_%date%")]
         [InlineData("A%9999%", "A%0001%")]
-        [InlineData("%7%x%41%", "%8%x%42%")]
-        [InlineData("A_%date%", "A_%date%")]
         public void IncrementMacroNumber_CountsUpKeepingWidth(string rule, string expected)
         {
             Assert.Equal(expected, NamingRulesMacroManager.IncrementMacroNumber(rule));

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using ms.ndcp.sim;
 using NDCPWrapper;
 using NDCPWrapper.PWS4000Series;
@@ -13,42 +12,13 @@ using Xunit;
 namespace RecControl.Tests.NDCPWrapper
 {
     /// <summary>The storage, transferer and recorder-block objects against the simulated device.</summary>
-    public class DeviceObjectTests : IDisposable
+    public class DeviceObjectTests : DeviceConnectionFixture
     {
-        static int nextPort = 42000;
-        static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
-
-        readonly int port = Interlocked.Increment(ref nextPort);
-        readonly Device device = Device.CreateDefault();
-        readonly WSClient client = WSClient.CreateInstance();
         readonly WSConnection connection;
 
         public DeviceObjectTests()
         {
-            Gateway.Instance.Serve("127.0.0.1", port, device);
-            client.InitializeLister();
-            ManualResetEventSlim refreshed = new ManualResetEventSlim();
-            client.Refreshed += (s, e) => refreshed.Set();
-            connection = client.CreateConnection("127.0.0.1", port, "/ndcp", "");
-            connection.Connect();
-            Assert.True(refreshed.Wait(Wait));
-        }
-
-        public void Dispose()
-        {
-            client.Dispose();
-        }
-
-        static T Await<T>(Action<EventHandler<T>> subscribe, Action<EventHandler<T>> unsubscribe, Func<uint> request)
-        {
-            T received = default(T);
-            ManualResetEventSlim done = new ManualResetEventSlim();
-            EventHandler<T> handler = (s, e) => { received = e; done.Set(); };
-            subscribe(handler);
-            Assert.NotEqual(0u, request());
-            Assert.True(done.Wait(Wait));
-            unsubscribe(handler);
-            return received;
+            connection = Connect();
         }
 
         StorageObject Storage()
@@ -67,19 +37,18 @@ namespace RecControl.Tests.NDCPWrapper
 
         static List<string> ClipList(StorageObject storage)
         {
-            return Await<global::NDCPWrapper.Storage.GetClipListResponseReceivedEventArgs>(h => storage.GetClipListResponseReceived += h, h => storage.GetClipListResponseReceived -= h,
+            return Await<global::NDCPWrapper.Storage.GetClipListResponseReceivedEventArgs>(h => storage.GetClipListResponseReceived += h,
                 () => storage.GetClipList()).ClipList;
         }
 
         static ResponseReceivedEventArgs Rename(StorageObject storage, string clipName, string newClipName)
         {
-            return Await<ResponseReceivedEventArgs>(h => storage.RenameResponseReceived += h, h => storage.RenameResponseReceived -= h, () => storage.Rename(clipName, newClipName));
+            return Await<ResponseReceivedEventArgs>(h => storage.RenameResponseReceived += h, () => storage.Rename(clipName, newClipName));
         }
 
         static GetExternalClipListResponseReceivedEventArgs ExternalClipList(UrmSeriesObject urm, string path)
         {
-            return Await<GetExternalClipListResponseReceivedEventArgs>(h => urm.GetExternalClipListResponseReceived += h, h => urm.GetExternalClipListResponseReceived -= h,
-                () => urm.GetExternalClipList(path));
+            return Await<GetExternalClipListResponseReceivedEventArgs>(h => urm.GetExternalClipListResponseReceived += h, () => urm.GetExternalClipList(path));
         }
 
         [Fact]
@@ -90,10 +59,9 @@ namespace RecControl.Tests.NDCPWrapper
             StorageObject storage = Storage();
 
             Assert.Null(Rename(storage, "C0001", "C0003").Exception);
-            Assert.Null(Await<ResponseReceivedEventArgs>(h => storage.DeleteResponseReceived += h, h => storage.DeleteResponseReceived -= h, () => storage.Delete("C0002")).Exception);
+            Assert.Null(Await<ResponseReceivedEventArgs>(h => storage.DeleteResponseReceived += h, () => storage.Delete("C0002")).Exception);
             List<string> clips = ClipList(storage);
-            var info = Await<GetClipInfoResponseReceivedEventArgs>(h => storage.GetClipInfoResponseReceived += h, h => storage.GetClipInfoResponseReceived -= h,
-                () => storage.GetClipInfo("C0003"));
+            var info = Await<GetClipInfoResponseReceivedEventArgs>(h => storage.GetClipInfoResponseReceived += h, () => storage.GetClipInfo("C0003"));
 
             Assert.Equal(new[] { "C0003" }, clips);
             Assert.Equal("C0003", info.ClipInfo.ClipName);
@@ -120,15 +88,14 @@ namespace RecControl.Tests.NDCPWrapper
             StorageObject storage = Storage();
             UrmSeriesObject urm = Urm();
 
-            var mounted = Await<MountResponseReceivedEventArgs>(h => storage.MountResponseReceived += h, h => storage.MountResponseReceived -= h, () => storage.Mount("0"));
-            var folder = Await<NewFolderResponseReceivedEventArgs>(h => storage.NewFolderResponseReceived += h, h => storage.NewFolderResponseReceived -= h,
+            var mounted = Await<MountResponseReceivedEventArgs>(h => storage.MountResponseReceived += h, () => storage.Mount("0"));
+            var folder = Await<NewFolderResponseReceivedEventArgs>(h => storage.NewFolderResponseReceived += h,
                 () => storage.NewFolder("ExternalStorage1/CLIPS"));
             var root = ExternalClipList(urm, "");
             var filled = ExternalClipList(urm, "ExternalStorage1");
-            var formatted = Await<USBFormatResponseReceivedEventArgs>(h => storage.USBFormatResponseReceived += h, h => storage.USBFormatResponseReceived -= h,
-                () => storage.USBFormat("0"));
+            var formatted = Await<USBFormatResponseReceivedEventArgs>(h => storage.USBFormatResponseReceived += h, () => storage.USBFormat("0"));
             var emptied = ExternalClipList(urm, "ExternalStorage1");
-            var unmounted = Await<UnMountResponseReceivedEventArgs>(h => storage.UnMountResponseReceived += h, h => storage.UnMountResponseReceived -= h, () => storage.UnMount("0"));
+            var unmounted = Await<UnMountResponseReceivedEventArgs>(h => storage.UnMountResponseReceived += h, () => storage.UnMount("0"));
 
             Assert.Equal(("0", "ExternalStorage1/CLIPS", "0", "0"), (mounted.DeviceId, folder.Path, formatted.DeviceId, unmounted.DeviceId));
             Assert.Equal(new[] { "ExternalStorage1", "NAS1" }, root.ClipList.Select(l => l.Split(' ').Last()));
@@ -156,10 +123,10 @@ namespace RecControl.Tests.NDCPWrapper
             StorageObject storage = Storage();
             UrmSeriesObject urm = Urm();
             Func<GetWarningResponseReceivedEventArgs> warning = () => Await<GetWarningResponseReceivedEventArgs>(h => urm.GetWarningResponseReceived += h,
-                h => urm.GetWarningResponseReceived -= h, () => urm.GetWarning());
+                () => urm.GetWarning());
 
             var before = warning();
-            Await<MountResponseReceivedEventArgs>(h => storage.MountResponseReceived += h, h => storage.MountResponseReceived -= h, () => storage.Mount("1"));
+            Await<MountResponseReceivedEventArgs>(h => storage.MountResponseReceived += h, () => storage.Mount("1"));
             var after = warning();
 
             Assert.Equal((false, false, true, false, "NAS1", ""), (before.ExternalStorage1, before.ExternalStorage2, before.NasStorage1, before.NasStorage2, before.NasAliasName1, before.NasAliasName2));
@@ -173,10 +140,9 @@ namespace RecControl.Tests.NDCPWrapper
             long available = (long)device.Find<StorageSim>().Properties["AvailableSize"];
 
             var nas = Await<GetNasTransferDestPathConfigReceivedEventArgs>(h => urm.GetNasTransferDestPathConfigResponseReceived += h,
-                h => urm.GetNasTransferDestPathConfigResponseReceived -= h, () => urm.GetNasTransferDestPathConfig());
-            var ccu = Await<GetCcuBasicConfigReceivedEventArgs>(h => urm.GetCcuBasicConfigResponseReceived += h, h => urm.GetCcuBasicConfigResponseReceived -= h,
-                () => urm.GetCcuBasicConfig());
-            var time = Await<GetRemainingTimeReceivedEventArgs>(h => urm.GetRemainingTimeResponseReceived += h, h => urm.GetRemainingTimeResponseReceived -= h,
+                () => urm.GetNasTransferDestPathConfig());
+            var ccu = Await<GetCcuBasicConfigReceivedEventArgs>(h => urm.GetCcuBasicConfigResponseReceived += h, () => urm.GetCcuBasicConfig());
+            var time = Await<GetRemainingTimeReceivedEventArgs>(h => urm.GetRemainingTimeResponseReceived += h,
                 () => urm.GetRemainingTime(new List<string> { "capturer-1", "rp-1" }));
 
             Assert.Equal(UrmSeriesSim.NasConfigRecord(0, true, "NAS1", "/vol1/"), Assert.Single(nas.ConfigList));
@@ -191,8 +157,7 @@ namespace RecControl.Tests.NDCPWrapper
             PWS4000SeriesObject pws = connection.CreatePWS4000SeriesObject(device.Find<Pws4000SeriesSim>().Id);
             pws.InitializeListener();
 
-            var e = Await<global::NDCPWrapper.PWS4000Series.GetClipListResponseReceivedEventArgs>(h => pws.GetClipListResponseReceived += h,
-                h => pws.GetClipListResponseReceived -= h, () => pws.GetClipList());
+            var e = Await<global::NDCPWrapper.PWS4000Series.GetClipListResponseReceivedEventArgs>(h => pws.GetClipListResponseReceived += h, () => pws.GetClipList());
 
             string[] fields = Assert.Single(e.ClipList).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Equal(9, fields.Length);
@@ -206,11 +171,11 @@ namespace RecControl.Tests.NDCPWrapper
             TransfererObject transferer = connection.CreateTransfererObject(device.Find<TransfererSim>().Id);
             transferer.InitializeListener();
             Func<CancelTransferJobResponseReceivedEventArgs> cancel = () => Await<CancelTransferJobResponseReceivedEventArgs>(h => transferer.CancelTransferJobResponseReceived += h,
-                h => transferer.CancelTransferJobResponseReceived -= h, () => transferer.CancelTransferJob("job-1"));
+                () => transferer.CancelTransferJob("job-1"));
 
             var started = Await<RetrievePartialFileResponseReceivedEventArgs>(h => transferer.RetrievePartialFileResponseReceived += h,
-                h => transferer.RetrievePartialFileResponseReceived -= h, () => transferer.RetrievePartialFile("job-1", "C0001", "NAS1/vol1", false));
-            var job = Await<GetTransferJobResponseReceivedEventArgs>(h => transferer.GetTransferJobResponseReceived += h, h => transferer.GetTransferJobResponseReceived -= h,
+                () => transferer.RetrievePartialFile("job-1", "C0001", "NAS1/vol1", false));
+            var job = Await<GetTransferJobResponseReceivedEventArgs>(h => transferer.GetTransferJobResponseReceived += h,
                 () => transferer.GetTransferJob("job-1"));
             var cancelled = cancel();
             var again = cancel();
@@ -230,7 +195,7 @@ namespace RecControl.Tests.NDCPWrapper
             TransfererObject transferer = connection.CreateTransfererObject(device.Find<TransfererSim>().Id);
             transferer.InitializeListener();
 
-            var e = Await<GetTransferJobResponseReceivedEventArgs>(h => transferer.GetTransferJobResponseReceived += h, h => transferer.GetTransferJobResponseReceived -= h,
+            var e = Await<GetTransferJobResponseReceivedEventArgs>(h => transferer.GetTransferJobResponseReceived += h,
                 () => transferer.GetTransferJob("no-such-job"));
 
             Assert.Equal(404, e.Exception.Code);

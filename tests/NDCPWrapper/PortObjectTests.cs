@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Threading;
 using ms.ndcp.sim;
 using NDCPWrapper;
 using NDCPWrapper.Capturer;
@@ -14,42 +13,13 @@ using Xunit;
 namespace RecControl.Tests.NDCPWrapper
 {
     /// <summary>The recorder, player, Rp and SDI port objects against the simulated device.</summary>
-    public class PortObjectTests : IDisposable
+    public class PortObjectTests : DeviceConnectionFixture
     {
-        static int nextPort = 43000;
-        static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
-
-        readonly int port = Interlocked.Increment(ref nextPort);
-        readonly Device device = Device.CreateDefault();
-        readonly WSClient client = WSClient.CreateInstance();
         readonly WSConnection connection;
 
         public PortObjectTests()
         {
-            Gateway.Instance.Serve("127.0.0.1", port, device);
-            client.InitializeLister();
-            ManualResetEventSlim refreshed = new ManualResetEventSlim();
-            client.Refreshed += (s, e) => refreshed.Set();
-            connection = client.CreateConnection("127.0.0.1", port, "/ndcp", "");
-            connection.Connect();
-            Assert.True(refreshed.Wait(Wait));
-        }
-
-        public void Dispose()
-        {
-            client.Dispose();
-        }
-
-        static T Await<T>(Action<EventHandler<T>> subscribe, Action<EventHandler<T>> unsubscribe, Func<uint> request)
-        {
-            T received = default(T);
-            ManualResetEventSlim done = new ManualResetEventSlim();
-            EventHandler<T> handler = (s, e) => { received = e; done.Set(); };
-            subscribe(handler);
-            Assert.NotEqual(0u, request());
-            Assert.True(done.Wait(Wait));
-            unsubscribe(handler);
-            return received;
+            connection = Connect();
         }
 
         /// <summary>Subscribes the object; its change notifications arrive in the returned queue.</summary>
@@ -57,7 +27,7 @@ namespace RecControl.Tests.NDCPWrapper
         {
             BlockingCollection<Dictionary<string, object>> changes = new BlockingCollection<Dictionary<string, object>>();
             o.PropertyChangedNotifyReceived += (s, e) => changes.Add(e.Property);
-            Assert.Null(Await<ResponseReceivedEventArgs>(h => o.SubscribeResponseReceived += h, h => o.SubscribeResponseReceived -= h, () => o.Subscribe()).Exception);
+            Assert.Null(Await<ResponseReceivedEventArgs>(h => o.SubscribeResponseReceived += h, () => o.Subscribe()).Exception);
             return changes;
         }
 
@@ -91,12 +61,12 @@ namespace RecControl.Tests.NDCPWrapper
 
         static ResponseReceivedEventArgs Open(ClipPlayerObject player, string clipName)
         {
-            return Await<ResponseReceivedEventArgs>(h => player.OpenResponseReceived += h, h => player.OpenResponseReceived -= h, () => player.Open(new FilePath("0", clipName)));
+            return Await<ResponseReceivedEventArgs>(h => player.OpenResponseReceived += h, () => player.Open(new FilePath("0", clipName)));
         }
 
         static ResponseReceivedEventArgs Goto(ClipPlayerObject player, Func<uint> request)
         {
-            return Await<ResponseReceivedEventArgs>(h => player.GotoResponseReceived += h, h => player.GotoResponseReceived -= h, request);
+            return Await<ResponseReceivedEventArgs>(h => player.GotoResponseReceived += h, request);
         }
 
         [Fact]
@@ -106,12 +76,12 @@ namespace RecControl.Tests.NDCPWrapper
             capturer.InitializeListener();
             var changes = Subscribe(capturer);
 
-            ResponseReceivedEventArgs opened = Await<ResponseReceivedEventArgs>(h => capturer.OpenResponseReceived += h, h => capturer.OpenResponseReceived -= h,
+            ResponseReceivedEventArgs opened = Await<ResponseReceivedEventArgs>(h => capturer.OpenResponseReceived += h,
                 () => capturer.Open(new FilePath("0", "REC01"), "AUTOSTART"));
             Until<FilePath>(changes, "Destination", f => f.Name == "REC01");
             Until<Status>(changes, "Status", s => Is("CAPTURING", s));
             Dictionary<string, object> tick = Until<uint>(changes, "FrameCount", n => n >= 6);
-            ResponseReceivedEventArgs stopped = Await<ResponseReceivedEventArgs>(h => capturer.StopResponseReceived += h, h => capturer.StopResponseReceived -= h, () => capturer.Stop());
+            ResponseReceivedEventArgs stopped = Await<ResponseReceivedEventArgs>(h => capturer.StopResponseReceived += h, () => capturer.Stop());
             List<Dictionary<string, object>> ticks = new List<Dictionary<string, object>> { tick };
             Until<Status>(changes, "Status", s => Is("READY", s), ticks);
 
@@ -132,7 +102,7 @@ namespace RecControl.Tests.NDCPWrapper
             var changes = Subscribe(player);
             Assert.Null(Open(player, "CLIP01").Exception);
 
-            ResponseReceivedEventArgs played = Await<ResponseReceivedEventArgs>(h => player.PlayResponseReceived += h, h => player.PlayResponseReceived -= h, () => player.Play(2f));
+            ResponseReceivedEventArgs played = Await<ResponseReceivedEventArgs>(h => player.PlayResponseReceived += h, () => player.Play(2f));
             Assert.Equal(2f, Assert.IsType<float>(Until<float>(changes, "Speed", v => v != 0f)["Speed"]));
             Dictionary<string, object> moved = Until<int>(changes, "CurrentFrame", f => f > 0);
             Until<int>(changes, "CurrentFrame", f => f == 12);
@@ -153,13 +123,13 @@ namespace RecControl.Tests.NDCPWrapper
             var changes = Subscribe(player);
             Assert.Null(Open(player, "CLIP01").Exception);
 
-            ResponseReceivedEventArgs set = Await<ResponseReceivedEventArgs>(h => player.SetPropertyResponseReceived += h, h => player.SetPropertyResponseReceived -= h,
+            ResponseReceivedEventArgs set = Await<ResponseReceivedEventArgs>(h => player.SetPropertyResponseReceived += h,
                 () => player.SetProperty(new Dictionary<string, object> { { "Loop", true }, { "LoopRange", new LoopRange(new Mode("POSITION", "SOF"), new Mode("POSITION", "EOF")) } }));
             Dictionary<string, object> loop = Until<bool>(changes, "Loop", v => v);
-            Await<ResponseReceivedEventArgs>(h => player.PlayResponseReceived += h, h => player.PlayResponseReceived -= h, () => player.Play(4f));
+            Await<ResponseReceivedEventArgs>(h => player.PlayResponseReceived += h, () => player.Play(4f));
             Until<int>(changes, "CurrentFrame", f => f == 12);
             Until<int>(changes, "CurrentFrame", f => f == 0);
-            Await<ResponseReceivedEventArgs>(h => player.StopResponseReceived += h, h => player.StopResponseReceived -= h, () => player.Stop());
+            Await<ResponseReceivedEventArgs>(h => player.StopResponseReceived += h, () => player.Stop());
 
             Assert.Null(set.Exception);
             LoopRange range = Assert.IsType<LoopRange>(loop["LoopRange"]);
@@ -175,7 +145,7 @@ namespace RecControl.Tests.NDCPWrapper
             List<string> answers = new List<string>();
             player.StopResponseReceived += (s, e) => answers.Add("Stop" + e.Exception?.Code);
 
-            ResponseReceivedEventArgs step = Await<ResponseReceivedEventArgs>(h => player.StepResponseReceived += h, h => player.StepResponseReceived -= h, () => player.Stop());
+            ResponseReceivedEventArgs step = Await<ResponseReceivedEventArgs>(h => player.StepResponseReceived += h, () => player.Stop());
 
             Assert.Null(step.Exception);
             Assert.Equal(new[] { "Stop" }, answers);
@@ -212,7 +182,7 @@ namespace RecControl.Tests.NDCPWrapper
             rp.InitializeListener();
 
             ResponseReceivedEventArgs played = Open(player, "NOCLIP");
-            ResponseReceivedEventArgs changed = Await<ResponseReceivedEventArgs>(h => rp.OpenResponseReceived += h, h => rp.OpenResponseReceived -= h,
+            ResponseReceivedEventArgs changed = Await<ResponseReceivedEventArgs>(h => rp.OpenResponseReceived += h,
                 () => rp.Open(new FilePath("0", "NOCLIP"), "CHANGEPLAYBACK"));
 
             Assert.Equal(50001, played.Exception.Code);
@@ -228,7 +198,7 @@ namespace RecControl.Tests.NDCPWrapper
             rp.InitializeListener();
             var changes = Subscribe(rp);
 
-            ResponseReceivedEventArgs opened = Await<ResponseReceivedEventArgs>(h => rp.OpenResponseReceived += h, h => rp.OpenResponseReceived -= h,
+            ResponseReceivedEventArgs opened = Await<ResponseReceivedEventArgs>(h => rp.OpenResponseReceived += h,
                 () => rp.Open(new FilePath("0", "CLIP01"), "CHANGEPLAYBACK"));
             Until<Status>(changes, "Status", s => Is("PLAYING", s));
             Until<Timecode>(changes, "CurrentTimecode", t => t.Frame == 6);
@@ -245,7 +215,7 @@ namespace RecControl.Tests.NDCPWrapper
             sdi.InitializeListener();
             var changes = Subscribe(sdi);
 
-            Dictionary<string, object> held = Await<GetPropertyResponseReceivedEventArgs>(h => sdi.GetPropertyResponseReceived += h, h => sdi.GetPropertyResponseReceived -= h,
+            Dictionary<string, object> held = Await<GetPropertyResponseReceivedEventArgs>(h => sdi.GetPropertyResponseReceived += h,
                 () => sdi.GetProperty(new List<string> { "Status" })).Result[sdi.Id];
             sim.Change("Status", Wire.Status("UNLOCK"));
 

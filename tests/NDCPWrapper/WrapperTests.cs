@@ -14,46 +14,8 @@ using Xunit;
 
 namespace RecControl.Tests.NDCPWrapper
 {
-    public class WrapperTests : IDisposable
+    public class WrapperTests : DeviceConnectionFixture
     {
-        static int nextPort = 41000;
-        static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
-
-        readonly int port = Interlocked.Increment(ref nextPort);
-        readonly Device device = Device.CreateDefault();
-        readonly WSClient client = WSClient.CreateInstance();
-
-        public WrapperTests()
-        {
-            Gateway.Instance.Serve("127.0.0.1", port, device);
-            client.InitializeLister();
-        }
-
-        public void Dispose()
-        {
-            client.Dispose();
-        }
-
-        WSConnection Connect()
-        {
-            ManualResetEventSlim refreshed = new ManualResetEventSlim();
-            client.Refreshed += (s, e) => refreshed.Set();
-            WSConnection connection = client.CreateConnection("127.0.0.1", port, "/ndcp", "");
-            connection.Connect();
-            Assert.True(refreshed.Wait(Wait));
-            return connection;
-        }
-
-        static T Await<T>(Action<EventHandler<T>> subscribe, Func<uint> request)
-        {
-            T received = default(T);
-            ManualResetEventSlim done = new ManualResetEventSlim();
-            subscribe((s, e) => { if (!done.IsSet) received = e; done.Set(); });
-            Assert.NotEqual(0u, request());
-            Assert.True(done.Wait(Wait));
-            return received;
-        }
-
         [Fact]
         public void ConnectReportsConnectedThenRefreshedAndListsTheDeviceObjects()
         {

@@ -200,9 +200,7 @@ namespace RecControl.ViewModels
             {
                 this.CurrentDirectory = path;
                 this.SelectedFileInfoCollection.Clear();
-                var old = this.FileInfoCollection.ToList();
-                this.FileInfoCollection.Clear();
-                old.Foreach(x => x.Dispose());
+                ListControlHelper.ClearAndDispose(this.FileInfoCollection);
                 list.Foreach(x => this.FileInfoCollection.Add(x));
             });
         }
@@ -237,26 +235,12 @@ namespace RecControl.ViewModels
 
         public void ChangeSelection(object itemObj)
         {
-            var item = itemObj as FileInfoViewModel;
-            if (item == null)
-            {
-                return;
-            }
-
-            if (this.SelectedFileInfoCollection.Contains(item))
-            {
-                this.SelectedFileInfoCollection.Remove(item);
-            }
-            else
-            {
-                this.SelectedFileInfoCollection.Add(item);
-            }
+            ListControlHelper.ChangeSelection(this.SelectedFileInfoCollection, itemObj);
         }
 
         public void SetSelectedItems(IList items)
         {
-            this.SelectedFileInfoCollection.Clear();
-            items.OfType<FileInfoViewModel>().Foreach(x => this.SelectedFileInfoCollection.Add(x));
+            ListControlHelper.SetSelectedItems(this.SelectedFileInfoCollection, items);
         }
 
         #endregion

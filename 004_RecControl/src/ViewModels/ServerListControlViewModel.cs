@@ -365,26 +365,12 @@ namespace RecControl.ViewModels
 
         public void ChangeSelection(object itemObj)
         {
-            var item = itemObj as FileInfoViewModel;
-            if (item == null)
-            {
-                return;
-            }
-
-            if (this.SelectedFileInfoCollection.Contains(item))
-            {
-                this.SelectedFileInfoCollection.Remove(item);
-            }
-            else
-            {
-                this.SelectedFileInfoCollection.Add(item);
-            }
+            ListControlHelper.ChangeSelection(this.SelectedFileInfoCollection, itemObj);
         }
 
         public void SetSelectedItems(IList items)
         {
-            this.SelectedFileInfoCollection.Clear();
-            items.OfType<FileInfoViewModel>().Foreach(x => this.SelectedFileInfoCollection.Add(x));
+            ListControlHelper.SetSelectedItems(this.SelectedFileInfoCollection, items);
         }
 
         #endregion
@@ -455,15 +441,13 @@ namespace RecControl.ViewModels
                     var item = this.FindItem(clip.Name);
                     if (item == null)
                     {
-                        item = new FileInfoViewModel(clip.Type == FileInfoType.Directory ? FileSystemType.Directory : FileSystemType.File) { Name = clip.Name };
-                        this.FileInfoCollection.Add(item);
+                        this.FileInfoCollection.Add(ListControlHelper.CreateFileInfo(clip));
                         isAdded = true;
                     }
-
-                    item.ModificationTime = clip.ModificationTime;
-                    item.Size = clip.Size;
-                    item.Icon = clip.Type == FileInfoType.Directory ? IconType.Directory
-                        : (clip.Name.EndsWith(".mxf", StringComparison.OrdinalIgnoreCase) ? IconType.MXF : IconType.None);
+                    else
+                    {
+                        ListControlHelper.UpdateFileInfo(item, clip);
+                    }
                 }
 
                 if (beforeCount != this.FileInfoCollection.Count)

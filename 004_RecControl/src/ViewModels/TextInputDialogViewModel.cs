@@ -164,10 +164,17 @@ namespace RecControl.ViewModels
         /// <summary>
         /// OKボタンをクリックしたときの処理
         /// </summary>
-        private void OkAction()
+        protected virtual void OkAction()
         {
             Logger.WriteOperation("Clicked TextInputDialog OK. type: {0}, text: {1}", this.Type, this.InputText);
-            var checker = this.CreateChecker();
+            this.CloseIfValid(this.CreateChecker());
+        }
+
+        /// <summary>
+        /// 入力テキストがチェッカを通ればダイアログを閉じ、通らなければチェッカのメッセージを出す
+        /// </summary>
+        protected void CloseIfValid(NameChecker checker)
+        {
             if (!checker.IsValidName(this.InputText))
             {
                 this.ErrorMessage = checker.ErrorMessages.FirstOrDefault();

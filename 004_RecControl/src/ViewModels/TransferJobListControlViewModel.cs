@@ -163,25 +163,12 @@ namespace RecControl.ViewModels
 
         public void ChangeSelection(object itemObj)
         {
-            var item = itemObj as TransferJobListItemViewModel;
-            if (item == null)
-            {
-                return;
-            }
-            if (this.SelectedTransferJobInfoCollection.Contains(item))
-            {
-                this.SelectedTransferJobInfoCollection.Remove(item);
-            }
-            else
-            {
-                this.SelectedTransferJobInfoCollection.Add(item);
-            }
+            ListControlHelper.ChangeSelection(this.SelectedTransferJobInfoCollection, itemObj);
         }
 
         public void SetSelectedItems(IList items)
         {
-            this.SelectedTransferJobInfoCollection.Clear();
-            items.OfType<TransferJobListItemViewModel>().Foreach(x => this.SelectedTransferJobInfoCollection.Add(x));
+            ListControlHelper.SetSelectedItems(this.SelectedTransferJobInfoCollection, items);
         }
 
         #endregion

@@ -344,14 +344,7 @@ namespace RecControl.ViewModels
 
             var list = e.ClipList
                 .Where(x => x.Type == FileInfoType.Directory || x.Type == FileInfoType.File)
-                .Select(x => new FileInfoViewModel(x.Type == FileInfoType.Directory ? FileSystemType.Directory : FileSystemType.File)
-                {
-                    Name = x.Name,
-                    ModificationTime = x.ModificationTime,
-                    Size = x.Size,
-                    Icon = x.Type == FileInfoType.Directory ? IconType.Directory
-                        : (x.Name.EndsWith(".mxf", StringComparison.OrdinalIgnoreCase) ? IconType.MXF : IconType.None),
-                })
+                .Select(ListControlHelper.CreateFileInfo)
                 .ToList();
 
             this.ExecuteUIThreadAction(() =>
@@ -370,9 +363,7 @@ namespace RecControl.ViewModels
 
         private void ClearFileInfoCollection()
         {
-            var old = this.FileInfoCollection.ToList();
-            this.FileInfoCollection.Clear();
-            old.Foreach(x => x.Dispose());
+            ListControlHelper.ClearAndDispose(this.FileInfoCollection);
         }
 
         private void RefreshAction()
