@@ -89,6 +89,7 @@ namespace RecControl.ViewModels
             this.rpPanelVM = new RpPanelViewModel(ingestManager, isRegisterPage);
             this.rpPanelVM.IsLockedChanged += new EventHandler<InnerPropertyChangedEventArgs<bool>>(OnRpPanelVMIsLockedChanged);
             this.rpPanelVM.StatusInitialized += new EventHandler<ServerRequestEventArgs>(OnRpPanelVMStatusInitialized);
+            this.rpPanelVM.ErrorMessageNotifyRequest += new EventHandler<ErrorNotifyRequestEventArgs>(OnErrorMessageNotifyRequest);
             this.rpPanelVM.DialogOpenedOrClosed += new EventHandler<InnerPropertyChangedEventArgs<bool>>(this.OnDialogOpenedOrClosed);
         }
 
@@ -454,6 +455,7 @@ namespace RecControl.ViewModels
                 {
                     this.rpPanelVM.IsLockedChanged -= new EventHandler<InnerPropertyChangedEventArgs<bool>>(this.OnRpPanelVMIsLockedChanged);
                     this.rpPanelVM.StatusInitialized -= new EventHandler<ServerRequestEventArgs>(this.OnRpPanelVMStatusInitialized);
+                    this.rpPanelVM.ErrorMessageNotifyRequest -= new EventHandler<ErrorNotifyRequestEventArgs>(this.OnErrorMessageNotifyRequest);
                     this.rpPanelVM.Dispose();
                 }
 

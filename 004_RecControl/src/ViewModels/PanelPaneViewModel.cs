@@ -5,6 +5,7 @@ using System.Linq;
 using Ingest;
 using Utility;
 
+using RecControl.Behaviors;
 using RecControl.InternalEventArgs;
 using RecControl.MVVM;
 
@@ -39,6 +40,8 @@ namespace RecControl.ViewModels
 
         private int selectedServerId = Ingest.Data.ServerInfo.UndefinedServerId;
 
+        private Messenger errorMessenger;
+
         /// <summary>
         /// どのページにも属さない時に表示する空ページ
         /// </summary>
@@ -66,6 +69,7 @@ namespace RecControl.ViewModels
                 page.StatusInitialized += this.OnPageStatusInitialized;
                 page.DialogOpenedOrClosed += this.OnPageDialogOpenedOrClosed;
                 page.ClipOpenAndPlaybackRequest += this.OnPageClipOpenAndPlaybackRequest;
+                page.ErrorMessageNotifyRequest += this.OnPageErrorMessageNotifyRequest;
                 page.SwitchResponce(false);
                 this.PageList.Add(i, page);
             }
@@ -119,6 +123,14 @@ namespace RecControl.ViewModels
                     NotifyPropertyChanged("CurrentPage");
                 }
             }
+        }
+
+        /// <summary>
+        /// ポートからのエラー表示要求を画面に渡すメッセンジャー
+        /// </summary>
+        public Messenger ErrorMessenger
+        {
+            get { return this.errorMessenger ?? (this.errorMessenger = new Messenger()); }
         }
 
         /// <summary>
@@ -256,7 +268,11 @@ namespace RecControl.ViewModels
                     this.ingestManager.RecStopNotification -= this.OnIngestManagerRecStopNotification;
                 }
 
-                this.PageList.Values.Foreach(x => x.Dispose());
+                this.PageList.Values.Foreach(x =>
+                {
+                    x.ErrorMessageNotifyRequest -= this.OnPageErrorMessageNotifyRequest;
+                    x.Dispose();
+                });
                 this.PageList.Clear();
                 this.PortList.Clear();
                 this.dummyPage.Dispose();
@@ -386,6 +402,15 @@ namespace RecControl.ViewModels
         private void OnPageDialogOpenedOrClosed(object sender, InnerPropertyChangedEventArgs<bool> e)
         {
             this.DialogOpenedOrClosed?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// ポート（記録・再生・RP）のエラーメッセージを、エラーダイアログで表示します。
+        /// </summary>
+        private void OnPageErrorMessageNotifyRequest(object sender, ErrorNotifyRequestEventArgs e)
+        {
+            Logger.WriteInfo("ErrorMessageNotifyRequest {0}", e);
+            this.ExecuteUIThreadAction(() => this.ErrorMessenger.Raise(new Message(e.Message), m => { }));
         }
 
         /// <summary>

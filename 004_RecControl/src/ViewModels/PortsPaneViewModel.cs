@@ -113,9 +113,11 @@ namespace RecControl.ViewModels
                     var row = new ViewPort(serverId, port.Key, PortType.REC, MediaListDataType.File)
                     {
                         Name = string.Format(XmlResources.GetXmlResources().RecordingPortPrefix, number),
+                        Number = number,
                         FilePath = port.Value.FilePath,
                         PortStatus = port.Value.IsStarting ? PortStatusType.RECORDING : PortStatusType.NONE,
                     };
+                    row.TransferSettingChanged += this.OnViewPortTransferSettingChanged;
                     if (serverInfo != null)
                     {
                         row.SetTransferInfo(serverInfo, number);
@@ -151,6 +153,7 @@ namespace RecControl.ViewModels
                 int index = oldRows.Any() ? this.ViewPortCollection.IndexOf(oldRows.First()) : this.ViewPortCollection.Count;
                 oldRows.Foreach(x =>
                 {
+                    x.TransferSettingChanged -= this.OnViewPortTransferSettingChanged;
                     this.ViewPortCollection.Remove(x);
                     x.Dispose();
                 });
@@ -285,6 +288,31 @@ namespace RecControl.ViewModels
             this.MediaListMessenger.Raise(new Message(this), m => { });
         }
 
+        /// <summary>
+        /// 転送先確認ダイアログで確定した記録ポートの転送先を、サーバ情報の自動転送設定に書き込みます。
+        /// </summary>
+        private void OnViewPortTransferSettingChanged(object sender, EventArgs e)
+        {
+            var port = (ViewPort)sender;
+            var serverInfo = this.ingestManager.GetCachedServerInfoList().FirstOrDefault(x => x.ServerId == port.ServerId);
+            TransferInfo info;
+            if (serverInfo == null || serverInfo.TransferInfoDictionary == null || !serverInfo.TransferInfoDictionary.TryGetValue(port.Number, out info) || info == null)
+            {
+                return;
+            }
+
+            // 主系か副系に転送先があれば自動転送する（DestinationConfirmationDialogActionのTransferInfoと同じ判定）
+            port.IsAutoTransfer = !string.IsNullOrEmpty(port.MainTransferPath) || !string.IsNullOrEmpty(port.SubTransferPath);
+            info.AutoTransfer = port.IsAutoTransfer;
+            info.MainDestination = port.MainTransferPath;
+            info.MainBackupDestination = port.MainBackupTransferPath;
+            info.SubDestination = port.SubTransferPath;
+            info.SubBackupDestination = port.SubBackupTransferPath;
+
+            Logger.WriteInfo("TransferSettingChanged serverId: {0}, portId: {1}, AutoTransfer: {2}", port.ServerId, port.PortId, info.AutoTransfer);
+            this.ingestManager.UpdateServerInfoPortSettingAsync(serverInfo);
+        }
+
         private void OnIngestManagerGetClipListCompleted(object sender, GetClipListCompletedEventArgs e)
         {
             if (e == null || e.Exception != null || e.ClipList == null)
@@ -378,6 +406,7 @@ namespace RecControl.ViewModels
             private string subTransferPath;
             private string subBackupTransferPath;
             private bool isTransferBlink;
+            private Command<object> transferSettingCommand;
 
             public ViewPort(int serverId, int portId, PortType portType, MediaListDataType type)
             {
@@ -392,6 +421,24 @@ namespace RecControl.ViewModels
             public int PortId { get; private set; }
 
             public PortType PortType { get; private set; }
+
+            /// <summary>
+            /// 記録ポートの番号（サーバ情報の自動転送設定のキー）
+            /// </summary>
+            public int Number { get; set; }
+
+            /// <summary>
+            /// 転送先確認ダイアログで転送先が確定した時に起こるイベント
+            /// </summary>
+            public event EventHandler TransferSettingChanged;
+
+            /// <summary>
+            /// 転送先確認ダイアログの結果（確定でtrue、取消しでfalse）を受け取るコマンド
+            /// </summary>
+            public Command<object> TransferSettingCommand
+            {
+                get { return this.transferSettingCommand ?? (this.transferSettingCommand = new Command<object>(this.TransferSettingAction)); }
+            }
 
             /// <summary>
             /// 見出し行かポート行か
@@ -453,6 +500,15 @@ namespace RecControl.ViewModels
             {
                 get { return this.isTransferBlink; }
                 set { if (this.isTransferBlink != value) { this.isTransferBlink = value; NotifyPropertyChanged("IsTransferBlink"); } }
+            }
+
+            private void TransferSettingAction(object param)
+            {
+                // 取消し時はダイアログ側が転送先を元に戻すので、確定時だけ通知する
+                if (param is bool && (bool)param)
+                {
+                    this.TransferSettingChanged?.Invoke(this, EventArgs.Empty);
+                }
             }
 
             /// <summary>
