@@ -86,6 +86,13 @@ namespace ms.ndcp.sim
             return device;
         }
 
+        /// <summary>Drops the device at address and port; the next connection there makes a new one.</summary>
+        public void Forget(string address, int port)
+        {
+            lock (devices)
+                devices.Remove(Key(address, port));
+        }
+
         /// <summary>
         /// The device at address and port; a default device is made on first use, of the kind that
         /// connects: an HDCU (encrypted handshake) has no PWS4000Series object, a PWS no UrmSeries object.
@@ -402,6 +409,7 @@ namespace ms.ndcp.sim
         readonly int port;
         readonly string query;
         internal ms.ndcp.Connection* Native;
+        /// <summary>The gateway's answer to the encrypted (HDCU) handshake; null on a plain connection.</summary>
         internal byte[] EId;
         internal bool Inserted;
         Device device;
@@ -427,7 +435,7 @@ namespace ms.ndcp.sim
         {
             Client.Post(() =>
             {
-                Device d = Gateway.Instance.Find(address, port, Inserted);
+                Device d = Gateway.Instance.Find(address, port, EId != null);
                 if (d == null || !d.Accepts(query))
                 {
                     Client.RaiseClient(ms.ndcp.ClientListener.OnDisconnected, this);

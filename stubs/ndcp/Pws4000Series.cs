@@ -50,16 +50,16 @@ namespace ms.ndcp.sim
                 size, m, folder ? "drwx" : "-rw-", name);
         }
 
-        /// <summary>The listing line of one clip, named by its path in the given directory.</summary>
-        internal static string ListingLine(Dictionary<string, object> clip, string directory)
+        /// <summary>The listing line of one clip, named as the storage names it, so the name is taken back.</summary>
+        internal static string ListingLine(Dictionary<string, object> clip)
         {
-            return ListingLine(false, (long)clip["FileSize"], (Dictionary<string, object>)clip["ModifyDatetime"], directory + clip["ClipName"]);
+            return ListingLine(false, (long)clip["FileSize"], (Dictionary<string, object>)clip["ModifyDatetime"], (string)clip["ClipName"]);
         }
 
         internal Reply GetClipList()
         {
             StorageSim storage = Device.Find<StorageSim>();
-            IEnumerable<object> lines = storage == null ? Enumerable.Empty<object>() : storage.Clips.Values.Select(c => (object)ListingLine(c, "/"));
+            IEnumerable<object> lines = storage == null ? Enumerable.Empty<object>() : storage.Clips.Values.Select(c => (object)ListingLine(c));
             return Reply.Ok(("ClipList", Wire.List(lines)));
         }
 

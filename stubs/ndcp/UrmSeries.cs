@@ -94,7 +94,7 @@ namespace ms.ndcp.sim
         internal Reply GetClipList(string path)
         {
             StorageSim storage = Storage;
-            IEnumerable<object> lines = storage == null ? Enumerable.Empty<object>() : storage.Clips.Values.Select(c => (object)Pws4000SeriesSim.ListingLine(c, "/"));
+            IEnumerable<object> lines = storage == null ? Enumerable.Empty<object>() : storage.Clips.Values.Select(c => (object)Pws4000SeriesSim.ListingLine(c));
             return Reply.Ok(("ClipList", Wire.List(lines)));
         }
 

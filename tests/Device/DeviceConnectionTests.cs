@@ -20,25 +20,28 @@ namespace RecControl.Tests.DeviceJobs
         [Fact]
         public async Task Pws_ConnectsWithThePasswordOfTheModelItsPageNames_RefreshesAndDisconnects()
         {
-            // The device's login takes only the PWS-4500 password; the server is registered as a PWS-4400.
-            PwsDevice.Password = new PWS4500ServerDefine().Pw;
             int pagePort = FreePort();
             owned.Add(DevicePage.Start(pagePort, "PWS-4500"));
             var manager = await StartManager();
             var server = await Register(manager, "REC-1", ServerModel.PWS4400, "127.0.0.1:" + pagePort);
 
             await Connect(manager, server);
+            var device = GatewayDevice(GatewayPort);
             Assert.Equal(new[] { 1 }, manager.GetCapturerPortInfoDictionary(server.ServerId).Keys);
 
             var refreshed = Next<ServerInfoEventArgs>(h => manager.RefreshCompleted += h,
                 e => manager.GetCapturerPortInfoDictionary(server.ServerId).ContainsKey(2));
-            PwsDevice.Add(new CapturerSim("capturer-2", "2"));
+            device.Add(new CapturerSim("capturer-2", "2"));
             Assert.Equal(server.ServerId, (await refreshed).ServerId);
 
             var disconnected = Next<ServerInfoEventArgs>(h => manager.DisconnectCompleted += h);
             manager.DisconnectAsync(server.ServerId);
             Assert.Equal(server.ServerId, (await disconnected).ServerId);
             Assert.Empty(manager.GetCapturerPortInfoDictionary(server.ServerId));
+
+            // The device's login now takes only the PWS-4500 password; the server is registered as a PWS-4400.
+            device.Password = new PWS4500ServerDefine().Pw;
+            await Connect(await StartManager(), server);
         }
 
         [Fact]
@@ -73,7 +76,7 @@ namespace RecControl.Tests.DeviceJobs
         [Fact]
         public async Task Commands_ToAPortThatIsNotConnected_AreDroppedWithoutThrowing()
         {
-            var (manager, server) = await ConnectPws();
+            var (manager, server, device) = await ConnectPws();
             var disconnected = Next<ServerInfoEventArgs>(h => manager.DisconnectCompleted += h);
             manager.DisconnectAsync(server.ServerId);
             await disconnected;
@@ -83,8 +86,8 @@ namespace RecControl.Tests.DeviceJobs
             manager.StartRecordingAsync(server.ServerId + 1, 1, "clip010");
             await Task.Delay(300);
 
-            Assert.False(PwsDevice.Find<CapturerSim>().Recording);
-            Assert.Empty(PwsDevice.Find<StorageSim>().Clips);
+            Assert.False(device.Find<CapturerSim>().Recording);
+            Assert.Empty(device.Find<StorageSim>().Clips);
         }
     }
 }

@@ -14,15 +14,16 @@ namespace RecControl.Tests.DeviceJobs
         [Fact]
         public async Task ClipPlayer_OpenPlayCueStepLoopStopClose()
         {
-            PwsDevice.Find<StorageSim>().AddClip("clip001", 300);
-            var (manager, server) = await ConnectPws();
+            var (manager, server, device) = await ConnectPws();
             int id = server.ServerId;
+            device.Find<StorageSim>().AddClip("clip001.mxf", 300);
+            Assert.Equal(new[] { "clip001.mxf" }, await DeviceStorageTests.ClipNames(manager, id));
 
             var opened = Next<PortInfoEventArgs>(h => manager.OpenClipCompleted += h);
             var clip = Next<ClipInfoChangedEventArgs>(h => manager.ClipInfoChanged += h, e => e.PortId == 1);
-            manager.OpenClipAsync(id, 1, "0", "clip001");
+            manager.OpenClipAsync(id, 1, "0", "clip001.mxf");
             Assert.Null((await opened).Exception);
-            Assert.Equal(("clip001", 300), ((await clip).ClipName, (await clip).Duration));
+            Assert.Equal(("clip001.mxf", 300), ((await clip).ClipName, (await clip).Duration));
 
             var started = Next<PortInfoEventArgs>(h => manager.StartPlaybackCompleted += h);
             var speed = Next<SpeedChangedEventArgs>(h => manager.SpeedChanged += h, e => e.Speed == 2f);
@@ -57,7 +58,7 @@ namespace RecControl.Tests.DeviceJobs
             Assert.True((await loop).IsLoop);
             Assert.True(manager.EnableLoopRange(id));
             manager.SetLoopRangeAsync(id, 1, true);
-            await Eventually(() => PwsDevice.Find<ClipPlayerSim>().Properties["LoopRange"] != null);
+            await Eventually(() => device.Find<ClipPlayerSim>().Properties["LoopRange"] != null);
 
             var closed = Next<PortInfoEventArgs>(h => manager.CloseClipCompleted += h);
             var idle = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h, e => e.ClassType == ClassType.ClipPlayer && e.Status == StatusType.Idle);

@@ -14,7 +14,7 @@ namespace RecControl.Tests.DeviceJobs
         [Fact]
         public async Task Capturer_RecordsAClipWithItsEvents_ThenTheClipIsListed_AndTimeRemains()
         {
-            var (manager, server) = await ConnectPws();
+            var (manager, server, _) = await ConnectPws();
             int id = server.ServerId;
             var capturing = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h,
                 e => e.ClassType == ClassType.Capturer && e.PortId == 1 && e.Status == StatusType.Capturing);
@@ -48,7 +48,7 @@ namespace RecControl.Tests.DeviceJobs
         [Fact]
         public async Task Rp_RecordsAClip()
         {
-            var (manager, server) = await ConnectHdcu();
+            var (manager, server, _) = await ConnectHdcu();
             int id = server.ServerId;
             Assert.Contains(1, manager.GetRpPortInfoDictionary(id).Keys);
 
@@ -66,14 +66,14 @@ namespace RecControl.Tests.DeviceJobs
         [Fact]
         public async Task Sdi_StatusReadAndPushed()
         {
-            var (manager, server) = await ConnectPws();
+            var (manager, server, device) = await ConnectPws();
 
             var locked = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h, e => e.ClassType == ClassType.Sdi && e.PortId == 1);
             manager.GetSdiStatusAsync(server.ServerId);
             Assert.Equal(StatusType.Locked, (await locked).Status);
 
             var unlocked = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h, e => e.ClassType == ClassType.Sdi && e.PortId == 1);
-            PwsDevice.Find<SdiSim>().Change("Status", Wire.Status("UNLOCK"));
+            device.Find<SdiSim>().Change("Status", Wire.Status("UNLOCK"));
             Assert.Equal(StatusType.Unlock, (await unlocked).Status);
         }
     }

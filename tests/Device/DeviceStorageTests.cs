@@ -17,11 +17,11 @@ namespace RecControl.Tests.DeviceJobs
         [Fact]
         public async Task Storage_SizesClipListClipInfoRenameAndDelete()
         {
-            var storage = PwsDevice.Find<StorageSim>();
-            storage.AddClip("clip001", 300);
-            storage.AddClip("clip002", 30);
-            var (manager, server) = await ConnectPws();
+            var (manager, server, device) = await ConnectPws();
             int id = server.ServerId;
+            var storage = device.Find<StorageSim>();
+            storage.AddClip("clip001.mxf", 300);
+            storage.AddClip("clip002.mxf", 30);
 
             var property = Next<GetStoragePropertyCompletedEventArgs>(h => manager.GetStoragePropertyCompleted += h);
             manager.GetStorageInfoAsync(id);
@@ -29,22 +29,22 @@ namespace RecControl.Tests.DeviceJobs
             Assert.Equal(Terabyte, sizes.Capacity);
             Assert.Equal(Terabyte - 330 * 200000, sizes.AvailableSize);
 
-            Assert.Equal(new[] { "clip001", "clip002" }, await ClipNames(manager, id));
+            Assert.Equal(new[] { "clip001.mxf", "clip002.mxf" }, await ClipNames(manager, id));
 
             var info = Next<GetClipInfoCompletedEventArgs>(h => manager.GetClipInfoCompleted += h);
-            manager.GetClipInfoAsync(id, "clip001");
+            manager.GetClipInfoAsync(id, "clip001.mxf");
             var clip = (await info).ClipList.Single();
-            Assert.Equal(("clip001", 300), (clip.Name, clip.Duration));
+            Assert.Equal(("clip001.mxf", 300), (clip.Name, clip.Duration));
 
             var renamed = Next<StorageInfoEventArgs>(h => manager.RenameCompleted += h);
-            manager.RenameAsync(id, "clip001", "clip003");
+            manager.RenameAsync(id, "clip001.mxf", "clip003.mxf");
             Assert.Null((await renamed).Exception);
-            Assert.Equal(new[] { "clip002", "clip003" }, await ClipNames(manager, id));
+            Assert.Equal(new[] { "clip002.mxf", "clip003.mxf" }, await ClipNames(manager, id));
 
             var deleted = Next<StorageInfoEventArgs>(h => manager.DeleteCompleted += h);
-            manager.DeleteAsync(id, "clip003");
+            manager.DeleteAsync(id, "clip003.mxf");
             Assert.Null((await deleted).Exception);
-            Assert.Equal(new[] { "clip002" }, await ClipNames(manager, id));
+            Assert.Equal(new[] { "clip002.mxf" }, await ClipNames(manager, id));
             var available = Next<AvailableSizeChangedEventArgs>(h => manager.AvailableSizeChanged += h);
             manager.GetStorageInfoAsync(id);
             Assert.Equal(Terabyte - 30 * 200000, (await available).AvailableSize);
@@ -53,26 +53,26 @@ namespace RecControl.Tests.DeviceJobs
         [Fact]
         public async Task Rename_RefusedByTheDevice_ReportsItsError()
         {
-            var storage = PwsDevice.Find<StorageSim>();
-            storage.AddClip("clip001", 30);
-            storage.AddClip("clip002", 30);
-            var (manager, server) = await ConnectPws();
+            var (manager, server, device) = await ConnectPws();
+            var storage = device.Find<StorageSim>();
+            storage.AddClip("clip001.mxf", 30);
+            storage.AddClip("clip002.mxf", 30);
 
             var renamed = Next<StorageInfoEventArgs>(h => manager.RenameCompleted += h);
-            manager.RenameAsync(server.ServerId, "clip001", "clip002");
+            manager.RenameAsync(server.ServerId, "clip001.mxf", "clip002.mxf");
             var error = (await renamed).Exception;
 
             Assert.NotNull(error);
             Assert.Equal(409, error.Code);
-            Assert.Equal(new[] { "clip001", "clip002" }, await ClipNames(manager, server.ServerId));
+            Assert.Equal(new[] { "clip001.mxf", "clip002.mxf" }, await ClipNames(manager, server.ServerId));
         }
 
+        /// <summary>The clip names exactly as the server's clip list shows them.</summary>
         internal static async Task<IEnumerable<string>> ClipNames(IngestManager manager, int serverId)
         {
             var listed = Next<GetClipListCompletedEventArgs>(h => manager.GetClipListCompleted += h);
             manager.GetClipListAsync(serverId);
-            // The PWS listing names each clip by its path on the storage.
-            return (await listed).ClipList.Select(x => x.Name.TrimStart('/')).OrderBy(x => x).ToList();
+            return (await listed).ClipList.Select(x => x.Name).OrderBy(x => x).ToList();
         }
     }
 }

@@ -18,21 +18,22 @@ namespace RecControl.Tests.DeviceJobs
         [Fact]
         public async Task UrmTransfer_DeviceCopiesTheClip_AndMwaFollowsItToCompleted()
         {
-            UrmDevice.Find<StorageSim>().AddClip("clip001.mxf", 30);
-            var (manager, server) = await ConnectHdcu();
+            var (manager, server, urm) = await ConnectHdcu();
+            urm.Find<StorageSim>().AddClip("clip001.mxf", 30);
+            Assert.Equal(new[] { "clip001.mxf" }, await DeviceStorageTests.ClipNames(manager, server.ServerId));
 
             var registered = Next<RegisterTransferJobListCompletedEventArgs>(h => manager.RegisterTransferJobListCompleted += h);
             manager.RegisterTransferJobAsync(server.ServerId, "clip001.mxf", "NAS1/vol1", "");
             var id = (await registered).IdList["clip001.mxf"];
 
-            var device = UrmDevice.Find<TransfererSim>();
-            await Eventually(() => { lock (UrmDevice.Sync) return device.Jobs.ContainsKey(id); });
+            var device = urm.Find<TransfererSim>();
+            await Eventually(() => { lock (urm.Sync) return device.Jobs.ContainsKey(id); });
             await Eventually(() => manager.GetTransferJobList(server.ServerId, TransferStatus.Completed).Any(x => x.Id == id));
             var job = manager.GetTransferJobList().First(x => x.Id == id);
             Assert.Equal(100, job.Progress);
-            lock (UrmDevice.Sync) Assert.Equal(device.Jobs[id].TotalSize, job.TotalBytes);
-            var nas = UrmDevice.Find<StorageSim>().Media.Single(x => x.Name == "NAS1");
-            lock (UrmDevice.Sync) Assert.True(nas.Entries.ContainsKey("vol1/clip001.mxf"));
+            lock (urm.Sync) Assert.Equal(device.Jobs[id].TotalSize, job.TotalBytes);
+            var nas = urm.Find<StorageSim>().Media.Single(x => x.Name == "NAS1");
+            lock (urm.Sync) Assert.True(nas.Entries.ContainsKey("vol1/clip001.mxf"));
         }
     }
 }

@@ -16,7 +16,7 @@ namespace RecControl.Tests.DeviceJobs
         [Fact]
         public async Task ExternalMedia_WarningMountListNewFolderFormatUnMount()
         {
-            var (manager, server) = await ConnectHdcu();
+            var (manager, server, _) = await ConnectHdcu();
             int id = server.ServerId;
 
             var warning = await Warning(manager, id);
@@ -47,7 +47,7 @@ namespace RecControl.Tests.DeviceJobs
         [Fact]
         public async Task NasTransferDestPathConfig_ListsTheShares()
         {
-            var (manager, server) = await ConnectHdcu();
+            var (manager, server, _) = await ConnectHdcu();
 
             var read = Next<GetNasTransferDestPathConfigCompletedEventArgs>(h => manager.GetNasTransferDestPathConfigCompleted += h);
             manager.GetNasTransferDestPathConfigAsync(server.ServerId);
@@ -59,11 +59,15 @@ namespace RecControl.Tests.DeviceJobs
         [Fact]
         public async Task CcuBasicConfig_ReadAtConnect_UpdatesModelAndCcuNumber()
         {
-            var system = UrmDevice.Find<SystemSim>();
-            system.Properties["Product"] = new Dictionary<string, object> { { "Manufacturer", "Simulated" }, { "ModelName", "HDCU3500" }, { "SerialNumber", "1234567" } };
-            UrmDevice.Find<UrmSeriesSim>().CcuNumber = "7";
+            var (manager, server, urm) = await ConnectHdcu();
+            urm.Find<SystemSim>().Properties["Product"] = new Dictionary<string, object> { { "Manufacturer", "Simulated" }, { "ModelName", "HDCU3500" }, { "SerialNumber", "1234567" } };
+            urm.Find<UrmSeriesSim>().CcuNumber = "7";
+            var disconnected = Next<Ingest.Device.ServerInfoEventArgs>(h => manager.DisconnectCompleted += h);
+            manager.DisconnectAsync(server.ServerId);
+            await disconnected;
 
-            var (manager, server) = await ConnectHdcu();
+            manager = await StartManager();
+            await Connect(manager, server);
 
             await Eventually(() => manager.GetCachedServerInfoList().Any(x => x.ServerId == server.ServerId && x.CCUNo == "7"));
             Assert.Equal(ServerModel.HDCU3500, manager.GetCachedServerInfoList().Single(x => x.ServerId == server.ServerId).ServerModel);

@@ -134,22 +134,21 @@ namespace RecControl.Tests
     }
 
     /// <summary>
-    /// For the device jobs: the MWA stand-in, and a fresh default device behind each of its two
-    /// gateways; the HDCU handshake uses the public key of the key setting only where a test asks.
+    /// For the device jobs: the MWA stand-in, and its two gateways with no device behind them yet, so
+    /// each test meets the devices the gateway makes on first use; servers are registered under
+    /// their own loopback addresses. The HDCU handshake uses the public key of the key setting only
+    /// where a test asks.
     /// </summary>
     public abstract class DeviceHarness : IngestHarness
     {
         const string KeyFileVariable = "GATEWAY_PUBLIC_KEY_FILE";
 
-        protected readonly ms.ndcp.sim.Device PwsDevice = ms.ndcp.sim.Gateway.Instance.Serve("127.0.0.1", GatewayPort, ms.ndcp.sim.Device.CreateDefault());
-        protected readonly ms.ndcp.sim.Device UrmDevice = ms.ndcp.sim.Gateway.Instance.Serve("127.0.0.1", GatewayPort + 1, ms.ndcp.sim.Device.CreateDefault());
         protected readonly MwaServer Mwa;
 
         protected DeviceHarness()
         {
-            // Each model has its own series object: an HDCU has no PWS4000Series object, a PWS no UrmSeries object.
-            UrmDevice.Remove(UrmDevice.Find<ms.ndcp.sim.Pws4000SeriesSim>().Id);
-            PwsDevice.Remove(PwsDevice.Find<ms.ndcp.sim.UrmSeriesSim>().Id);
+            ms.ndcp.sim.Gateway.Instance.Forget("127.0.0.1", GatewayPort);
+            ms.ndcp.sim.Gateway.Instance.Forget("127.0.0.1", GatewayPort + 1);
             Environment.SetEnvironmentVariable(KeyFileVariable, null);
             Mwa = StartMwa(stepMilliseconds: 300);
         }
@@ -163,29 +162,32 @@ namespace RecControl.Tests
         public override void Dispose()
         {
             base.Dispose();
-            // Leaves default devices behind for the next test.
-            ms.ndcp.sim.Gateway.Instance.Serve("127.0.0.1", GatewayPort, ms.ndcp.sim.Device.CreateDefault());
-            ms.ndcp.sim.Gateway.Instance.Serve("127.0.0.1", GatewayPort + 1, ms.ndcp.sim.Device.CreateDefault());
             Environment.SetEnvironmentVariable(KeyFileVariable, null);
         }
 
-        /// <summary>A PWS server connected through its gateway.</summary>
-        protected async Task<(IngestManager, ServerInfo)> ConnectPws()
+        /// <summary>The device the gateway at this port made when a server connected through it.</summary>
+        protected static ms.ndcp.sim.Device GatewayDevice(int port)
         {
-            var manager = await StartManager();
-            var server = await Register(manager, "REC-1", ServerModel.PWS4400);
-            await Connect(manager, server);
-            return (manager, server);
+            return ms.ndcp.sim.Gateway.Instance.Find("127.0.0.1", port);
         }
 
-        /// <summary>An HDCU server connected through the encrypted handshake.</summary>
-        protected async Task<(IngestManager, ServerInfo)> ConnectHdcu()
+        /// <summary>A PWS server connected through its gateway, and the device the gateway made for it.</summary>
+        protected async Task<(IngestManager, ServerInfo, ms.ndcp.sim.Device)> ConnectPws()
+        {
+            var manager = await StartManager();
+            var server = await Register(manager, "REC-1", ServerModel.PWS4400, "127.0.0.2");
+            await Connect(manager, server);
+            return (manager, server, GatewayDevice(GatewayPort));
+        }
+
+        /// <summary>An HDCU server connected through the encrypted handshake, and the device the gateway made for it.</summary>
+        protected async Task<(IngestManager, ServerInfo, ms.ndcp.sim.Device)> ConnectHdcu()
         {
             UseStandInGatewayKey();
             var manager = await StartManager();
-            var server = await Register(manager, "CCU-1", ServerModel.HDCU5000);
+            var server = await Register(manager, "CCU-1", ServerModel.HDCU5000, "127.0.0.3");
             await Connect(manager, server);
-            return (manager, server);
+            return (manager, server, GatewayDevice(GatewayPort + 1));
         }
     }
 }

@@ -161,7 +161,7 @@ namespace RecControl.Tests.NDCPWrapper
 
             string[] fields = Assert.Single(e.ClipList).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Equal(9, fields.Length);
-            Assert.Equal(("6000000", "/C0001"), (fields[4], fields[8]));
+            Assert.Equal(("6000000", "C0001"), (fields[4], fields[8]));
         }
 
         [Fact]
