@@ -1,10 +1,12 @@
 /*
  * Stand-in for the native ms::ndcp::capturer object (types, listener slots, requests; recorder
  * ports of both the Capturer and the Rp class use it) and the simulated recorder behind it. Open
- * names the destination clip on a storage (mode "AUTOSTART" starts recording at once). While
+ * names the destination clip on a storage (mode "AUTOSTART" starts recording at once); the
+ * recorder writes an MXF file, so the clip and the port's Destination are "<name>.mxf". While
  * recording, the port's frame clock counts FrameCount and FileTimecode (the position in the clip)
  * and runs CurrentTimecode (the port's timecode generator, which runs only while recording), and
- * reports each tick to subscribers; Stop leaves the recorded clip on the destination storage.
+ * reports each tick to subscribers; Stop leaves the recorded clip on the destination storage and
+ * empties the Destination's name, as the port then has no file open.
  * Status words: IDLE (nothing opened yet), STANDBY (opened), CAPTURING, READY (stopped).
  */
 using System;
@@ -121,7 +123,7 @@ namespace ms.ndcp.sim
                 return Refuse(409, "recording");
             if (StorageOf(Device, filePath) == null)
                 return Refuse(404, "no such storage: " + filePath["Id"]);
-            Change("Destination", filePath);
+            Change("Destination", Wire.FilePath((string)filePath["Id"], filePath["Name"] + ".mxf"));
             return mode == "AUTOSTART" ? Start() : Changed("STANDBY");
         }
 
@@ -146,7 +148,7 @@ namespace ms.ndcp.sim
             Change(new Dictionary<string, object> { { "FrameCount", frames }, { "FileTimecode", Wire.Timecode(frames) }, { "CurrentTimecode", Wire.Timecode(generator) } });
         }
 
-        /// <summary>Ends a recording and leaves its clip on the destination storage.</summary>
+        /// <summary>Ends a recording, leaves its clip on the destination storage and closes the file.</summary>
         internal virtual Reply Stop()
         {
             if (!Recording)
@@ -155,6 +157,7 @@ namespace ms.ndcp.sim
             Clock.Stop();
             Dictionary<string, object> dest = (Dictionary<string, object>)Properties["Destination"];
             StorageOf(Device, dest)?.AddClip((string)dest["Name"], frames);
+            Change("Destination", Wire.FilePath((string)dest["Id"], ""));
             return Changed("READY");
         }
 

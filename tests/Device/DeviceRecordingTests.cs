@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Ingest;
 using Ingest.Device;
+using Ingest.MWA;
 using ms.ndcp.sim;
 using Xunit;
 
@@ -12,30 +14,36 @@ namespace RecControl.Tests.DeviceJobs
     public class DeviceRecordingTests : DeviceHarness
     {
         [Fact]
-        public async Task Capturer_RecordsAClipWithItsEvents_ThenTheClipIsListed_AndTimeRemains()
+        public async Task Capturer_RecordsAnMxfClip_ClosesItsFileAtStop_ThenTheClipIsListedAndTransferred_AndTimeRemains()
         {
             var (manager, server, _) = await ConnectPws();
             int id = server.ServerId;
             var capturing = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h,
                 e => e.ClassType == ClassType.Capturer && e.PortId == 1 && e.Status == StatusType.Capturing);
-            var path = Next<FilePathChangedEventArgs>(h => manager.FilePathChanged += h, e => e.PortId == 1 && e.Name == "clip010");
+            var path = Next<FilePathChangedEventArgs>(h => manager.FilePathChanged += h, e => e.PortId == 1 && e.Name == "Interview_01.mxf");
             var timecode = Next<TimecodeChangedEventArgs>(h => manager.CurrentTimecodeChanged += h,
                 e => e.ClassType == ClassType.Capturer && e.PortId == 1 && (e.Second > 0 || e.Frame > 0));
             var frames = Next<FrameCountChangedEventArgs>(h => manager.FrameCountChanged += h, e => e.PortId == 1 && e.FrameCount > 0);
 
-            manager.StartRecordingAsync(id, 1, "clip010");
+            manager.StartRecordingAsync(id, 1, "Interview_01");
             await capturing;
             await path;
             await timecode;
             await frames;
 
             var stopped = Next<PortInfoEventArgs>(h => manager.StopRecordingCompleted += h);
-            var standby = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h,
-                e => e.ClassType == ClassType.Capturer && e.PortId == 1 && e.Status != StatusType.Capturing);
+            // An empty file path is what resets the port's transfer flags in the recording panel.
+            var closed = Next<FilePathChangedEventArgs>(h => manager.FilePathChanged += h, e => e.PortId == 1 && e.Name == "");
             manager.StopRecordingAsync(id, 1);
             Assert.Equal(1, (await stopped).PortId);
-            await standby;
-            Assert.Contains("clip010", await DeviceStorageTests.ClipNames(manager, id));
+            await closed;
+            Assert.Equal(new[] { "Interview_01.mxf" }, await DeviceStorageTests.ClipNames(manager, id));
+
+            // The recording panel's auto-transfer registers the file path the port reported.
+            var registered = Next<RegisterTransferJobListCompletedEventArgs>(h => manager.RegisterTransferJobListCompleted += h);
+            manager.RegisterTransferJobAsync(id, (await path).Name, "/dst", "", false);
+            var job = (await registered).IdList["Interview_01.mxf"];
+            await Eventually(() => manager.GetTransferJobList(id, TransferStatus.Completed).Any(x => x.Id == job));
 
             var remaining = Next<GetRemainingTimeCompletedEventArgs>(h => manager.GetRemainingTimeCompleted += h);
             uint messageId = manager.GetRemainingTimeAsync(id, new List<int> { 1 });
@@ -60,7 +68,7 @@ namespace RecControl.Tests.DeviceJobs
             var stopped = Next<PortInfoEventArgs>(h => manager.StopRecordingCompleted += h);
             manager.StartRpRecordingAsync(id, 1, "rp002");
             await stopped;
-            Assert.Contains("rp001", await DeviceStorageTests.ClipNames(manager, id));
+            Assert.Contains("rp001.mxf", await DeviceStorageTests.ClipNames(manager, id));
         }
 
         [Fact]

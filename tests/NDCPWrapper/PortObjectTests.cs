@@ -78,7 +78,7 @@ namespace RecControl.Tests.NDCPWrapper
 
             ResponseReceivedEventArgs opened = Await<ResponseReceivedEventArgs>(h => capturer.OpenResponseReceived += h,
                 () => capturer.Open(new FilePath("0", "REC01"), "AUTOSTART"));
-            Until<FilePath>(changes, "Destination", f => f.Name == "REC01");
+            Until<FilePath>(changes, "Destination", f => f.Name == "REC01.mxf");
             Until<Status>(changes, "Status", s => Is("CAPTURING", s));
             Dictionary<string, object> tick = Until<uint>(changes, "FrameCount", n => n >= 6);
             ResponseReceivedEventArgs stopped = Await<ResponseReceivedEventArgs>(h => capturer.StopResponseReceived += h, () => capturer.Stop());
@@ -87,11 +87,12 @@ namespace RecControl.Tests.NDCPWrapper
 
             Assert.Null(opened.Exception);
             Assert.Null(stopped.Exception);
-            uint frames = (uint)ticks[ticks.Count - 1]["FrameCount"];
-            Timecode file = Assert.IsType<Timecode>(ticks[ticks.Count - 1]["FileTimecode"]);
+            Dictionary<string, object> last = ticks.FindLast(t => t.ContainsKey("FrameCount"));
+            uint frames = (uint)last["FrameCount"];
+            Timecode file = Assert.IsType<Timecode>(last["FileTimecode"]);
             Assert.Equal(frames, (uint)(file.Second * 30 + file.Frame));
-            Assert.IsType<Timecode>(ticks[ticks.Count - 1]["CurrentTimecode"]);
-            Assert.Equal((long)frames, device.Find<StorageSim>().Clips["REC01"]["Duration"]);
+            Assert.IsType<Timecode>(last["CurrentTimecode"]);
+            Assert.Equal((long)frames, device.Find<StorageSim>().Clips["REC01.mxf"]["Duration"]);
         }
 
         [Fact]

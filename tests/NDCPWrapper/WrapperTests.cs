@@ -116,7 +116,7 @@ namespace RecControl.Tests.NDCPWrapper
             PropertyChangedNotifyReceivedEventArgs e = Await<PropertyChangedNotifyReceivedEventArgs>(h => capturer.PropertyChangedNotifyReceived += h,
                 () => capturer.Open(new FilePath("0", "CLIP01"), "AUTOSTART"));
 
-            Assert.Equal("CLIP01", Assert.IsType<FilePath>(e.Property["Destination"]).Name);
+            Assert.Equal("CLIP01.mxf", Assert.IsType<FilePath>(e.Property["Destination"]).Name);
         }
 
         [Fact]
