@@ -4,8 +4,8 @@
  * not hold is refused with 50001); Play runs the frame clock at the given speed (within the Speed
  * capability), moving CurrentFrame and CurrentTimecode; at the end of the clip, or of the loop
  * range, the player wraps when Loop is set and otherwise stops there. Stop holds the current
- * frame, and the player then reports that it is on a still frame with a Step answer (frame steps
- * are made of a Stop). Goto seeks to a position (SOF, EOF, CURRENT), a timecode or a frame.
+ * frame; Step holds it and moves the given number of frames (back when negative), staying within
+ * the clip. Goto seeks to a position (SOF, EOF, CURRENT), a timecode or a frame.
  * Status words: IDLE (no clip), PAUSING (clip cued or still), PLAYING.
  */
 using System;
@@ -44,14 +44,8 @@ internal unsafe partial class Module1
     internal static uint ClipPlayerOpen(ms.ndcp.clipplayer.Object* o, Dictionary<string, object> filePath) => ClipPlayerRequest(o, ms.ndcp.clipplayer.ObjectListener.OnOpenResponse, p => p.Open(filePath));
     internal static uint ClipPlayerClose(ms.ndcp.clipplayer.Object* o) => ClipPlayerRequest(o, ms.ndcp.clipplayer.ObjectListener.OnCloseResponse, p => p.Close());
     internal static uint ClipPlayerPlay(ms.ndcp.clipplayer.Object* o, float speed) => ClipPlayerRequest(o, ms.ndcp.clipplayer.ObjectListener.OnPlayResponse, p => p.Play(speed));
-    /// <summary>Stop, then the player's Step answer for the still frame it holds.</summary>
-    internal static uint ClipPlayerStop(ms.ndcp.clipplayer.Object* o)
-    {
-        uint id = ClipPlayerRequest(o, ms.ndcp.clipplayer.ObjectListener.OnStopResponse, p => p.Stop());
-        if (id != 0u)
-            ClipPlayerRequest(o, ms.ndcp.clipplayer.ObjectListener.OnStepResponse, p => p.Still());
-        return id;
-    }
+    internal static uint ClipPlayerStop(ms.ndcp.clipplayer.Object* o) => ClipPlayerRequest(o, ms.ndcp.clipplayer.ObjectListener.OnStopResponse, p => p.Stop());
+    internal static uint ClipPlayerStep(ms.ndcp.clipplayer.Object* o, int step) => ClipPlayerRequest(o, ms.ndcp.clipplayer.ObjectListener.OnStepResponse, p => p.Step(step));
     internal static uint ClipPlayerGotoPosition(ms.ndcp.clipplayer.Object* o, string position) => ClipPlayerRequest(o, ms.ndcp.clipplayer.ObjectListener.OnGotoResponse, p => p.GotoPosition(position));
     internal static uint ClipPlayerGotoTimecode(ms.ndcp.clipplayer.Object* o, Dictionary<string, object> timecode) => ClipPlayerRequest(o, ms.ndcp.clipplayer.ObjectListener.OnGotoResponse, p => p.GotoTimecode(timecode));
     internal static uint ClipPlayerGotoFrame(ms.ndcp.clipplayer.Object* o, int frame) => ClipPlayerRequest(o, ms.ndcp.clipplayer.ObjectListener.OnGotoResponse, p => p.GotoFrame(frame));
@@ -137,10 +131,14 @@ namespace ms.ndcp.sim
             return Reply.Ok();
         }
 
-        /// <summary>The Step answer that follows a Stop: the player is on a still frame.</summary>
-        internal Reply Still()
+        /// <summary>Holds the current frame and moves by step frames, no further than the start or end of the clip.</summary>
+        internal Reply Step(int step)
         {
-            return Source == null ? Refuse(409, "no clip open") : Reply.Ok();
+            if (Source == null)
+                return Refuse(409, "no clip open");
+            Hold();
+            Seek(Math.Max(0L, Math.Min(Eof, (long)position + step)));
+            return Reply.Ok();
         }
 
         void Hold()

@@ -46,12 +46,8 @@ namespace RecControl.Tests.DeviceJobs
             Assert.Equal(45, await FrameAfter(manager, () => manager.CueupTimecodeAsync(id, 1, new Timecode(FrameMode.NDF, 0, 0, 1, 15, false)), 45));
             Assert.Equal(100, await FrameAfter(manager, () => manager.GotoFrameAsync(id, 1, 100), 100));
 
-            var stepped = Next<PortInfoEventArgs>(h => manager.StopPlaybackCompleted += h);
-            manager.StepNextFrameAsync(id, 1);
-            await stepped;
-            stepped = Next<PortInfoEventArgs>(h => manager.StopPlaybackCompleted += h);
-            manager.StepPreviousFrameAsync(id, 1);
-            await stepped;
+            Assert.Equal(101, await FrameAfter(manager, () => manager.StepNextFrameAsync(id, 1), 101));
+            Assert.Equal(100, await FrameAfter(manager, () => manager.StepPreviousFrameAsync(id, 1), 100));
 
             var loop = Next<LoopChangedEventArgs>(h => manager.LoopChanged += h, e => e.PortId == 1 && e.ClassType == ClassType.ClipPlayer);
             manager.SetLoopAsync(id, 1, true);

@@ -138,21 +138,6 @@ namespace RecControl.Tests.NDCPWrapper
         }
 
         [Fact]
-        public void StopIsAnsweredThenTheStillFrameIsReportedAsAStep()
-        {
-            device.Find<StorageSim>().AddClip("CLIP01", 12);
-            ClipPlayerObject player = Player();
-            Assert.Null(Open(player, "CLIP01").Exception);
-            List<string> answers = new List<string>();
-            player.StopResponseReceived += (s, e) => answers.Add("Stop" + e.Exception?.Code);
-
-            ResponseReceivedEventArgs step = Await<ResponseReceivedEventArgs>(h => player.StepResponseReceived += h, () => player.Stop());
-
-            Assert.Null(step.Exception);
-            Assert.Equal(new[] { "Stop" }, answers);
-        }
-
-        [Fact]
         public void GotoMovesToTheTimecodeFrameOrPositionAndRefusesAFrameOutsideTheClip()
         {
             device.Find<StorageSim>().AddClip("CLIP01", 60);

@@ -44,8 +44,7 @@ namespace Ingest.Device
         public event EventHandler<PortInfoEventArgs> StartPlaybackCompleted;
 
         /// <summary>
-        /// Raised for every Stop response without error, including the stops sent by the frame-step
-        /// methods.
+        /// Raised for every Stop response without error.
         /// </summary>
         public event EventHandler<PortInfoEventArgs> StopPlaybackCompleted;
 
@@ -286,7 +285,7 @@ namespace Ingest.Device
         }
 
         /// <summary>
-        /// Sets the shared isNextStepping flag and sends Stop rather than a step command;
+        /// Sets the shared isNextStepping flag and sends a Step of one frame forward;
         /// OnClipPlayerStep raises StepNextFrameCompleted when a Step response arrives while the
         /// flag is set.
         /// </summary>
@@ -295,21 +294,22 @@ namespace Ingest.Device
             Logger.WriteDebug("ServerId: {0}, portId: {1}", ServerId, portId);
             ClipPlayerObject player = GetClipPlayerObject(portId);
             isNextStepping = true;
-            Logger.WriteCommand("ClipPlayerObject.Stop(), ServerId: {0}, id: {1}, portId: {2}", ServerId, player.Id, portId);
-            player.Stop();
+            Logger.WriteCommand("ClipPlayerObject.Step(), ServerId: {0}, id: {1}, portId: {2}", ServerId, player.Id, portId);
+            player.Step(1);
         }
 
         /// <summary>
-        /// Works like StepNextFrameAsync but sets isPreviousStepping; OnClipPlayerStep checks the
-        /// next flag first, so with both set, one Step response completes only the next step.
+        /// Works like StepNextFrameAsync but sets isPreviousStepping and steps one frame back;
+        /// OnClipPlayerStep checks the next flag first, so with both set, one Step response
+        /// completes only the next step.
         /// </summary>
         public void StepPreviousFrameAsync(int portId)
         {
             Logger.WriteDebug("ServerId: {0}, portId: {1}", ServerId, portId);
             ClipPlayerObject player = GetClipPlayerObject(portId);
             isPreviousStepping = true;
-            Logger.WriteCommand("ClipPlayerObject.Stop(), ServerId: {0}, id: {1}, portId: {2}", ServerId, player.Id, portId);
-            player.Stop();
+            Logger.WriteCommand("ClipPlayerObject.Step(), ServerId: {0}, id: {1}, portId: {2}", ServerId, player.Id, portId);
+            player.Step(-1);
         }
 
         /// <summary>
@@ -576,9 +576,8 @@ namespace Ingest.Device
         }
 
         /// <summary>
-        /// Handles the Stop response, which also answers StepNextFrameAsync and
-        /// StepPreviousFrameAsync, so those raise StopPlaybackCompleted too. GetClipPlayerPortInfo
-        /// throws ArgumentOutOfRangeException when the port entry is gone.
+        /// Handles the Stop response. GetClipPlayerPortInfo throws ArgumentOutOfRangeException when
+        /// the port entry is gone.
         /// </summary>
         private void OnClipPlayerStop(object sender, ResponseReceivedEventArgs e)
         {

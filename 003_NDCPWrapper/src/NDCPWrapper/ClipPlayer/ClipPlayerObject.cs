@@ -1,8 +1,8 @@
 /*
- * Wraps a native clip player object: opening and closing a clip, play at a speed, stop, and seeking
- * to a position ("SOF"/"EOF"), a timecode or a frame, with one event for each kind of answer (all
- * seeks answer through GotoResponseReceived), plus the common Object members (Loop and LoopRange
- * are set through SetProperty). Disposal releases the listener and then the native object.
+ * Wraps a native clip player object: opening and closing a clip, play at a speed, stop, frame steps,
+ * and seeking to a position ("SOF"/"EOF"), a timecode or a frame, with one event for each kind of
+ * answer (all seeks answer through GotoResponseReceived), plus the common Object members (Loop and
+ * LoopRange are set through SetProperty). Disposal releases the listener and then the native object.
  */
 using ms.ndcp;
 namespace NDCPWrapper.ClipPlayer
@@ -76,6 +76,14 @@ namespace NDCPWrapper.ClipPlayer
         public uint Stop ()
         {
             return Module1.ClipPlayerStop (Native);
+        }
+
+        /// <summary>
+        /// Moves the given number of frames from the current one, backwards when negative.
+        /// </summary>
+        public uint Step (int step)
+        {
+            return Module1.ClipPlayerStep (Native, step);
         }
 
         public uint GotoPosition (string position)
