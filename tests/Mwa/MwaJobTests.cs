@@ -142,7 +142,7 @@ namespace RecControl.Tests.Mwa
         }
 
         [Fact]
-        public async Task TransferJob_CancelledByFileName()
+        public async Task TransferJob_CancelledWhileQueuedByFileName()
         {
             StartMwa(stepMilliseconds: 600000);
             var manager = await StartManager();
@@ -150,7 +150,8 @@ namespace RecControl.Tests.Mwa
             var keep = await RegisterTransferJob(manager, server, "clip001.mxf");
             var cancel = await RegisterTransferJob(manager, server, "clip002.mxf");
 
-            manager.CancelTransferJobAsync(server.ServerId, "clip002.mxf", "");
+            // As the server list's transfer stop does for a clip it shows as waiting.
+            manager.CancelTransferJobAsync(server.ServerId, "clip002.mxf", "Waiting");
 
             await Eventually(() => manager.GetTransferJobList(server.ServerId, TransferStatus.Cancelled).Any(x => x.Id == cancel));
             Assert.All(manager.GetTransferJobList().Where(x => x.Id == keep), x => Assert.Equal(TransferStatus.Queued, x.Status));
