@@ -184,7 +184,7 @@ namespace RecControl.ViewModels
             {
                 if (ServerConnectionManager.GetInstance().CurrentServerID == e.ServerId)
                 {
-                    this.OpenFailedMessenger.Raise();
+                    this.ExecuteUIThreadAction(() => this.OpenFailedMessenger.Raise(new Message(LangResource.XmlResources.GetXmlResources().FileLoadErrorMessage)));
                 }
 
                 return;
