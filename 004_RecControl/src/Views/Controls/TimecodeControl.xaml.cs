@@ -48,6 +48,8 @@ namespace RecControl.Views.Controls
 
 				//フォーカスを当てると、テキストボックスが編集可能になる。
 				System.Windows.Input.Keyboard.Focus(grid);
+				// Handled, so the enclosing list item does not take the focus back and end the entry.
+				e.Handled = true;
 			}
 		}
 		/// <summary>
