@@ -1238,6 +1238,25 @@ namespace Ingest
         }
 
         /// <summary>
+        /// StopRpRecordingAsync.
+        /// </summary>
+        /// <param name="serverId">SererID.</param>
+        /// <param name="portId">PortID.</param>
+        public void StopRpRecordingAsync(int serverId, int portId)
+        {
+            try
+            {
+                if (IsOutOfRange(serverId)) { throw new ArgumentOutOfRangeException("serverId", "Non-existent ID has been selected"); }
+
+                this.ingestServerList[serverId].StopRpRecordingAsync(portId);
+            }
+            catch (Exception e)
+            {
+                WriteLogIgnore(e);
+            }
+        }
+
+        /// <summary>
         /// GetClipListAsync.
         /// </summary>
         /// <param name="serverId">SererID.</param>

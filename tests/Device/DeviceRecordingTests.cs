@@ -64,6 +64,28 @@ namespace RecControl.Tests.DeviceJobs
         }
 
         [Fact]
+        public async Task Rp_StopEndsTheRecording_AndTheCapturerKeepsRecording()
+        {
+            var (manager, server) = await ConnectHdcu();
+            int id = server.ServerId;
+            var rpCapturing = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h,
+                e => e.ClassType == ClassType.Rp && e.PortId == 1 && e.Status == StatusType.Capturing);
+            var capturing = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h,
+                e => e.ClassType == ClassType.Capturer && e.PortId == 1 && e.Status == StatusType.Capturing);
+            manager.StartRpRecordingAsync(id, 1, "rp010");
+            manager.StartRecordingAsync(id, 1, "rec010");
+            await rpCapturing;
+            await capturing;
+
+            var rpReady = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h,
+                e => e.ClassType == ClassType.Rp && e.PortId == 1 && e.Status != StatusType.Capturing);
+            manager.StopRpRecordingAsync(id, 1);
+            Assert.Equal(StatusType.Ready, (await rpReady).Status);
+            Assert.Contains("rp010", await DeviceStorageTests.ClipNames(manager, id));
+            Assert.DoesNotContain("rec010", await DeviceStorageTests.ClipNames(manager, id));
+        }
+
+        [Fact]
         public async Task Sdi_StatusReadAndPushed()
         {
             var (manager, server) = await ConnectPws();

@@ -223,6 +223,19 @@ namespace Ingest.Device
             }
         }
 
+        /// <summary>
+        /// Sends Stop only; the successful response raises StopRecordingCompleted through OnRpStop,
+        /// and with no start pending nothing is reopened. An unknown port throws
+        /// ArgumentOutOfRangeException.
+        /// </summary>
+        public void StopRpRecordingAsync(int portId)
+        {
+            Logger.WriteDebug("ServerId: {0}, portId: {1}", ServerId, portId);
+            RpObject rp = GetRpObject(portId);
+            Logger.WriteCommand("RpObject.Stop(), ServerId: {0}, Id: {1}, portId: {2}", ServerId, rp.Id, portId);
+            rp.Stop();
+        }
+
         #endregion Public Methods
 
 

@@ -77,6 +77,7 @@ namespace RecControl.ViewModels
             Number = number;
 
             RecButton = new ButtonViewModel(RecAction);
+            StopButton = new ButtonViewModel(StopAction);
             TimecodeVM = new TimecodeViewModel(false);
 
             this.ingestManager = ingestManager;

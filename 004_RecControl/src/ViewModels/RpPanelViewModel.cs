@@ -89,6 +89,7 @@ namespace RecControl.ViewModels
             rpPortList.First().Value.OrderBy(x => x.PortId).OrderBy(x => x.PortId % 4).Foreach(x =>
             {
                 x.StartRequest += this.OnRecordingControlStartRequest;
+                x.StopRequest += this.OnRecordingControlStopRequest;
                 x.TransferSettingChanged += this.OnRecordingControlTransferSettingChanged;
                 x.ErrorMessageNotifyRequest += this.OnErrorMessageNotifyRequest;
                 x.DialogOpenedOrClosed += this.OnDialogOpenedOrClosed;
@@ -107,6 +108,7 @@ namespace RecControl.ViewModels
             this.PortCollection.Foreach(x=>
             {
                 x.StartRequest -= this.OnRecordingControlStartRequest;
+                x.StopRequest -= this.OnRecordingControlStopRequest;
                 x.TransferSettingChanged -= this.OnRecordingControlTransferSettingChanged;
                 x.ErrorMessageNotifyRequest -= this.OnErrorMessageNotifyRequest;
                 x.Dispose();
@@ -589,6 +591,16 @@ namespace RecControl.ViewModels
             }
 
             this.StartRecordingPort(new List<RpControlViewModel>() { targetPort });
+        }
+
+        private void OnRecordingControlStopRequest(object sender, RecordingRequestEventArgs e)
+        {
+            if (!this.ServerIdList.Contains(e.ServerId))
+            {
+                return;
+            }
+
+            this.IngestManager.StopRpRecordingAsync(e.ServerId, e.PortId);
         }
 
         private void OnRecordingControlTransferSettingChanged(object sender, PortRequestEventArgs e)
