@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using RecControl.ViewModels;
@@ -13,6 +14,11 @@ namespace RecControl.Views.Controls
 	/// </summary>
 	public partial class RecPanel : UserControl
 	{
+		/// <summary>
+		/// A port is chosen for Select REC by Ctrl+click only, so a plain press (REC/STOP included) leaves the choice as it is.
+		/// </summary>
+		public static readonly List<ModifierKeys> SelectModifierKeys = new List<ModifierKeys> { ModifierKeys.Control };
+
 		#region コンストラクタ
 		/// <summary>
 		/// コンストラクタ
