@@ -524,6 +524,12 @@ namespace LangResource
         //Unload
         [XmlElement("playBackControlUnload")]
         public string PlayBackControlUnload { get; set; }
+
+        [XmlElement("playBackControlPrevFrame")]
+        public string PlayBackControlPrevFrame { get; set; }
+
+        [XmlElement("playBackControlNextFrame")]
+        public string PlayBackControlNextFrame { get; set; }
         #endregion
 
         #region Destination confirm dialog

@@ -1462,6 +1462,28 @@ namespace LangResource
 		}
 
 		/// <summary>
+		/// リソースファイルから再生コントロールパネルの前フレームボタンのプロパティの値を取得して返します。
+		/// </summary>
+		public string PlayBackControlPrevFrame
+		{
+			get
+			{
+				return XmlResourceManager.GetInstance().GetXmlResourceInfo().PlayBackControlPrevFrame;
+			}
+		}
+
+		/// <summary>
+		/// リソースファイルから再生コントロールパネルの次フレームボタンのプロパティの値を取得して返します。
+		/// </summary>
+		public string PlayBackControlNextFrame
+		{
+			get
+			{
+				return XmlResourceManager.GetInstance().GetXmlResourceInfo().PlayBackControlNextFrame;
+			}
+		}
+
+		/// <summary>
 		/// リソースファイルから記録の文言のプロパティの値を取得して返します。
 		/// </summary>
 		public string PortControlControlRecText
