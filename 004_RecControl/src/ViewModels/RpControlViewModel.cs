@@ -918,6 +918,10 @@ namespace RecControl.ViewModels
 
         private void OnFilePathChanged(object sender, FilePathChangedEventArgs e)
         {
+            if (e.ServerId == this.ServerId && e.PortId == this.PortId)
+            {
+                this.FilePath = e.Name;
+            }
             if(e.ServerId == this.ServerId && e.PortId == this.PortId && this.IsSimulPlayMode == true && !string.IsNullOrEmpty(e.Name) && this.simulPlayRequested == false)
             {
                 this.simulPlayRequested = true;
