@@ -113,7 +113,7 @@ namespace RecControl.ViewModels
             // EULAファイル実行
             try
             {
-                Process.Start(eulaFilePath);
+                Process.Start(new ProcessStartInfo(System.IO.Path.Combine(AppContext.BaseDirectory, eulaFilePath)) { UseShellExecute = true });
             }
             catch (Exception e)
             {

@@ -183,7 +183,7 @@ namespace RecControl.ViewModels
             string filePath = XmlResources.GetXmlResources().HelpPath;
             Logger.WriteDebug("Help file full path : {0}", filePath);
             try {
-                System.Diagnostics.Process.Start(filePath);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(System.IO.Path.Combine(AppContext.BaseDirectory, filePath)) { UseShellExecute = true });
             }
             catch (Exception e) {
                 Logger.WriteError("Failed open HELP file job. FilePath : {0}, DetailMessage : {1}", filePath, e.Message);
