@@ -85,8 +85,9 @@ namespace RecControl.Models
                 lock (cancelFlagLockObj)
                 {
                     // If requests are still being issued, CancelAllTransferJob sees isStopProcess
-                    // afterwards and does this cleanup instead.
-                    if (isCancelRequestComplated)
+                    // afterwards and does this cleanup instead. With no timer left every job has
+                    // ended, and the all-cancelled report already closes the dialog.
+                    if (isCancelRequestComplated && checkJobTimer != null)
                     {
                         DisposeCheckJobTimer();
                         OnForceQuitRequestComplated();
