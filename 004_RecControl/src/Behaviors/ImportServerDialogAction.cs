@@ -8,6 +8,7 @@
 using System.Collections.ObjectModel;
 using System.Windows;
 using Ingest;
+using LangResource;
 using RecControl.MVVM;
 using RecControl.ViewModels;
 using RecControl.Views;
@@ -70,7 +71,9 @@ namespace RecControl.Behaviors
             // whatever ServerCollection holds at that moment.
             return new ImportServerDialogViewModel()
             {
-                ServerCollection = ServerCollection
+                ServerCollection = ServerCollection,
+                OkButtonContent = XmlResources.GetXmlResources().DialogOK,
+                CancelButtonContent = XmlResources.GetXmlResources().DialogCANCEL,
             };
         }
 
