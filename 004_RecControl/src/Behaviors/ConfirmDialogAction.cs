@@ -118,7 +118,7 @@ namespace RecControl.Behaviors
 				}
 				else
 				{
-					vm.Message = args.Message.Body as string;
+					vm.Message = args.Message.Body as string ?? Message;
 					bool? result = new ConfirmDialog
 						               {
 							               DataContext = vm,
