@@ -88,9 +88,9 @@ namespace RecControl.Views.Controls
 				int serverid = RecControl.Models.ServerConnectionManager.GetInstance().CurrentServerID;
 				Ingest.Device.ServerModel currentServerModel = RecControl.Models.ServerConnectionManager.GetInstance().GetServerModel(serverid);
 				string mppDstPath = serverList.urmDstPath;
-				if (currentServerModel == ServerModel.P2MK1
-					|| currentServerModel == ServerModel.P2MK2
-					|| currentServerModel == ServerModel.P2MK3)
+				if (currentServerModel == ServerModel.HDCU3500
+					|| currentServerModel == ServerModel.HDCU5000
+					|| currentServerModel == ServerModel.HDCU5500)
 				{
 					if (!String.IsNullOrEmpty(mppDstPath))
 					{
@@ -113,9 +113,9 @@ namespace RecControl.Views.Controls
 					});
 				}
 				Ingest.Device.ServerModel curm = RecControl.Models.ServerConnectionManager.GetInstance().CurrentServerModel;
-				if ((curm == ServerModel.P2MK2)
-					|| (curm == ServerModel.P2MK3)
-					|| (curm == ServerModel.P2MK1))
+				if ((curm == ServerModel.HDCU5000)
+					|| (curm == ServerModel.HDCU5500)
+					|| (curm == ServerModel.HDCU3500))
 				{
 					foreach (int portno in serverList.GetRPPortIdList())
 					{
