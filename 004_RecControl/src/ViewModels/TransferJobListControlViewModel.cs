@@ -42,6 +42,8 @@ namespace RecControl.ViewModels
         private Dictionary<string, TransferJobInfo> jobInfoDictionary = new Dictionary<string, TransferJobInfo>();
 
         private bool isLoading;
+        /// <summary>一覧を一度受け取ったかどうか（取得中の表示は初回の取得だけ）</summary>
+        private bool isLoaded;
         private Command refreshCommand;
         private Command transferCommand;
         private Command cancelTransferCommand;
@@ -82,7 +84,7 @@ namespace RecControl.ViewModels
         /// <summary>再転送ダイアログ（TransferRetryDialogAction）を開くメッセンジャー</summary>
         public Messenger TransferRetryMessenger { get; private set; }
 
-        /// <summary>一覧の取得中かどうか</summary>
+        /// <summary>初回の一覧の取得中かどうか</summary>
         public bool IsLoading
         {
             get { return this.isLoading; }
@@ -116,7 +118,10 @@ namespace RecControl.ViewModels
         /// </summary>
         public void Refresh()
         {
-            this.ExecuteUIThreadAction(() => this.IsLoading = true);
+            if (!this.isLoaded)
+            {
+                this.ExecuteUIThreadAction(() => this.IsLoading = true);
+            }
             this.ingestManager.GetTransferJobListAsync();
         }
 
@@ -208,6 +213,7 @@ namespace RecControl.ViewModels
                     return;
                 }
                 this.UpdateCollection(list);
+                this.isLoaded = true;
                 this.IsLoading = false;
                 this.Refreshed?.Invoke(this, EventArgs.Empty);
             });
