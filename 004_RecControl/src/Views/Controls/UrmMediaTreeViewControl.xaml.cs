@@ -27,6 +27,21 @@ namespace RecControl.Views.Controls
             var model = tvItem.Header as UrmMediaTreeViewItemViewModel;
         }
 
+        /// <summary>
+        /// 展開したノードがまだダミーの子しか持たない場合、子を読み込みます。
+        /// </summary>
+        private void OnTreeViewItemExpanded(object sender, RoutedEventArgs e)
+        {
+            var item = (sender as TreeViewItem)?.Header as UrmMediaTreeViewItemViewModel;
+            var vm = this.DataContext as UrmMediaTreeViewControlViewModel;
+            if (e.OriginalSource != sender || item == null || vm == null || !item.HasDummy)
+            {
+                return;
+            }
+            item.IsExpanded = true;
+            vm.Refresh(item);
+        }
+
         private void OnPreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
             e.Handled = true;
