@@ -15,6 +15,8 @@ using RecControl.Models.Checker;
 using RecControl.MVVM;
 using RecControl.Utilitys;
 
+using TransferStatusListChangedEventArgs = Ingest.MWA.TransferStatusListChangedEventArgs;
+
 namespace RecControl.ViewModels
 {
     /// <summary>
@@ -46,6 +48,9 @@ namespace RecControl.ViewModels
         private Command refreshCommand;
         private Command<FileInfoViewModel> itemDoubleClickCommand;
 
+        /// <summary>サーバごとの、PCのファイル（フルパス）への転送・PCからの取得の状態</summary>
+        private Dictionary<int, Dictionary<string, TransferStatus>> mediaStatuses = new Dictionary<int, Dictionary<string, TransferStatus>>();
+
         #endregion
 
         #region Constructor
@@ -55,6 +60,7 @@ namespace RecControl.ViewModels
             this.ingestManager = ingestManager;
             this.FileInfoCollection = new ObservableCollection<FileInfoViewModel>();
             this.SelectedFileInfoCollection = new ObservableCollection<FileInfoViewModel>();
+            this.ingestManager.TransferStatusListChanged += this.OnIngestManagerTransferStatusListChanged;
         }
 
         #endregion
@@ -202,6 +208,7 @@ namespace RecControl.ViewModels
                 this.SelectedFileInfoCollection.Clear();
                 ListControlHelper.ClearAndDispose(this.FileInfoCollection);
                 list.Foreach(x => this.FileInfoCollection.Add(x));
+                this.UpdateTransferStatus();
             });
         }
 
@@ -249,6 +256,11 @@ namespace RecControl.ViewModels
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && this.ingestManager != null)
+            {
+                this.ingestManager.TransferStatusListChanged -= this.OnIngestManagerTransferStatusListChanged;
+            }
+
             if (disposing && this.FileInfoCollection != null)
             {
                 this.FileInfoCollection.Foreach(x => x.Dispose());
@@ -447,6 +459,84 @@ namespace RecControl.ViewModels
             var path = Path.Combine(this.CurrentDirectory, item.Name);
             Logger.WriteOperation("DoubleClicked folder: {0}", path);
             this.ItemDoubleClicked?.Invoke(this, new SelectedMediaChangedEventArg(path));
+        }
+
+        /// <summary>
+        /// サーバの転送状態一覧から、PCのファイルの状態を一覧に反映します。表示中のフォルダへの転送が終わったときは、一覧を読み直します。
+        /// </summary>
+        private void OnIngestManagerTransferStatusListChanged(object sender, TransferStatusListChangedEventArgs e)
+        {
+            if (e == null || e.TransferStatusList == null)
+            {
+                return;
+            }
+
+            var statuses = new Dictionary<string, TransferStatus>(StringComparer.OrdinalIgnoreCase);
+            foreach (var pair in TransferHelper.MergeMediaStatus(e.TransferStatusList).Where(x => !string.IsNullOrEmpty(x.Key)))
+            {
+                TransferStatus current;
+                var key = ToPathKey(pair.Key);
+                if (!statuses.TryGetValue(key, out current) || current == TransferStatus.None)
+                {
+                    statuses[key] = pair.Value;
+                }
+            }
+
+            this.ExecuteUIThreadAction(() =>
+            {
+                Dictionary<string, TransferStatus> old;
+                this.mediaStatuses.TryGetValue(e.ServerId, out old);
+                this.mediaStatuses[e.ServerId] = statuses;
+
+                var directory = this.CurrentDirectory;
+                if (string.IsNullOrEmpty(directory))
+                {
+                    return;
+                }
+
+                // 転送が終わった（状態がなくなった）ファイルが表示中のフォルダにあれば、一覧を読み直す
+                var prefix = ToPathKey(directory) + "\\";
+                TransferStatus before;
+                bool isArrived = old != null && statuses.Any(x => x.Value == TransferStatus.None
+                    && x.Key.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) && x.Key.IndexOf('\\', prefix.Length) < 0
+                    && (!old.TryGetValue(x.Key, out before) || before != TransferStatus.None));
+                if (isArrived)
+                {
+                    LastActionScheduler.GetInstance().PushTask(InitializeFileInfoCollectionKey, () => this.InitializeFileInfoCollection(directory));
+                }
+                else
+                {
+                    this.UpdateTransferStatus();
+                }
+            });
+        }
+
+        /// <summary>
+        /// 表示中のファイルに、いずれかのサーバで進行中・失敗の転送状態を設定します。
+        /// </summary>
+        private void UpdateTransferStatus()
+        {
+            if (string.IsNullOrEmpty(this.CurrentDirectory))
+            {
+                return;
+            }
+
+            var prefix = ToPathKey(this.CurrentDirectory) + "\\";
+            foreach (var item in this.FileInfoCollection)
+            {
+                var key = prefix + item.Name;
+                item.TransferStatus = this.mediaStatuses.Values
+                    .Select(x => { TransferStatus status; return x.TryGetValue(key, out status) ? status : TransferStatus.None; })
+                    .FirstOrDefault(x => x != TransferStatus.None);
+            }
+        }
+
+        /// <summary>
+        /// 転送状態のパス（区切りは \ と / が混在する）を比べられる形にします。
+        /// </summary>
+        private static string ToPathKey(string path)
+        {
+            return path.Replace('/', '\\').TrimEnd('\\');
         }
 
         private void OnRefreshed(string path)
