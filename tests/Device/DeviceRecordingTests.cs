@@ -74,7 +74,7 @@ namespace RecControl.Tests.DeviceJobs
         [Fact]
         public async Task Rp_StopEndsTheRecording_AndTheCapturerKeepsRecording()
         {
-            var (manager, server) = await ConnectHdcu();
+            var (manager, server, _) = await ConnectHdcu();
             int id = server.ServerId;
             var rpCapturing = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h,
                 e => e.ClassType == ClassType.Rp && e.PortId == 1 && e.Status == StatusType.Capturing);
@@ -89,8 +89,8 @@ namespace RecControl.Tests.DeviceJobs
                 e => e.ClassType == ClassType.Rp && e.PortId == 1 && e.Status != StatusType.Capturing);
             manager.StopRpRecordingAsync(id, 1);
             Assert.Equal(StatusType.Ready, (await rpReady).Status);
-            Assert.Contains("rp010", await DeviceStorageTests.ClipNames(manager, id));
-            Assert.DoesNotContain("rec010", await DeviceStorageTests.ClipNames(manager, id));
+            Assert.Contains("rp010.mxf", await DeviceStorageTests.ClipNames(manager, id));
+            Assert.DoesNotContain("rec010.mxf", await DeviceStorageTests.ClipNames(manager, id));
         }
 
         [Fact]
