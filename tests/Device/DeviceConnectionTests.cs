@@ -41,7 +41,7 @@ namespace RecControl.Tests.DeviceJobs
 
             // The device's login now takes only the PWS-4500 password; the server is registered as a PWS-4400.
             device.Password = new PWS4500ServerDefine().Pw;
-            await Connect(await StartManager(), server);
+            await Connect(manager, server);
         }
 
         [Fact]

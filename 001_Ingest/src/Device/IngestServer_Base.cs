@@ -684,6 +684,7 @@ namespace Ingest.Device
             DeleteAllStorageObject();
             DeleteAllTransferObject();
             DeleteAllSdiObject();
+            sdiPortInfoDictionary.Clear();
             DeleteAllSystemObject();
             if (Connection != null)
             {
