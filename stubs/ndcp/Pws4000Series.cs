@@ -63,14 +63,14 @@ namespace ms.ndcp.sim
             return Reply.Ok(("ClipList", Wire.List(lines)));
         }
 
-        /// <summary>Recording time left, in seconds, on the storage the given ports record to.</summary>
+        /// <summary>Recording time left, in minutes (as the recording panels show it), on the storage the given ports record to.</summary>
         internal Reply GetRemainingTime(List<string> objectIds)
         {
             StorageSim storage = Device.Find<StorageSim>();
             if (storage == null)
                 return Refuse(40002, "no storage");
             long bytesPerSecond = 200000L * 30 * Math.Max(1, objectIds.Count);
-            return Reply.Ok(("RemainingTime", (long)storage.Properties["AvailableSize"] / bytesPerSecond));
+            return Reply.Ok(("RemainingTime", (long)storage.Properties["AvailableSize"] / bytesPerSecond / 60));
         }
     }
 }

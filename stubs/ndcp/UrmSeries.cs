@@ -153,7 +153,7 @@ namespace ms.ndcp.sim
             if (storage == null)
                 return Refuse(40002, "no storage");
             long bytesPerSecond = 200000L * 30 * Math.Max(1, objectIds.Count);
-            return Reply.Ok(("RemainingTime", (long)storage.Properties["AvailableSize"] / bytesPerSecond));
+            return Reply.Ok(("RemainingTime", (long)storage.Properties["AvailableSize"] / bytesPerSecond / 60));
         }
     }
 }
