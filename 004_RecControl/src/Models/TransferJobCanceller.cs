@@ -127,13 +127,14 @@ namespace RecControl.Models
             {
                 isCancelRequestComplated = true;
                 OnAllTransferCancelRequestComplated(cancelJobIdList.Count);
-            }
 
-            // Handles a stop that arrived while the requests were still going out.
-            if (isStopProcess)
-            {
-                DisposeCheckJobTimer();
-                OnForceQuitRequestComplated();
+                // Handles a stop that arrived while the requests were still going out, unless
+                // StopCancelProcess or the last timer tick has already released the timer.
+                if (isStopProcess && checkJobTimer != null)
+                {
+                    DisposeCheckJobTimer();
+                    OnForceQuitRequestComplated();
+                }
             }
         }
 
