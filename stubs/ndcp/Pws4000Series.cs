@@ -69,8 +69,14 @@ namespace ms.ndcp.sim
             StorageSim storage = Device.Find<StorageSim>();
             if (storage == null)
                 return Refuse(40002, "no storage");
-            long bytesPerSecond = 200000L * 30 * Math.Max(1, objectIds.Count);
-            return Reply.Ok(("RemainingTime", (long)storage.Properties["AvailableSize"] / bytesPerSecond / 60));
+            return Reply.Ok(("RemainingTime", MinutesLeft(storage, objectIds.Count)));
+        }
+
+        /// <summary>Minutes of recording that the storage's free space holds for the given number of ports.</summary>
+        internal static long MinutesLeft(StorageSim storage, int ports)
+        {
+            long bytesPerSecond = 200000L * 30 * Math.Max(1, ports);
+            return (long)storage.Properties["AvailableSize"] / bytesPerSecond / 60;
         }
     }
 }

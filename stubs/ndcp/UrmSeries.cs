@@ -152,8 +152,7 @@ namespace ms.ndcp.sim
             StorageSim storage = Storage;
             if (storage == null)
                 return Refuse(40002, "no storage");
-            long bytesPerSecond = 200000L * 30 * Math.Max(1, objectIds.Count);
-            return Reply.Ok(("RemainingTime", (long)storage.Properties["AvailableSize"] / bytesPerSecond / 60));
+            return Reply.Ok(("RemainingTime", Pws4000SeriesSim.MinutesLeft(storage, objectIds.Count)));
         }
     }
 }
