@@ -76,7 +76,7 @@ namespace ms.ndcp.sim
         internal static long MinutesLeft(StorageSim storage, int ports)
         {
             long bytesPerSecond = 200000L * 30 * Math.Max(1, ports);
-            return (long)storage.Properties["AvailableSize"] / bytesPerSecond / 60;
+            return (long)storage.Properties["AvailableSize"] * 1024 / bytesPerSecond / 60;
         }
     }
 }

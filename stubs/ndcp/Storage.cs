@@ -117,8 +117,9 @@ namespace ms.ndcp.sim
         {
             Properties["Status"] = Wire.Status("READY");
             Properties["Removable"] = false;
-            Properties["Capacity"] = 1L << 40;
-            Properties["AvailableSize"] = 1L << 40;
+            // Capacity and AvailableSize are in KB, as the device reports them: 1 TiB.
+            Properties["Capacity"] = 1L << 30;
+            Properties["AvailableSize"] = 1L << 30;
         }
 
         /// <summary>Adds a clip of the given length, as a recording would.</summary>
@@ -126,7 +127,7 @@ namespace ms.ndcp.sim
         {
             lock (Device.Sync)
                 Clips[name] = Wire.ClipInfo(name, frames * 200000, frames, DateTime.Now);
-            Change("AvailableSize", (long)Properties["AvailableSize"] - frames * 200000);
+            Change("AvailableSize", (long)Properties["AvailableSize"] - frames * 200000 / 1024);
         }
 
         /// <summary>
@@ -164,7 +165,7 @@ namespace ms.ndcp.sim
             if (!Clips.TryGetValue(clipName, out info))
                 return Refuse(404, "no such clip: " + clipName);
             Clips.Remove(clipName);
-            Change("AvailableSize", (long)Properties["AvailableSize"] + (long)info["FileSize"]);
+            Change("AvailableSize", (long)Properties["AvailableSize"] + (long)info["FileSize"] / 1024);
             return Reply.Ok();
         }
 

@@ -12,7 +12,8 @@ namespace RecControl.Tests.DeviceJobs
     [Collection(IngestHarness.Collection)]
     public class DeviceStorageTests : DeviceHarness
     {
-        const long Terabyte = 1L << 40;
+        /// <summary>1 TiB in KB, the unit the device reports sizes in.</summary>
+        const long Terabyte = 1L << 30;
 
         [Fact]
         public async Task Storage_SizesClipListClipInfoRenameAndDelete()
@@ -27,7 +28,7 @@ namespace RecControl.Tests.DeviceJobs
             manager.GetStorageInfoAsync(id);
             var sizes = await property;
             Assert.Equal(Terabyte, sizes.Capacity);
-            Assert.Equal(Terabyte - 330 * 200000, sizes.AvailableSize);
+            Assert.Equal(Terabyte - 300 * 200000 / 1024 - 30 * 200000 / 1024, sizes.AvailableSize);
 
             Assert.Equal(new[] { "clip001.mxf", "clip002.mxf" }, await ClipNames(manager, id));
 
@@ -47,7 +48,7 @@ namespace RecControl.Tests.DeviceJobs
             Assert.Equal(new[] { "clip002.mxf" }, await ClipNames(manager, id));
             var available = Next<AvailableSizeChangedEventArgs>(h => manager.AvailableSizeChanged += h);
             manager.GetStorageInfoAsync(id);
-            Assert.Equal(Terabyte - 30 * 200000, (await available).AvailableSize);
+            Assert.Equal(Terabyte - 30 * 200000 / 1024, (await available).AvailableSize);
         }
 
         [Fact]

@@ -147,7 +147,7 @@ namespace RecControl.Tests.NDCPWrapper
 
             Assert.Equal(UrmSeriesSim.NasConfigRecord(0, true, "NAS1", "/vol1/"), Assert.Single(nas.ConfigList));
             Assert.Equal(UrmSeriesSim.CcuBasicConfigRecord("SIM-1000", "0000001", "1"), ccu.CcuBasicConfigData);
-            Assert.Equal(available / (200000L * 30 * 2) / 60, time.RemainingTime);
+            Assert.Equal(available * 1024 / (200000L * 30 * 2) / 60, time.RemainingTime);
         }
 
         [Fact]

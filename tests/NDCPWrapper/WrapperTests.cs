@@ -96,7 +96,7 @@ namespace RecControl.Tests.NDCPWrapper
             var capability = Await<GetCapabilityResponseReceivedEventArgs>(h => player.GetCapabilityResponseReceived += h,
                 () => player.GetCapability(new List<string> { "Speed", "LoopRange" })).Result[player.Id];
 
-            Assert.Equal(1L << 40, Assert.IsType<long>(sizes["Capacity"]));
+            Assert.Equal(1L << 30, Assert.IsType<long>(sizes["Capacity"]));
             Assert.IsType<long>(sizes["AvailableSize"]);
             Assert.IsType<int>(position["CurrentFrame"]);
             Assert.IsType<float>(position["Speed"]);

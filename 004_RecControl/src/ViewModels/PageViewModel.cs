@@ -91,6 +91,7 @@ namespace RecControl.ViewModels
             this.rpPanelVM.StatusInitialized += new EventHandler<ServerRequestEventArgs>(OnRpPanelVMStatusInitialized);
             this.rpPanelVM.ErrorMessageNotifyRequest += new EventHandler<ErrorNotifyRequestEventArgs>(OnErrorMessageNotifyRequest);
             this.rpPanelVM.DialogOpenedOrClosed += new EventHandler<InnerPropertyChangedEventArgs<bool>>(this.OnDialogOpenedOrClosed);
+            this.rpPanelVM.ClipOpenAndPlaybackRequest += new EventHandler<ClipOpenAndPlaybackRequestEventArgs>(this.OnClipOpenAndPlaybackRequest);
         }
 
         /// <summary>

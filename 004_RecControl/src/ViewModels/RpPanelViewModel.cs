@@ -93,6 +93,7 @@ namespace RecControl.ViewModels
                 x.TransferSettingChanged += this.OnRecordingControlTransferSettingChanged;
                 x.ErrorMessageNotifyRequest += this.OnErrorMessageNotifyRequest;
                 x.DialogOpenedOrClosed += this.OnDialogOpenedOrClosed;
+                x.SimulPlaybackRequest += this.OnSimalPlaybackRequest;
                 x.IsVisible = true;
                 this.PortCollection.Add(x);
             });
@@ -111,6 +112,7 @@ namespace RecControl.ViewModels
                 x.StopRequest -= this.OnRecordingControlStopRequest;
                 x.TransferSettingChanged -= this.OnRecordingControlTransferSettingChanged;
                 x.ErrorMessageNotifyRequest -= this.OnErrorMessageNotifyRequest;
+                x.SimulPlaybackRequest -= this.OnSimalPlaybackRequest;
                 x.Dispose();
             });
             this.PortCollection.Clear();

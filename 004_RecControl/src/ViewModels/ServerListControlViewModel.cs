@@ -224,6 +224,8 @@ namespace RecControl.ViewModels
         {
             Logger.WriteInfo("Passivate serverId: {0}", this.ServerId);
             this.IsRaisedPropertyChanged = false;
+            // 一覧の表示から外れると選択は見えなくなるため、選択も解除して一覧と転送対象をそろえる
+            ExecuteUIThreadAction(() => this.SelectedFileInfoCollection.Clear());
         }
 
         /// <summary>

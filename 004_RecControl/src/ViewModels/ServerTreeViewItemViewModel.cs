@@ -77,6 +77,7 @@ namespace RecControl.ViewModels
             this.ServerName = serverInfo.GetName();
             this.IpAddress = serverInfo.ControlConnectionInfo.Host;
             this.Status = ServerTreeItemStates.Connecting;
+            this.ServerType = ServerModelForJsonStringConverer.ConvertServerModelToString(serverInfo.ServerModel);
             //未定義
             this.TotalSpace = -1;
             this.FreeSpace = -1;

@@ -1,5 +1,6 @@
 using ProUI.Controls;
 using RecControl.ViewModels;
+using RecControl.Views.Controls;
 using System.Windows;
 using Utility;
 
@@ -13,6 +14,11 @@ namespace RecControl.Views
         public FolderSelectDialog()
         {
             InitializeComponent();
+        }
+
+        private void OnTreeViewItemExpanded(object sender, RoutedEventArgs e)
+        {
+            MediaTreeViewControl.LoadDummyChildren(sender, e, this.DataContext as MediaTreeViewControlViewModel);
         }
 
         /// <summary>

@@ -1,5 +1,7 @@
 using ProUI.Controls;
 using RecControl.Models;
+using RecControl.ViewModels;
+using RecControl.Views.Controls;
 using System.Windows;
 using System.Windows.Controls;
 using Utility;
@@ -14,6 +16,11 @@ namespace RecControl.Views
         public UrmFolderSelectDialog()
         {
             InitializeComponent();
+        }
+
+        private void OnTreeViewItemExpanded(object sender, RoutedEventArgs e)
+        {
+            UrmMediaTreeViewControl.LoadDummyChildren(sender, e, this.DataContext as UrmMediaTreeViewControlViewModel);
         }
 
     }

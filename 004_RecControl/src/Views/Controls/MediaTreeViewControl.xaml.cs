@@ -16,12 +16,25 @@ namespace RecControl.Views.Controls
         }
 
         /// <summary>
-        /// 展開したノードがまだダミーの子しか持たない場合、子を読み込みます。
+        /// 右クリックしたノードを選択し、更新メニューの対象と一覧・選択表示をそろえます。
         /// </summary>
+        private void OnMouseRightButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            ((TreeViewItem)sender).IsSelected = true;
+            e.Handled = true;
+        }
+
         private void OnTreeViewItemExpanded(object sender, RoutedEventArgs e)
         {
+            LoadDummyChildren(sender, e, this.DataContext as MediaTreeViewControlViewModel);
+        }
+
+        /// <summary>
+        /// 展開したノードがまだダミーの子しか持たない場合、子を読み込みます（フォルダ選択ダイアログと共用）。
+        /// </summary>
+        internal static void LoadDummyChildren(object sender, RoutedEventArgs e, MediaTreeViewControlViewModel vm)
+        {
             var item = (sender as TreeViewItem)?.Header as MediaTreeViewItemViewModel;
-            var vm = this.DataContext as MediaTreeViewControlViewModel;
             if (e.OriginalSource != sender || item == null || vm == null || !item.HasDummy)
             {
                 return;

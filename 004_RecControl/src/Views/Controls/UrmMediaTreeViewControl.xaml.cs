@@ -19,6 +19,9 @@ namespace RecControl.Views.Controls
         {
             var tvItem = sender as TreeViewItem;
             var model = tvItem.Header as UrmMediaTreeViewItemViewModel;
+            // 右クリックしたノードを選択し、メニューの対象と一覧・選択表示をそろえます。
+            tvItem.IsSelected = true;
+            e.Handled = true;
         }
 
         private void OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -27,13 +30,17 @@ namespace RecControl.Views.Controls
             var model = tvItem.Header as UrmMediaTreeViewItemViewModel;
         }
 
-        /// <summary>
-        /// 展開したノードがまだダミーの子しか持たない場合、子を読み込みます。
-        /// </summary>
         private void OnTreeViewItemExpanded(object sender, RoutedEventArgs e)
         {
+            LoadDummyChildren(sender, e, this.DataContext as UrmMediaTreeViewControlViewModel);
+        }
+
+        /// <summary>
+        /// 展開したノードがまだダミーの子しか持たない場合、子を読み込みます（フォルダ選択ダイアログと共用）。
+        /// </summary>
+        internal static void LoadDummyChildren(object sender, RoutedEventArgs e, UrmMediaTreeViewControlViewModel vm)
+        {
             var item = (sender as TreeViewItem)?.Header as UrmMediaTreeViewItemViewModel;
-            var vm = this.DataContext as UrmMediaTreeViewControlViewModel;
             if (e.OriginalSource != sender || item == null || vm == null || !item.HasDummy)
             {
                 return;
