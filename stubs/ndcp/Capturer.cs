@@ -5,8 +5,9 @@
  * recorder writes an MXF file, so the clip and the port's Destination are "<name>.mxf". While
  * recording, the port's frame clock counts FrameCount and FileTimecode (the position in the clip)
  * and runs CurrentTimecode (the port's timecode generator, which runs only while recording), and
- * reports each tick to subscribers; Stop leaves the recorded clip on the destination storage and
- * empties the Destination's name, as the port then has no file open.
+ * reports each tick to subscribers; a start also reports the recording's Format (its frame rate
+ * and size), which an Rp port is never asked for. Stop leaves the recorded clip on the
+ * destination storage and empties the Destination's name, as the port then has no file open.
  * Status words: IDLE (nothing opened yet), STANDBY (opened), CAPTURING, READY (stopped).
  */
 using System;
@@ -99,7 +100,7 @@ namespace ms.ndcp.sim
             Properties["CurrentTimecode"] = Wire.Timecode(0);
             Properties["Destination"] = Wire.FilePath("0", "");
             Properties["FrameCount"] = 0L;
-            Properties["Format"] = Wire.Transform("H264", 1920, 1080, "29.97");
+            Properties["Format"] = Wire.Transform("H264", 1920, 1080, "29.97p");
             Properties["ProxyFileMode"] = "HD";
             Properties["GangList"] = new List<object>();
             Properties["AudioLevel"] = Wire.AudioLevel("dBFS", Enumerable.Repeat(-60.0, 8).ToArray());
@@ -135,7 +136,7 @@ namespace ms.ndcp.sim
                 return Refuse(409, "no destination open");
             Recording = true;
             frames = 0;
-            Change(new Dictionary<string, object> { { "FrameCount", 0L }, { "FileTimecode", Wire.Timecode(0) } });
+            Change(new Dictionary<string, object> { { "Format", Properties["Format"] }, { "FrameCount", 0L }, { "FileTimecode", Wire.Timecode(0) } });
             Clock.Start();
             return Changed("CAPTURING");
         }

@@ -64,7 +64,7 @@ namespace ms.ndcp.sim
         public static Dictionary<string, object> ClipInfo(string name, long fileSize, long frames, System.DateTime created)
         {
             return Map(("ClipName", name), ("FileSize", fileSize), ("CreateDatetime", Datetime(created)), ("ModifyDatetime", Datetime(created)),
-                ("Format", Transform("H264", 1920, 1080, "29.97")), ("StartTimecode", Timecode(0)), ("EndTimecode", Timecode(frames)),
+                ("Format", Transform("H264", 1920, 1080, "29.97p")), ("StartTimecode", Timecode(0)), ("EndTimecode", Timecode(frames)),
                 ("Duration", frames), ("ProxyName", name + "S03.MP4"), ("ThumbnailName", name + "T01.JPG"));
         }
 

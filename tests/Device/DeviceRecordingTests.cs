@@ -62,8 +62,11 @@ namespace RecControl.Tests.DeviceJobs
 
             var capturing = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h,
                 e => e.ClassType == ClassType.Rp && e.PortId == 1 && e.Status == StatusType.Capturing);
+            // The RP panel learns the port's frame rate (for its timecode and Auto Play) only from this event.
+            var video = Next<VideoChangedEventArgs>(h => manager.VideoChanged += h, e => e.PortId == 1);
             manager.StartRpRecordingAsync(id, 1, "rp001");
             await capturing;
+            Assert.Equal("29.97p", (await video).Framerate);
 
             var stopped = Next<PortInfoEventArgs>(h => manager.StopRecordingCompleted += h);
             manager.StartRpRecordingAsync(id, 1, "rp002");

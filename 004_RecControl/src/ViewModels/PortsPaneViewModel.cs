@@ -47,6 +47,7 @@ namespace RecControl.ViewModels
             this.ingestManager.GetClipListCompleted += this.OnIngestManagerGetClipListCompleted;
             this.ingestManager.StatusChanged += this.OnIngestManagerStatusChanged;
             this.ingestManager.FilePathChanged += this.OnIngestManagerFilePathChanged;
+            this.ingestManager.HasProxyChanged += this.OnIngestManagerHasProxyChanged;
             this.ingestManager.GetServerInfoCompleted += this.OnIngestManagerServerInfoListCompleted;
             this.ingestManager.UpdateServerInfoListCompleted += this.OnIngestManagerServerInfoListCompleted;
         }
@@ -260,6 +261,7 @@ namespace RecControl.ViewModels
                     this.ingestManager.GetClipListCompleted -= this.OnIngestManagerGetClipListCompleted;
                     this.ingestManager.StatusChanged -= this.OnIngestManagerStatusChanged;
                     this.ingestManager.FilePathChanged -= this.OnIngestManagerFilePathChanged;
+                    this.ingestManager.HasProxyChanged -= this.OnIngestManagerHasProxyChanged;
                     this.ingestManager.GetServerInfoCompleted -= this.OnIngestManagerServerInfoListCompleted;
                     this.ingestManager.UpdateServerInfoListCompleted -= this.OnIngestManagerServerInfoListCompleted;
                 }
@@ -365,8 +367,28 @@ namespace RecControl.ViewModels
         private void OnIngestManagerFilePathChanged(object sender, FilePathChangedEventArgs e)
         {
             this.ExecuteUIThreadAction(() => this.ViewPortCollection
+                .Where(x => x.ServerId == e.ServerId && x.PortId == e.PortId && x.Type != MediaListDataType.Header && x.FilePath != e.Name)
+                .Foreach(x =>
+                {
+                    x.FilePath = e.Name;
+                    x.CheckTransferBlink();
+                }));
+        }
+
+        private void OnIngestManagerHasProxyChanged(object sender, HasProxyChangedEventArgs e)
+        {
+            this.ExecuteUIThreadAction(() => this.ViewPortCollection
                 .Where(x => x.ServerId == e.ServerId && x.PortId == e.PortId && x.Type != MediaListDataType.Header)
-                .Foreach(x => x.FilePath = e.Name));
+                .Foreach(x =>
+                {
+                    // 記録ポートと同じく、プロキシが有効になった時にサブの転送先も確かめる
+                    var before = x.HasProxy;
+                    x.HasProxy = e.Proxy;
+                    if (!before && x.HasProxy)
+                    {
+                        x.CheckTransferBlink();
+                    }
+                }));
         }
 
         private void OnIngestManagerServerInfoListCompleted(object sender, ServerInfoListEventArgs e)
@@ -500,6 +522,24 @@ namespace RecControl.ViewModels
             {
                 get { return this.isTransferBlink; }
                 set { if (this.isTransferBlink != value) { this.isTransferBlink = value; NotifyPropertyChanged("IsTransferBlink"); } }
+            }
+
+            /// <summary>
+            /// プロキシファイルを記録するか（サブの転送先を使うか）
+            /// </summary>
+            public bool HasProxy { get; set; }
+
+            /// <summary>
+            /// 記録ポート（RecordingControlViewModel.TryAllTransfer）と同じ規則で、記録中のファイルの自動転送先に外れているものがあれば点滅させ、
+            /// ファイルがなければ消します。
+            /// </summary>
+            public void CheckTransferBlink()
+            {
+                Func<string, string, bool> isMissing = (primary, backup) => !string.IsNullOrEmpty(primary)
+                    && (RecordingControlViewModel.CheckedBlink(primary, this.ServerId)
+                        || (!string.IsNullOrEmpty(backup) && RecordingControlViewModel.CheckedBlink(backup, this.ServerId)));
+                this.IsTransferBlink = this.IsAutoTransfer && !string.IsNullOrEmpty(this.FilePath)
+                    && (isMissing(this.MainTransferPath, this.MainBackupTransferPath) || (this.HasProxy && isMissing(this.SubTransferPath, this.SubBackupTransferPath)));
             }
 
             private void TransferSettingAction(object param)

@@ -490,7 +490,7 @@ namespace RecControl.ViewModels
                     if (string.IsNullOrEmpty(this.MainTransferPath) == false && this.IsMainTransfering == false)
                     {
                         beginMainTransfer = true;
-                        if (this.CheckedBlink(this.MainTransferPath, this.ServerId) == true)
+                        if (CheckedBlink(this.MainTransferPath, this.ServerId) == true)
                         {
                             this.IsMainTransferBlink = true;
                         }
@@ -509,7 +509,7 @@ namespace RecControl.ViewModels
                         if (string.IsNullOrEmpty(this.MainBackupTransferPath) == false && this.IsMainBackupTransfering == false)
                         {
                             beginMainBakupTransfer = true;
-                            if (this.CheckedBlink(this.MainBackupTransferPath, this.ServerId) == true)
+                            if (CheckedBlink(this.MainBackupTransferPath, this.ServerId) == true)
                             {
                                 this.IsMainBackupTransferBlink = true;
                             }
@@ -536,7 +536,7 @@ namespace RecControl.ViewModels
                     if (string.IsNullOrEmpty(this.SubTransferPath) == false && this.IsSubTransfering == false)
                     {
                         beginSubTransfer = true;
-                        if (this.CheckedBlink(this.SubTransferPath, this.ServerId) == true)
+                        if (CheckedBlink(this.SubTransferPath, this.ServerId) == true)
                         {
                             this.IsSubTransferBlink = true;
                         }
@@ -555,7 +555,7 @@ namespace RecControl.ViewModels
                         if (string.IsNullOrEmpty(this.SubBackupTransferPath) == false && this.IsSubBackupTransfering == false)
                         {
                             beginSubBakupTransfer = true;
-                            if (this.CheckedBlink(this.SubBackupTransferPath, this.ServerId) == true)
+                            if (CheckedBlink(this.SubBackupTransferPath, this.ServerId) == true)
                             {
                                 this.IsSubBackupTransferBlink = true;
                             }
@@ -838,7 +838,7 @@ namespace RecControl.ViewModels
             }
         }
 
-        private bool CheckedBlink(string path, int serverId)
+        internal static bool CheckedBlink(string path, int serverId)
         {
             var isBlink = false;
 

@@ -207,6 +207,7 @@ namespace RecControl.ViewModels
             this.IngestManager.GetRemainingTimeCompleted += this.OnIngestManagerGetRemainingTimeCompleted;//残り時間の変化のみ
             this.IngestManager.AudioLevelChanged += this.OnIngestManagerAudioLevelChanged;//Audioのレベルの変化
             this.IngestManager.FrameCountChanged += this.OnIngestManagerFrameCountChanged;//Timecodeのカウントの変化
+            this.IngestManager.VideoChanged += this.OnIngestManagerVideoChanged;//フレームレートなど映像形式の変化
             this.IngestManager.HasProxyChanged += this.OnIngestManagerHasProxyChanged;
         }
 
@@ -216,6 +217,7 @@ namespace RecControl.ViewModels
             this.IngestManager.GetRemainingTimeCompleted -= this.OnIngestManagerGetRemainingTimeCompleted;//残り時間の変化のみ
 
             this.IngestManager.FrameCountChanged -= this.OnIngestManagerFrameCountChanged;//Timecodeのカウントの変化
+            this.IngestManager.VideoChanged -= this.OnIngestManagerVideoChanged;
             this.IngestManager.HasProxyChanged -= this.OnIngestManagerHasProxyChanged;
         }
 
@@ -227,6 +229,7 @@ namespace RecControl.ViewModels
                 this.IngestManager.GetRemainingTimeCompleted -= this.OnIngestManagerGetRemainingTimeCompleted;//残り時間の変化のみ
                 this.IngestManager.AudioLevelChanged -= this.OnIngestManagerAudioLevelChanged;//Audioのレベルの変化
                 this.IngestManager.FrameCountChanged -= this.OnIngestManagerFrameCountChanged;//Timecodeのカウントの変化
+                this.IngestManager.VideoChanged -= this.OnIngestManagerVideoChanged;
                 this.IngestManager.GetServerInfoCompleted -= this.OnIngestManagerGetServerInfoCompleted;//serverInfo更新
                 this.IngestManager.UpdateServerInfoCompleted -= this.OnIngestManagerUpdateServerInfoCompleted;//SetUpCacheScreenで使用する
                 this.IngestManager.GetSingleServerInfoCompleted -= this.OnIngestManagerGetSingleServerInfoCompleted;
@@ -480,6 +483,20 @@ namespace RecControl.ViewModels
                     targetTimecode.Hour = -1;
                 }
             }
+        }
+
+        private void OnIngestManagerVideoChanged(object sender, VideoChangedEventArgs e)
+        {
+            var targetPort = this.GetFirstPortCollection(e.ServerId, e.PortId);
+
+            if (targetPort == null)
+            {
+                return;
+            }
+            targetPort.Codec = e.Codec;
+            targetPort.SetFramerate(e.Framerate);
+            targetPort.Width = e.Width;
+            targetPort.Height = e.Height;
         }
 
         private void OnIngestManagerAudioLevelChanged(object sender, AudioLevelChangedEventArgs e)
