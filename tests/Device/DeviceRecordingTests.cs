@@ -62,11 +62,13 @@ namespace RecControl.Tests.DeviceJobs
 
             var capturing = Next<StatusChangedEventArgs>(h => manager.StatusChanged += h,
                 e => e.ClassType == ClassType.Rp && e.PortId == 1 && e.Status == StatusType.Capturing);
-            // The RP panel learns the port's frame rate (for its timecode and Auto Play) only from this event.
+            // The RP panel's elapsed timecode needs the port's frame rate, which only this event gives, and its frame count.
             var video = Next<VideoChangedEventArgs>(h => manager.VideoChanged += h, e => e.PortId == 1);
+            var frames = Next<FrameCountChangedEventArgs>(h => manager.FrameCountChanged += h, e => e.PortId == 1 && e.FrameCount > 0);
             manager.StartRpRecordingAsync(id, 1, "rp001");
             await capturing;
             Assert.Equal("29.97p", (await video).Framerate);
+            await frames;
 
             var stopped = Next<PortInfoEventArgs>(h => manager.StopRecordingCompleted += h);
             manager.StartRpRecordingAsync(id, 1, "rp002");
