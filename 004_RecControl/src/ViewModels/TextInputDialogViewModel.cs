@@ -2,7 +2,8 @@
  * View model of the text-entry dialog that renames a file or names a new folder, on a local drive
  * or on an external medium of the server. OkCommand checks the text with the checker that fits
  * Type and, when it passes, closes the dialog through CloseWindowAction; otherwise the checker's
- * message is shown and the dialog stays open.
+ * message is shown and the dialog stays open. Its caption and button texts are those of the
+ * confirm dialog it extends.
  */
 using System;
 using System.Linq;
@@ -15,14 +16,11 @@ namespace RecControl.ViewModels
     /// <summary>
     /// テキスト入力ダイアログのViewModel
     /// </summary>
-    public class TextInputDialogViewModel : DialogViewModelBase
+    public class TextInputDialogViewModel : ConfirmDialogViewModel
     {
         #region Fields
 
         private string inputTarget;
-        private string caption;
-        private object yesButtonContent;
-        private object noButtonContent;
         private string inputText;
         private string errorMessage;
         private TextInputDialogTypes type;
@@ -44,54 +42,6 @@ namespace RecControl.ViewModels
                 {
                     this.inputTarget = value;
                     this.NotifyPropertyChanged("InputTarget");
-                }
-            }
-        }
-
-        /// <summary>
-        /// キャプション
-        /// </summary>
-        public string Caption
-        {
-            get { return this.caption; }
-            set
-            {
-                if (value != this.caption)
-                {
-                    this.caption = value;
-                    this.NotifyPropertyChanged("Caption");
-                }
-            }
-        }
-
-        /// <summary>
-        /// YESButtonのContent
-        /// </summary>
-        public object YESButtonContent
-        {
-            get { return this.yesButtonContent; }
-            set
-            {
-                if (value != this.yesButtonContent)
-                {
-                    this.yesButtonContent = value;
-                    this.NotifyPropertyChanged("YESButtonContent");
-                }
-            }
-        }
-
-        /// <summary>
-        /// NOButtonのContent
-        /// </summary>
-        public object NOButtonContent
-        {
-            get { return this.noButtonContent; }
-            set
-            {
-                if (value != this.noButtonContent)
-                {
-                    this.noButtonContent = value;
-                    this.NotifyPropertyChanged("NOButtonContent");
                 }
             }
         }
