@@ -145,9 +145,11 @@ namespace Ingest.Data
             this.TransferDestinationType = int.Parse(ConfigData.Substring(Index + 8 * 2 * 8, 2), System.Globalization.NumberStyles.HexNumber);
             this.IpAdressType = int.Parse(ConfigData.Substring(Index + 8 * 2 * 8 + 1 * 2, 2), System.Globalization.NumberStyles.HexNumber);
 
-            this.ServerName = ConfigData.Substring(Index + 10 * 2 * 8, 32);
+            byteStrings = StringToBytes(ConfigData.Substring(Index + 10 * 2 * 8, 32));
+            this.ServerName = System.Text.Encoding.ASCII.GetString(byteStrings);
             this.IpAdress = ConfigData.Substring(Index + 14 * 2 * 8, 32);
-            this.UserName = ConfigData.Substring(Index + 18 * 2 * 8, 32 * 2);
+            byteStrings = StringToBytes(ConfigData.Substring(Index + 18 * 2 * 8, 32 * 2));
+            this.UserName = System.Text.Encoding.ASCII.GetString(byteStrings);
 
             byteStrings = StringToBytes(ConfigData.Substring(Index + 22 * 2 * 8, 256 * 2));
             this.FileNameWithFullPath = System.Text.Encoding.ASCII.GetString(byteStrings);
