@@ -30,7 +30,7 @@ namespace Ingest.Data
 
             long createTime = 0;
             long.TryParse(transfer.CreateTime, out createTime);
-            this.CreateTime = MWAUtils.ConvertLongToDateTime(long.Parse(transfer.CreateTime));
+            this.CreateTime = MWAUtils.ConvertLongToDateTime(createTime);
 
             long startTime;
             if (!string.IsNullOrEmpty(transfer.StartTime) && long.TryParse(transfer.StartTime, out startTime) && startTime != -1)
