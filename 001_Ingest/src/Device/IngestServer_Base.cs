@@ -147,8 +147,11 @@ namespace Ingest.Device
         {
             try
             {
-                // Each call attaches the handlers again; ClientDisconnect removes one attachment
-                // of each.
+                // Any earlier attachment is removed first, so each handler is attached once;
+                // ClientDisconnect removes it.
+                Client.Connected -= OnClientConnected;
+                Client.Disconnected -= OnClientDisconnected;
+                Client.Refreshed -= OnPortRefreshed;
                 Client.Connected += OnClientConnected;
                 Client.Disconnected += OnClientDisconnected;
                 Client.Refreshed += OnPortRefreshed;
@@ -196,21 +199,23 @@ namespace Ingest.Device
                         // A fresh AES key and IV are made for every connection attempt.
                         CreateKey(out iv, out key);
                         Load(out param);
-                        RSACryptoServiceProvider rsa = new RSACryptoServiceProvider();
-                        rsa.ImportParameters(param);
-                        // Each value is encrypted separately with the public key using PKCS#1 v1.5
-                        // padding (the false argument) and sent as Base64; the AES key and IV go
-                        // the same way, so the answer can be encrypted under them.
-                        String eaddress = Convert.ToBase64String(rsa.Encrypt(Encoding.UTF8.GetBytes(address), false));
-                        // The port is sent as the four bytes from BitConverter, in the machine's
-                        // byte order.
-                        String eport = Convert.ToBase64String(rsa.Encrypt(BitConverter.GetBytes(port), false));
-                        String epath = Convert.ToBase64String(rsa.Encrypt(Encoding.UTF8.GetBytes(path), false));
-                        String equery = Convert.ToBase64String(rsa.Encrypt(Encoding.UTF8.GetBytes(query), false));
-                        String erId = Convert.ToBase64String(rsa.Encrypt(Encoding.UTF8.GetBytes(rId), false));
-                        String ekey = Convert.ToBase64String(rsa.Encrypt(key, false));
-                        String eiv = Convert.ToBase64String(rsa.Encrypt(iv, false));
-                        Connection = Client.CreateUrmConnection(eaddress, eport, epath, equery, erId, ekey, eiv);
+                        using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider())
+                        {
+                            rsa.ImportParameters(param);
+                            // Each value is encrypted separately with the public key using PKCS#1 v1.5
+                            // padding (the false argument) and sent as Base64; the AES key and IV go
+                            // the same way, so the answer can be encrypted under them.
+                            String eaddress = Convert.ToBase64String(rsa.Encrypt(Encoding.UTF8.GetBytes(address), false));
+                            // The port is sent as the four bytes from BitConverter, in the machine's
+                            // byte order.
+                            String eport = Convert.ToBase64String(rsa.Encrypt(BitConverter.GetBytes(port), false));
+                            String epath = Convert.ToBase64String(rsa.Encrypt(Encoding.UTF8.GetBytes(path), false));
+                            String equery = Convert.ToBase64String(rsa.Encrypt(Encoding.UTF8.GetBytes(query), false));
+                            String erId = Convert.ToBase64String(rsa.Encrypt(Encoding.UTF8.GetBytes(rId), false));
+                            String ekey = Convert.ToBase64String(rsa.Encrypt(key, false));
+                            String eiv = Convert.ToBase64String(rsa.Encrypt(iv, false));
+                            Connection = Client.CreateUrmConnection(eaddress, eport, epath, equery, erId, ekey, eiv);
+                        }
                         if (Connection != null)
                         {
                             // EId is turned into Base64 only because Decrypt takes Base64 text,
@@ -714,15 +719,17 @@ namespace Ingest.Device
         {
             int numberBit = 128;
             int keyBit = 256;
-            AesCryptoServiceProvider aesCsp = new AesCryptoServiceProvider();
-            aesCsp.BlockSize = numberBit;
-            aesCsp.KeySize = keyBit;
-            aesCsp.Mode = CipherMode.CBC;
-            aesCsp.Padding = PaddingMode.PKCS7;
-            aesCsp.GenerateIV();
-            aesCsp.GenerateKey();
-            iv = aesCsp.IV;
-            key = aesCsp.Key;
+            using (AesCryptoServiceProvider aesCsp = new AesCryptoServiceProvider())
+            {
+                aesCsp.BlockSize = numberBit;
+                aesCsp.KeySize = keyBit;
+                aesCsp.Mode = CipherMode.CBC;
+                aesCsp.Padding = PaddingMode.PKCS7;
+                aesCsp.GenerateIV();
+                aesCsp.GenerateKey();
+                iv = aesCsp.IV;
+                key = aesCsp.Key;
+            }
         }
         #region rsa関連メソッド郡
 
@@ -840,24 +847,26 @@ namespace Ingest.Device
             String rtn = String.Empty;
             int numberBit = 128;
             int keyBit = 256;
-            AesCryptoServiceProvider aesCsp = new AesCryptoServiceProvider();
-            aesCsp.BlockSize = numberBit;
-            aesCsp.KeySize = keyBit;
-            aesCsp.Mode = CipherMode.CBC;
-            aesCsp.Padding = PaddingMode.PKCS7;
-            aesCsp.IV = iv;
-            aesCsp.Key = key;
-
-            using (MemoryStream msDecrypt = new
-                MemoryStream(Convert.FromBase64String(cipherText)))
+            using (AesCryptoServiceProvider aesCsp = new AesCryptoServiceProvider())
             {
-                using (ICryptoTransform ct = aesCsp.CreateDecryptor())
+                aesCsp.BlockSize = numberBit;
+                aesCsp.KeySize = keyBit;
+                aesCsp.Mode = CipherMode.CBC;
+                aesCsp.Padding = PaddingMode.PKCS7;
+                aesCsp.IV = iv;
+                aesCsp.Key = key;
+
+                using (MemoryStream msDecrypt = new
+                    MemoryStream(Convert.FromBase64String(cipherText)))
                 {
-                    using (CryptoStream csDecrypt = new CryptoStream(msDecrypt, ct, CryptoStreamMode.Read))
+                    using (ICryptoTransform ct = aesCsp.CreateDecryptor())
                     {
-                        using (StreamReader srDecrypt = new StreamReader(csDecrypt))
+                        using (CryptoStream csDecrypt = new CryptoStream(msDecrypt, ct, CryptoStreamMode.Read))
                         {
-                            rtn = srDecrypt.ReadLine();
+                            using (StreamReader srDecrypt = new StreamReader(csDecrypt))
+                            {
+                                rtn = srDecrypt.ReadLine();
+                            }
                         }
                     }
                 }
