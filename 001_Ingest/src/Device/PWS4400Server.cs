@@ -35,6 +35,7 @@ namespace Ingest.Device {
         /// PreviewServerオブジェクトがDispose()などを呼んだ后に、メソッドやプロパティに、アクセスしようとすると発生します。
         /// </exception>
         public override void DisconnectAsync() {
+            DeleteAllPWS4000SeriesObject();
             base.DisconnectAsync();
         }
 
@@ -80,6 +81,7 @@ namespace Ingest.Device {
         /// </summary>
         protected override void CreateObject(List<ObjectInfo> objectInfo) {
             Logger.WriteDebug($"ServerId: {ServerId}");
+            DeleteAllPWS4000SeriesObject();
             base.CreateObject(objectInfo);
             GetSystemInfoAsync();
 

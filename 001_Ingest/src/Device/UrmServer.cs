@@ -29,6 +29,7 @@ namespace Ingest.Device
 
         public override void DisconnectAsync()
         {
+            DeleteAllUrmSeriesObject();
             base.DisconnectAsync();
         }
 
@@ -144,6 +145,7 @@ namespace Ingest.Device
         {
             Logger.WriteDebug("ServerId: {0}", this.ServerId);
 
+            DeleteAllUrmSeriesObject();
             base.CreateObject(objectInfo);
 
             this.GetSystemInfoAsync();
