@@ -413,6 +413,7 @@ namespace Ingest
         /// </summary>
         public async void GetTransferStatusListAsync(List<int> serverList, TransferStatus status, Dictionary<int, List<string>> serverFileList)
         {
+            try {
             var list = new List<CompareJoinDataCollection>();//全件取得
             var jobtemplate = new CompareJoinDataCollection();
             jobtemplate.Add(TransferJobTemplateNameCompareData);
@@ -445,6 +446,9 @@ namespace Ingest
                     }
                     NotifyTransferStatusList(serverId, archiveList, list2, serverFileList);
                 });
+            }
+            } catch (Exception e) {
+                WriteLogIgnore(e);
             }
             this.OnAllTransferStatusListChanged();
         }
