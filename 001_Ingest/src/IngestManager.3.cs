@@ -210,7 +210,7 @@ namespace Ingest
         {
             var serverInfo = await GetServerInfo();
             OnGetServerInfoCompleted(serverInfo);
-            return serverInfoList;
+            return GetCachedServerInfoList();
         }
 
         /// <summary>
@@ -220,7 +220,7 @@ namespace Ingest
         {
             var serverInfo = await GetServerInfo(serverId);
             OnGetSingleServerInfoCompleted(serverInfo);
-            return serverInfoList;
+            return GetCachedServerInfoList();
         }
 
         /// <summary>
@@ -273,6 +273,11 @@ namespace Ingest
                     dbServerInfoList.ForEach(newInfo =>
                     {
                         var prev = serverInfoList.Find(x => x.ProviderId == newInfo.ProviderId);
+                        if ( prev == null )
+                        {
+                            newInfo.ServerId = -1;
+                            return;
+                        }
                         newInfo.ServerId = prev.ServerId;
                         newInfo.ServerModel = prev.ServerModel;
                         serverInfoList[prev.ServerId] = newInfo;
@@ -482,6 +487,7 @@ namespace Ingest
             {
                 //ログを書き込む
                 WriteLogIgnore(e);
+                return;
             }
             finally
             {
@@ -667,7 +673,10 @@ namespace Ingest
         /// </summary>
         public List<ServerInfo> GetCachedServerInfoList()
         {
-            return new List<ServerInfo>(serverInfoList);
+            lock ( serverInfoListLock )
+            {
+                return new List<ServerInfo>(serverInfoList);
+            }
         }
 
         public bool IsTransferringBy1GbE(int serverId)
@@ -901,7 +910,7 @@ namespace Ingest
             List<ServerInfo> deleteList = await MigrateDeleteDuplicationTransferIPAddressAsync(serverInfoList);
 
             //移行処理はPort数を増やすだけ
-            foreach ( var info in serverInfoList.Where(serverInfo => MigrateLocationName(serverInfo) || MigratePortSetting(serverInfo)) )
+            foreach ( var info in serverInfoList )
             {
                 await MigrateServerInfoAsync(info);
             }
