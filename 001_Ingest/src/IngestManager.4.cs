@@ -227,6 +227,13 @@ namespace Ingest
                         }
                     }
 
+                    // 転送先の取れないサーバーは読み込まない (後続のサーバーは読み込む)
+                    if (serverInfo.TransferConnectionInfo == null)
+                    {
+                        Logger.WriteWarn("No location for the server, skipped. ServerName: {0}", serverInfo.Name);
+                        continue;
+                    }
+
                     SessionInfo sessionData = sessionList.Find(x => x.Holder == serverInfo.LocationName);
                     if (sessionData != null)
                     {
@@ -336,7 +343,7 @@ namespace Ingest
 
             try
             {
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
                     StreamReader sr = new StreamReader(response.GetResponseStream());
@@ -349,7 +356,7 @@ namespace Ingest
                     var matches = isTitle.Matches(text);
                     foreach (Match match in matches)
                     {
-                        if (match.Groups[1].Value == "title")
+                        if (string.Equals(match.Groups[1].Value, "title", StringComparison.OrdinalIgnoreCase))
                         {
                             retstr = match.Groups[2].Value;
                         }
