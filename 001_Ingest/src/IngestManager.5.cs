@@ -71,7 +71,7 @@ namespace Ingest
                 {
                     serverModel = ServerModel.HDCU3500;
                 }
-                else if (modelName.Equals("HDCU05000"))
+                else if (modelName.Equals("HDCU5000"))
                 {
                     serverModel = ServerModel.HDCU5000;
                 }
@@ -355,11 +355,12 @@ namespace Ingest
                 Logger.WriteDebug($"EventInfo: {eventInfo.Name}");
 
                 // イベントに割り当てられているデリゲートのバックアップを取得
-                EventHandler handler =
-                    GetType().GetField(eventInfo.Name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this) as
+                FieldInfo field = GetType().GetField(eventInfo.Name, BindingFlags.NonPublic | BindingFlags.Instance);
+                EventHandler handler = field.GetValue(this) as
                         EventHandler;
                 // デリゲートを解除
                 RemoveDelegate(ref handler);
+                field.SetValue(this, handler);
             }
         }
 
