@@ -61,7 +61,7 @@ namespace Ingest
 
                         // 一番小さいものを収める
                         retrSessionCount = sessionCount >= retrSessionCount ? retrSessionCount : sessionCount;
-                        storSessionCount = sessionCount >= storSessionCount ? storSessionCount : minSession;
+                        storSessionCount = sessionCount >= storSessionCount ? storSessionCount : sessionCount;
                     }
                 }
 
