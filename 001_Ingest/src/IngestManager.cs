@@ -1313,8 +1313,8 @@ namespace Ingest
             {
                 if (IsOutOfRange(serverId)) { throw new ArgumentOutOfRangeException("serverId", "Non-existent ID has been selected"); }
                 // Non-UrmServer devices are rejected the same way as in GetExternalClipListAsync.
-                // This method's catch drops the exception without passing it to WriteLogIgnore, so
-                // neither a bad index nor a wrong device type is logged.
+                // This method's catch passes the exception to WriteLogIgnore, so a bad index or a
+                // wrong device type is logged.
                 if (this.ingestServerList[serverId].GetType().Name.ToString() != "UrmServer") { throw new ArgumentOutOfRangeException("serverId", "This server does not have NAS Setting"); }
                 // Written only after both checks have passed.
                 Logger.WriteInfo("serverId: {0}", serverId);
@@ -1323,8 +1323,9 @@ namespace Ingest
                 // 他はPath入力
                 this.ingestServerList[serverId].GetNasTransferDestPathConfigAsync(0);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                WriteLogIgnore(e);
             }
         }
         /// <summary>
