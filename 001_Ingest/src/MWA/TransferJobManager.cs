@@ -416,10 +416,10 @@ namespace Ingest.MWA
             if (!string.IsNullOrEmpty(fileName))
             {
                 string ext = System.IO.Path.GetExtension(fileName);
-                fileName.Replace(ext, string.Empty);
+                string baseName = fileName.Substring(0, fileName.Length - ext.Length);
 
                 // 予約語かどうか
-                if (WindowsEnvironment.IsReservedWordFile(fileName))
+                if (WindowsEnvironment.IsReservedWordFile(baseName))
                 {
                     validFileName = "_" + fileName;
                 }
@@ -444,10 +444,10 @@ namespace Ingest.MWA
             if (!string.IsNullOrEmpty(fileName))
             {
                 string ext = System.IO.Path.GetExtension(fileName);
-                fileName.Replace(ext, string.Empty);
+                string baseName = fileName.Substring(0, fileName.Length - ext.Length);
 
                 // 予約語かどうか
-                if (WindowsEnvironment.IsReservedWordFile(fileName))
+                if (WindowsEnvironment.IsReservedWordFile(baseName))
                 {
                     validFileName = "_" + fileName;
                 }
