@@ -68,6 +68,20 @@ namespace LangResource
             return xmlResourceManager;
         }
 
+        private static Dictionary<string, string> LoadElementValues(string xmlDocumentPath)
+        {
+            XmlDocument xmlDoc = new XmlDocument();
+            xmlDoc.XmlResolver = null;
+            xmlDoc.Load(xmlDocumentPath);
+
+            var dictionary = new Dictionary<string, string>();
+            foreach (XmlNode node in xmlDoc.SelectNodes("/XmlResourceInfo/*"))
+            {
+                dictionary.Add(node.Name, node.InnerText);
+            }
+            return dictionary;
+        }
+
 
         /// <summary>
         /// 対象言語に変更
@@ -146,6 +160,10 @@ namespace LangResource
             if (tempXmlResourceInfo != null)
             {
                 XmlResourceInfo = tempXmlResourceInfo;
+                if (xmlResourceManager != null)
+                {
+                    xmlResourceManager.elementValueDictionary = LoadElementValues(langResourceXmlPath);
+                }
             }
         }
 
