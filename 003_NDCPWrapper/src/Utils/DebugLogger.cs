@@ -25,7 +25,7 @@ namespace NDCPWrapper.Utils
         /// line.
         /// </summary>
         static bool doneGetAssembly = false;
-        static string timestampFormat = "yyyy/MM/dd hh:mm:ss.fff";
+        static string timestampFormat = "yyyy/MM/dd HH:mm:ss.fff";
         static string StrUnknown = "Unknown";
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace NDCPWrapper.Utils
         {
             if (args == null)
             {
-                return string.Format(CultureInfo.CurrentCulture, format, args);
+                return format;
             }
             // With no arguments the format is returned unformatted, so braces in a plain message
             // such as "{x}" are printed as they are.
