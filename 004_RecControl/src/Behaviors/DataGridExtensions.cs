@@ -36,7 +36,7 @@ namespace RecControl.Behaviors
         public static DataGridCell GetCell(this DataGrid grid, int rowIndex = 0, int columnIndex = 0)
         {
             DataGridCell cell = null;
-            if (grid.Items.Count < rowIndex && grid.Columns.Count < columnIndex)
+            if (rowIndex < 0 || grid.Items.Count <= rowIndex || columnIndex < 0 || grid.Columns.Count <= columnIndex)
             {
                 return cell;
             }
@@ -54,8 +54,8 @@ namespace RecControl.Behaviors
             }
             catch (System.Exception err)
             {
-                // Out-of-range indexes into Items or Columns throw above; the exception becomes a
-                // null result and a logged warning instead of reaching the caller.
+                // An exception thrown above becomes a null result and a logged warning instead of
+                // reaching the caller.
                 cell = null;
 
                 Utility.Logger.WriteWarn("Not Found cell. {0}", err.Message);
