@@ -201,7 +201,7 @@ namespace RecControl.Behaviors
                 vm.CloseWindowAction = () => { dlg.DialogResult = true; dlg.Close(); };
                 vm.InputErrorMessage = string.Empty;
 
-                if (dlg.ShowDialog() == true && Command != null)
+                if (dlg.ShowDialog() == true)
                 {
                     // For these three view model types the edited paths are written back into the
                     // bound properties and Command only receives true. Any other DataContext gets
@@ -213,7 +213,7 @@ namespace RecControl.Behaviors
                         SubPathContent = vm.SubPathVM.PathContent;
                         SubPathBackupContent = vm.SubBackupPathVM.PathContent;
 
-                        Command.Execute(true);
+                        Command?.Execute(true);
                     }
                     else
                     {
@@ -231,11 +231,11 @@ namespace RecControl.Behaviors
                             // and the backup paths are not consulted. For example, an empty main
                             // and a sub of "D" give true, while both null or empty give false.
                             info.AutoTransfer = (string.IsNullOrEmpty(info.MainDestination) && string.IsNullOrEmpty(info.SubDestination)) != true;
-                            Command.Execute(info);
+                            Command?.Execute(info);
                         }
                         else
                         {
-                            Command.Execute(null);
+                            Command?.Execute(null);
                         }
                     }
                 }
@@ -245,7 +245,7 @@ namespace RecControl.Behaviors
                     // false, which sets it apart from the true, TransferInfo or null it gets on
                     // OK.
                     LoadPathContentBuffer();
-                    Command.Execute(false);
+                    Command?.Execute(false);
                 }
             }
         }
