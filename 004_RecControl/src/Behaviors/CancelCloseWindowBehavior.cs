@@ -23,6 +23,8 @@ namespace RecControl.Behaviors
         //F4キー
         private static readonly int VKF4 = 0x73;
 
+        private HwndSource hookedSource;
+
         #region Initialize/Cleanup
 
         /// <summary>
@@ -35,6 +37,10 @@ namespace RecControl.Behaviors
             // The hook is installed from Loaded rather than here, because the window handle does
             // not exist yet when the behaviour attaches.
             this.AssociatedObject.Loaded += new RoutedEventHandler(OnAssociatedObjectLoaded);
+            if (this.AssociatedObject.IsLoaded)
+            {
+                OnAssociatedObjectLoaded(this.AssociatedObject, null);
+            }
         }
 
         /// <summary>
@@ -45,6 +51,11 @@ namespace RecControl.Behaviors
             base.OnDetaching();
 
             this.AssociatedObject.Loaded -= new RoutedEventHandler(OnAssociatedObjectLoaded);
+            if (hookedSource != null)
+            {
+                hookedSource.RemoveHook(new HwndSourceHook(WndProc));
+                hookedSource = null;
+            }
         }
 
         #endregion
@@ -88,8 +99,8 @@ namespace RecControl.Behaviors
             //Windwoのメッセージをフッキング
             if (sender is Window)
             {
-                HwndSource.FromHwnd(new WindowInteropHelper(sender as Window).Handle)
-                  .AddHook(new HwndSourceHook(WndProc));
+                hookedSource = HwndSource.FromHwnd(new WindowInteropHelper(sender as Window).Handle);
+                hookedSource.AddHook(new HwndSourceHook(WndProc));
             }
 
         }

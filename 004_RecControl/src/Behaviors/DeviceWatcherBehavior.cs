@@ -22,18 +22,29 @@ namespace RecControl.Behaviors
         /// </summary>
         private static readonly string DeviceChangedActionKey = "DriveWatcherBehavior.DeviceChanged";
 
+        private HwndSource hookedSource;
+
         protected override void OnAttached()
         {
             base.OnAttached();
             // The hook is installed on Loaded rather than here because the window handle it needs
             // exists only once the window's source has been created.
             AssociatedObject.Loaded += OnAssociatedObjectLoaded;
+            if (AssociatedObject.IsLoaded)
+            {
+                OnAssociatedObjectLoaded(AssociatedObject, null);
+            }
         }
 
         protected override void OnDetaching()
         {
             base.OnDetaching();
             AssociatedObject.Loaded -= OnAssociatedObjectLoaded;
+            if (hookedSource != null)
+            {
+                hookedSource.RemoveHook(WndProc);
+                hookedSource = null;
+            }
         }
 
         /// <summary>
@@ -76,6 +87,7 @@ namespace RecControl.Behaviors
                 var handle = new WindowInteropHelper(AssociatedObject).Handle;
                 var windewSource = HwndSource.FromHwnd(handle);
                 windewSource.AddHook(WndProc);
+                hookedSource = windewSource;
             }
         }
 

@@ -18,6 +18,7 @@ namespace RecControl.Behaviors
     {
         #region Initialize/Cleanup
 
+        private HwndSource hookedSource;
 
         protected override void OnAttached()
         {
@@ -26,6 +27,10 @@ namespace RecControl.Behaviors
             // The window handle the hook needs exists only after load, hence the Loaded
             // subscription.
             this.AssociatedObject.Loaded += new RoutedEventHandler(OnAssociatedObjectLoaded);
+            if (this.AssociatedObject.IsLoaded)
+            {
+                OnAssociatedObjectLoaded(this.AssociatedObject, null);
+            }
         }
 
         protected override void OnDetaching()
@@ -34,6 +39,11 @@ namespace RecControl.Behaviors
 
             
             this.AssociatedObject.Loaded -= new RoutedEventHandler(OnAssociatedObjectLoaded);
+            if (hookedSource != null)
+            {
+                hookedSource.RemoveHook(new HwndSourceHook(WndProc));
+                hookedSource = null;
+            }
         }
 
         #endregion
@@ -91,8 +101,8 @@ namespace RecControl.Behaviors
            if (!RecControl.Properties.Settings.Default.MediaPaneAutoupdate)
             {
                 //Windwoのメッセージをフッキング
-                HwndSource.FromHwnd(new WindowInteropHelper(this.AssociatedObject).Handle)
-          .AddHook(new HwndSourceHook(WndProc));
+                hookedSource = HwndSource.FromHwnd(new WindowInteropHelper(this.AssociatedObject).Handle);
+                hookedSource.AddHook(new HwndSourceHook(WndProc));
 
             }
             
