@@ -88,8 +88,11 @@ namespace RecControl.Behaviors
                         // row is chosen whatever column was selected.
                         var cellInfo = dataGrid.SelectedCells[0];
                         var row = (DataGridRow)dataGrid.ItemContainerGenerator.ContainerFromItem(cellInfo.Item);
-                        DataGridCellsPresenter cellsPresenter = GetVisualChild<DataGridCellsPresenter>(row);
-                        cell = (DataGridCell)cellsPresenter.ItemContainerGenerator.ContainerFromIndex(0);
+                        if (row != null)
+                        {
+                            DataGridCellsPresenter cellsPresenter = GetVisualChild<DataGridCellsPresenter>(row);
+                            cell = (DataGridCell)cellsPresenter.ItemContainerGenerator.ContainerFromIndex(0);
+                        }
                     }
                     if (cell != null)
                     {
