@@ -158,7 +158,7 @@ namespace RecControl.Behaviors
         /// </summary>
         public static readonly DependencyProperty LicenseInfoButtonContentProperty
             = DependencyProperty.Register
-            ("LicenseInfoButtonContent", typeof(string), typeof(AboutDialogAction), new UIPropertyMetadata());
+            ("LicenseInfoButtonContent", typeof(object), typeof(AboutDialogAction), new UIPropertyMetadata());
 
         /// <summary>
         /// ライセンス情報ボタンコンテント
@@ -178,7 +178,7 @@ namespace RecControl.Behaviors
         /// </summary>
         public static readonly DependencyProperty CloseButtonContentProperty
             = DependencyProperty.Register
-            ("CloseButtonContent", typeof(string), typeof(AboutDialogAction), new UIPropertyMetadata());
+            ("CloseButtonContent", typeof(object), typeof(AboutDialogAction), new UIPropertyMetadata());
 
         /// <summary>
         /// 閉じるボタンコンテント

@@ -66,7 +66,7 @@ namespace RecControl.Behaviors
         public static readonly DependencyProperty OKButtonContentProperty =
             DependencyProperty.Register(
                 "OKButtonContent",
-                typeof(string),
+                typeof(object),
                 typeof(AutoHightErrorDialogAction),
                 new UIPropertyMetadata());
 

@@ -30,11 +30,11 @@ namespace RecControl.Behaviors
 																				 new UIPropertyMetadata());
 
 		public static readonly DependencyProperty YESButtonContentProperty=
-			DependencyProperty.Register("YESButtonContent", typeof(string), typeof(ConfirmDialogAction),
+			DependencyProperty.Register("YESButtonContent", typeof(object), typeof(ConfirmDialogAction),
 																				 new UIPropertyMetadata());
 
 		public static readonly DependencyProperty NOButtonContentProperty=
-			DependencyProperty.Register("NOButtonContent", typeof(string), typeof(ConfirmDialogAction),
+			DependencyProperty.Register("NOButtonContent", typeof(object), typeof(ConfirmDialogAction),
 																				 new UIPropertyMetadata());
 
 		public static readonly DependencyProperty CanInvokeProperty =

@@ -39,11 +39,11 @@ namespace RecControl.Behaviors
 
         public static readonly DependencyProperty YESButtonContentProperty
             = DependencyProperty.Register(nameof(YESButtonContent),
-                typeof(string), typeof(DestinationConfirmationDialogAction), new UIPropertyMetadata(null));
+                typeof(object), typeof(DestinationConfirmationDialogAction), new UIPropertyMetadata(null));
 
         public static readonly DependencyProperty NOButtonContentProperty
             = DependencyProperty.Register(nameof(NOButtonContent),
-                typeof(string), typeof(DestinationConfirmationDialogAction), new UIPropertyMetadata(null));
+                typeof(object), typeof(DestinationConfirmationDialogAction), new UIPropertyMetadata(null));
 
 
         public static readonly DependencyProperty MainPathContentProperty

@@ -32,7 +32,7 @@ namespace RecControl.Behaviors
             "Caption", typeof(String), typeof(ErrorDialogAction), new UIPropertyMetadata(null));
 
         public static readonly DependencyProperty OKButtonContentProperty = DependencyProperty.Register(
-            "OKButtonContent", typeof(String), typeof(ErrorDialogAction), new UIPropertyMetadata(null));
+            "OKButtonContent", typeof(object), typeof(ErrorDialogAction), new UIPropertyMetadata(null));
 
         public ErrorDialogAction()
         {

@@ -122,7 +122,7 @@ namespace RecControl.Behaviors
         public static readonly DependencyProperty YESButtonContentProperty =
             DependencyProperty.Register(
                 "YESButtonContent",
-                typeof(string),
+                typeof(object),
                 typeof(PartialTransferDialogAction),
                 new UIPropertyMetadata());
 
@@ -132,7 +132,7 @@ namespace RecControl.Behaviors
         public static readonly DependencyProperty NOButtonContentProperty =
             DependencyProperty.Register(
                 "NOButtonContent",
-                typeof(string),
+                typeof(object),
                 typeof(PartialTransferDialogAction),
                 new UIPropertyMetadata());
 

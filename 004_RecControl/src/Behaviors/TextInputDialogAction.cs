@@ -44,7 +44,7 @@ namespace RecControl.Behaviors
         }
 
         public static readonly DependencyProperty YESButtonContentProperty
-            = DependencyProperty.Register("YESButtonContent", typeof(string),
+            = DependencyProperty.Register("YESButtonContent", typeof(object),
                 typeof(TextInputDialogAction), new UIPropertyMetadata());
         public object YESButtonContent
         {
@@ -53,7 +53,7 @@ namespace RecControl.Behaviors
         }
 
         public static readonly DependencyProperty NOButtonContentProperty
-            = DependencyProperty.Register("NOButtonContent", typeof(string),
+            = DependencyProperty.Register("NOButtonContent", typeof(object),
                 typeof(TextInputDialogAction), new UIPropertyMetadata());
         public object NOButtonContent
         {

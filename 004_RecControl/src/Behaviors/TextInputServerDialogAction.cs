@@ -48,7 +48,7 @@ namespace RecControl.Behaviors
         }
 
         public static readonly DependencyProperty YESButtonContentProperty
-            = DependencyProperty.Register("YESButtonContent", typeof(string),
+            = DependencyProperty.Register("YESButtonContent", typeof(object),
                 typeof(TextInputServerDialogAction), new UIPropertyMetadata());
         public object YESButtonContent
         {
@@ -57,7 +57,7 @@ namespace RecControl.Behaviors
         }
 
         public static readonly DependencyProperty NOButtonContentProperty
-            = DependencyProperty.Register("NOButtonContent", typeof(string),
+            = DependencyProperty.Register("NOButtonContent", typeof(object),
                 typeof(TextInputServerDialogAction), new UIPropertyMetadata());
         public object NOButtonContent
         {
