@@ -44,6 +44,14 @@ namespace RecControl.Behaviors
         }
 
         /// <summary>
+        /// コンストラクタ
+        /// </summary>
+        public SelectedContentControlBehavior()
+        {
+            this.SetValue(ConditionModifierKeysProperty, new List<ModifierKeys>());
+        }
+
+        /// <summary>
         /// アタッチ
         /// </summary>
         protected override void OnAttached()
@@ -78,6 +86,10 @@ namespace RecControl.Behaviors
                 return;
             }
             var selectorViewModel = parentSelector.DataContext as ISelectorViewModel;
+            if (selectorViewModel == null)
+            {
+                return;
+            }
 
             // The item's DataContext is sent, not the control itself. e.Handled is never set, so
             // the press keeps routing and the Selector's built-in selection still happens.
