@@ -12,7 +12,7 @@ namespace RecControl.Converters
                 return String.Format(DynamicParameter, value);
             }
 
-            return value.ToString();
+            return value == null ? String.Empty : value.ToString();
         }
 
         protected override object InternalConvertBack(object value, Type targetType, CultureInfo culture)
