@@ -66,7 +66,7 @@ namespace RecControl.MVVM.Controls
 
         public void Execute()
         {
-            if (this.command != null)
+            if (this.Command != null)
                 this.Command.Execute();
         }
     }
