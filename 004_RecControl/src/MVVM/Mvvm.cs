@@ -39,6 +39,7 @@ namespace RecControl.MVVM
                 act();
                 return;
             }
+            if (dispatcher == null) dispatcher = Application.Current.Dispatcher;
             if (dispatcher.Thread == Thread.CurrentThread)
             {
                 act();
@@ -65,7 +66,7 @@ namespace RecControl.MVVM
             //UIスレッドで実行
             dispatcher.BeginInvoke(act, param);
         }
-        private static Dispatcher dispatcher = Application.Current.Dispatcher;
+        private static Dispatcher dispatcher = Application.Current == null ? null : Application.Current.Dispatcher;
 
     }
 
