@@ -34,7 +34,7 @@ namespace RecControl.Models.Checker
 
         protected bool HasInvalidExtensions(string value)
         {
-            return InvalidExtensions.Any(x => value.Contains(x));
+            return InvalidExtensions.Any(x => value.ToLowerInvariant().Contains(x.ToLowerInvariant()));
         }
     }
 }
