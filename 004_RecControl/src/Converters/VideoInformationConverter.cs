@@ -57,9 +57,11 @@ namespace RecControl.Converters
                 }
 
                 var m = FrameRateRegex.Match(frameRate);
+                double field;
 
-                return frameRate + ((m.Success && m.Groups.Count == 4)
-                    ? string.Format(" ({0}{1})", Math.Round(double.Parse(m.Groups[1].Value)) * int.Parse(m.Groups[3].Value),
+                return frameRate + ((m.Success && m.Groups.Count == 4
+                        && double.TryParse(m.Groups[1].Value, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out field))
+                    ? string.Format(" ({0}{1})", Math.Round(field) * int.Parse(m.Groups[3].Value),
                         m.Groups[2].Value.Equals(VideoScanTypeI) ? VideoScanTypeI : VideoScanTypeP)
                     : string.Empty);
             }

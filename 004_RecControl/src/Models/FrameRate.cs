@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace RecControl.Models {
@@ -72,7 +73,11 @@ namespace RecControl.Models {
             if (reg.IsMatch(frameRateString)) {
                 Match m = reg.Match(frameRateString);
                 if (m.Groups["value"].Success) {
-                    frame.Field = double.Parse(m.Groups["value"].Value);
+                    double field;
+                    if (!double.TryParse(m.Groups["value"].Value, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out field)) {
+                        return false;
+                    }
+                    frame.Field = field;
                     isMatch = true;
 
                     // multiがあれば
