@@ -132,8 +132,12 @@ namespace RecControl.Utilitys
 
             // The ten-minute blocks are added back as minutes here. At 30 NDF, 110000 frames gives
             // hour 1 with 2000 left, then minute 1 with 200 left, then second 6 and frame 20.
-            uint currentMin = (currentFrame / frameRateDefine.Minute) + (min10 * 10u);
-            currentFrame %= frameRateDefine.Minute;
+            if (FrameMode.DF.Equals(frameMode) && currentFrame > 1)
+            {
+                currentFrame += 2 * ((currentFrame - 2) / frameRateDefine.Minute);
+            }
+            uint currentMin = (currentFrame / (frameRateDefine.Second * 60)) + (min10 * 10u);
+            currentFrame %= frameRateDefine.Second * 60;
 
             uint currentSecond = currentFrame / frameRateDefine.Second;
             currentFrame %= frameRateDefine.Second;
@@ -144,8 +148,8 @@ namespace RecControl.Utilitys
             if (currentSecond == 0)
             {
                 // In drop-frame mode, a count that lands on frame 0 or 1 of second 0, in a minute
-                // not divisible by ten, gets 2 added. For example, 1798 frames gives minute 1,
-                // frame 0 and becomes 00:01:00;02.
+                // not divisible by ten, gets 2 added. For example, 1800 frames already gives
+                // 00:01:00;02 after the shift above.
                 if (currentFrame == 0 || currentFrame == 1)
                 {
                     // DF時のcurrentMinが0以外だった場合+2する DF時の正しいFrameは2
