@@ -139,7 +139,7 @@ namespace RecControl.Utilitys
                     // zipファイルを除外
                     .Where(x => !Path.GetExtension(x).Equals(".zip"))
                     // 圧縮時刻が一致したログファイルかどうか
-                    .Where(x => x.Contains(fileNameDateList[i]))
+                    .Where(x => Path.GetFileName(x).Contains(fileNameDateList[i]))
                     .ToList();
 
                 // 圧縮対象のログファイルがなければ処理しない
@@ -240,12 +240,12 @@ namespace RecControl.Utilitys
         /// <returns></returns>
         private static List<string> GetFileNameDateList(List<string> filePathList)
         {
-            // The date is the first run of eight digits in the whole path, and Distinct keeps each
+            // The date is the first run of eight digits in the file name, and Distinct keeps each
             // date once however many files share it. Today's local date is then removed, so the
             // log still being written is neither deleted nor compressed.
             List<string> fileNameDateAscList = new List<string>(filePathList
-                .Where(x => FileDateReg.IsMatch(x))
-                .Select(x => FileDateReg.Match(x).Value)
+                .Where(x => FileDateReg.IsMatch(Path.GetFileName(x)))
+                .Select(x => FileDateReg.Match(Path.GetFileName(x)).Value)
                 .Distinct());
 
             // ログ取得中のものは除外する
@@ -266,11 +266,11 @@ namespace RecControl.Utilitys
             fileNameDateList.Sort(CompareAscByDateString);
 
             // After the newest-first sort, Skip keeps the newest LogSavePeriod dates. Each later
-            // date removes every listed file whose path contains it, and a failed delete is logged
+            // date removes every listed file whose name contains it, and a failed delete is logged
             // while the loop goes on.
             foreach (string fileNameDate in fileNameDateList.Skip(LogSavePeriod))
             {
-                foreach (string filePath in filePathList.Where(x => x.Contains(fileNameDate)))
+                foreach (string filePath in filePathList.Where(x => Path.GetFileName(x).Contains(fileNameDate)))
                 {
                     try
                     {
