@@ -127,7 +127,7 @@ namespace RecControl.Utilitys
                     return (T)child;
                 }
 
-                var childOfChild = GetFocusedChild<T>(child as UIElement);
+                var childOfChild = child is UIElement ? GetFocusedChild<T>((UIElement)child) : null;
 
                 if (childOfChild != null)
                 {
