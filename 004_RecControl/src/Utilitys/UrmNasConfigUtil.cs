@@ -118,16 +118,15 @@ namespace RecControl.Utilitys
             // Urm用パス文字列から / 区切りで先頭を抽出(ルートパス抽出)
             string rootPath = urmPath.Split('/').First();
 
-            // An alias with no match makes First throw, and a null RootDirectoryPath makes Any
-            // throw. The catch turns both, and the explicit throw below, into a plain
-            // ArgumentException.
+            // An alias with no match makes First throw. The catch turns that, and the explicit
+            // throw below, into a plain ArgumentException.
             try
             {
                 // 指定ルートパスを配列から抽出 ルートパスなし部分の取得
                 string sepateUrmRootPath = nasConfigInfoList.First(x => x.NasAliasName == rootPath).RootDirectoryPath;
 
                 // 文字列が入ってない場合はそのまま返す
-                if (sepateUrmRootPath.Any())
+                if (!string.IsNullOrEmpty(sepateUrmRootPath))
                 {
                     // sepateUrmRootPath直前までの文字数分指定位置から次の文字数分の文字列を削除
                     if (urmPath.Substring(rootPath.Length).StartsWith("/" + sepateUrmRootPath))
@@ -178,10 +177,9 @@ namespace RecControl.Utilitys
         /// <returns>URM未対応のシステム表現のパス文字列</returns>
         public static string ConvertUrmPathToUiPath(string urmPath, string rootDirectoryPath)
         {
-            // A null rootDirectoryPath throws ArgumentNullException from Any, and it isn't
-            // wrapped. An empty one returns the path unchanged, and a root missing from the path
-            // throws ArgumentException.
-            if (rootDirectoryPath.Any())
+            // A null or empty rootDirectoryPath returns the path unchanged, and a root missing
+            // from the path throws ArgumentException.
+            if (!string.IsNullOrEmpty(rootDirectoryPath))
             {
                 string urmRootPath = urmPath.Split('/').First();
 
