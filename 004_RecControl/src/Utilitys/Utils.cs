@@ -86,10 +86,19 @@ namespace RecControl.Utilitys
                         driveType = DriveType.Unknown;
                     }
                 }
-                System.Windows.Input.Mouse.OverrideCursor = null;
             }
             catch
             {
+            }
+            finally
+            {
+                try
+                {
+                    System.Windows.Input.Mouse.OverrideCursor = null;
+                }
+                catch
+                {
+                }
             }
             return driveType;
         }
