@@ -84,6 +84,7 @@ namespace RecControl.Utilitys
             {
                 Logger.WriteError("Error :{0},DetailMessage{1}", ex, ex.Message);
                 // アーカイブ失敗なら、ステータスなどの更新は失敗時のメソッドで行うので何もしない
+                return;
             }
 
             if (srcFileDelete)
@@ -133,7 +134,7 @@ namespace RecControl.Utilitys
             {
                 Logger.WriteError("Error :{0},DetailMessage{1}", ex, ex.Message);
                 //テンポラリディレクトリ作成失敗なので再スロー
-                throw ex.InnerException;
+                throw;
             }
             foreach (var src in srcFileList)
             {
