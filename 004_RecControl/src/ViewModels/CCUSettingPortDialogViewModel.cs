@@ -493,6 +493,21 @@ namespace RecControl.ViewModels
                 {
                     this.SettingAutoTransferCollection.Foreach(x => x.Dispose());
                 }
+
+                if (this.AllServerSettingNameRulesList != null)
+                {
+                    this.AllServerSettingNameRulesList.ForEach(list => list.Foreach(x => x.Dispose()));
+                }
+
+                if (this.AllServerSettingCustomNameRulesList != null)
+                {
+                    this.AllServerSettingCustomNameRulesList.ForEach(list => list.Foreach(x => x.Dispose()));
+                }
+
+                if (this.AllServerSettingAutoTransferList != null)
+                {
+                    this.AllServerSettingAutoTransferList.ForEach(list => list.Foreach(x => x.Dispose()));
+                }
             }
 
             base.Dispose(disposing);
@@ -584,14 +599,15 @@ namespace RecControl.ViewModels
             // その他のCCUのチェック
             foreach (var settingRule in this.AllServerSettingCustomNameRulesItem)
             {
-                if (!NamingRulesMacroManager.Validate(settingRule.RuleExpression, ServerConnectionManager.GetInstance().GetServerModel(this.ServerId)))
+                var settingServerModel = ServerConnectionManager.GetInstance().GetServerModel(this.serverInfoCollection[this.AllServerSettingCustomNameRulesItem.IndexOf(settingRule)].ServerId);
+                if (!NamingRulesMacroManager.Validate(settingRule.RuleExpression, settingServerModel))
                 {
                     this.InputErrorMessage = settingRule.CCUServerName + " : " + LangResource.XmlResources.GetXmlResources().PortSettingDlgRuleExpressionInputErrorMessage;
                     ret = false;
                     break;
                 }
 
-                ruleExpression = NamingRulesMacroManager.Convert(settingRule.RuleExpression, ServerConnectionManager.GetInstance().GetServerModel(this.ServerId), "");
+                ruleExpression = NamingRulesMacroManager.Convert(settingRule.RuleExpression, settingServerModel, "");
                 if (!renameChecker.IsValidName(ruleExpression))
                 {
                     this.InputErrorMessage = settingRule.CCUServerName + " : " + renameChecker.ErrorMessages.First();
