@@ -17,6 +17,8 @@ namespace RecControl.ViewModels
     {
         private LayoutType selectedLayout;
 
+        private bool isMultiServerMode;
+
         /// <summary>
         /// Raise event if menu selection changed
         /// </summary>
@@ -137,10 +139,13 @@ namespace RecControl.ViewModels
                 case LayoutType.Home:
                     Logger.WriteOperation("Clicked Home button in GlobalMenu.");
                     this.IsHomePaneShow = true;
+                    this.IsSingleServerModeHomePaneShow = !this.isMultiServerMode;
+                    this.IsMultiServerModeHomePaneShow = this.isMultiServerMode;
                     this.IsSettingPaneShow = false;
                     break;
                 case LayoutType.Single:
                     Logger.WriteOperation("Clicked SingleServer mode button in GlobalMenu.");
+                    this.isMultiServerMode = false;
                     this.IsHomePaneShow = true;
                     this.IsSingleServerModeHomePaneShow = true;
                     this.IsMultiServerModeHomePaneShow = false;
@@ -148,6 +153,7 @@ namespace RecControl.ViewModels
                     break;
                 case LayoutType.Multi:
                     Logger.WriteOperation("Clicked MultiServer mode button in GlobalMenu.");
+                    this.isMultiServerMode = true;
                     this.IsHomePaneShow = true;
                     this.IsSingleServerModeHomePaneShow = false;
                     this.IsMultiServerModeHomePaneShow = true;
