@@ -361,7 +361,7 @@ namespace RecControl.ViewModels
             // JSON Deserialize対応
             json = json.Replace("\n", "");
             json = json.Replace("\r", "");
-            json = json.Replace(" ", "");
+            json = json.Trim();
 
             try
             {
