@@ -620,6 +620,11 @@ namespace RecControl.ViewModels
         {
             Logger.WriteDebug("disposing: {0}", disposing);
 
+            if (this.jobStatusTimer != null)
+            {
+                this.jobStatusTimer.Dispose();
+            }
+
             if (this.ingestManager != null)
             {
                 this.ingestManager.InitlizeCompleted -= this.OnIngestManagerInitlizeCompleted;
@@ -1055,6 +1060,11 @@ namespace RecControl.ViewModels
         {
             Logger.WriteInfo("ApplicationVM Deleted");
 
+            if (this.jobStatusTimer != null)
+            {
+                this.jobStatusTimer.Dispose();
+            }
+
             if (this.ingestManager != null)
             {
                 this.ingestManager.InitlizeCompleted -= this.OnIngestManagerInitlizeCompleted;
@@ -1063,6 +1073,8 @@ namespace RecControl.ViewModels
                 this.ingestManager.GetSingleServerInfoCompleted -= this.OnIngestManagerGetSingleServerInfoCompleted;
                 this.ingestManager.DeleteServerInfoCompleted -= this.OnIngestManagerDeleteServerInfoCompleted;
                 this.ingestManager.RefreshCompleted -= this.OnIngestManagerRefreshCompleted;
+                this.ingestManager.AllTransferStatusListChanged -= this.OnIngestManagerAllTransferStatusListChanged;
+                this.ingestManager.RegisterTransferJobListCompleted -= this.OnIngestManagerRegisterTransferJobListCompleted;
            }
 
             if (this.connectionManager != null)
