@@ -219,7 +219,7 @@ sub.FullName);
                 // ディレクトリ・ファイル問わず一致するオブジェクトを取得する
                 var children = this.Children.Select(x => x as MediaTreeViewDirectoryViewModel).ToList();
                 var child = children.FirstOrDefault(x => x != null && x.Path == oldFullPath);
-                string selectedHeader = children.Where(x => x.IsSelected).Select(x => x.Header.ToString()).FirstOrDefault();
+                string selectedHeader = children.Where(x => x != null && x.IsSelected).Select(x => x.Header.ToString()).FirstOrDefault();
                 if (selectedHeader != null && selectedHeader.Equals(oldName))
                 {
                     selectedHeader = name;
@@ -291,7 +291,7 @@ sub.FullName);
                     try
                     {
                         var dir = new DirectoryInfo(this.Path);
-                        System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
+                        this.ExecuteUIThreadAction(() => System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait);
                         // 子Dir有無
                         if (!dir.GetDirectoriesEx().Any())
                         {
@@ -300,11 +300,12 @@ sub.FullName);
                                 this.ClearChildren();
                             });
                         }
-                        System.Windows.Input.Mouse.OverrideCursor = null;
+                        this.ExecuteUIThreadAction(() => System.Windows.Input.Mouse.OverrideCursor = null);
                     }
                     catch (Exception ex)
                     {
                         Logger.WriteWarn("Exception has occured! exception={0}", ex.ToString());
+                        this.ExecuteUIThreadAction(() => System.Windows.Input.Mouse.OverrideCursor = null);
                         this.ExecuteUIThreadAction(() =>
                         {
                             this.ClearChildren();
@@ -317,7 +318,7 @@ sub.FullName);
         private void RemoveListItem(string fullPath)
         {
             var children = this.Children.Select(x => x as MediaTreeViewDirectoryViewModel).ToList();
-            var rem = children.FirstOrDefault(x => x.Path.Equals(fullPath));
+            var rem = children.FirstOrDefault(x => x != null && x.Path.Equals(fullPath));
             if (rem != null)
             {
                 this.ExecuteUIThreadAction(() =>
@@ -343,7 +344,11 @@ sub.FullName);
                 {
                     this.IsExpanded = true;
                     this.IsSelected = false;
-                    this.Children.FirstOrDefault(x => x.Path == e.FullPath).IsSelected = true;
+                    var created = this.Children.FirstOrDefault(x => x.Path == e.FullPath);
+                    if (created != null)
+                    {
+                        created.IsSelected = true;
+                    }
                 });
                 this.IsCreated = false;
             }
@@ -369,13 +374,13 @@ sub.FullName);
         {
             if (Utility.FileSystemUtils.IsExistDirectory(fullPath))
             {
-                var children = this.Children.Select(x => x as MediaTreeViewDirectoryViewModel).ToList();
-                bool hasItem = children.Any(x => x != null && x.Path.Equals(fullPath));
                 this.ExecuteUIThreadAction(() =>
                 {
+                    var children = this.Children.Select(x => x as MediaTreeViewDirectoryViewModel).ToList();
+                    bool hasItem = children.Any(x => x != null && x.Path.Equals(fullPath));
                     if (!hasItem)
                     {
-                        this.Children.Add(new MediaTreeViewDirectoryViewModel(this, fullPath, MediaTypes.Directory, 1, false));
+                        this.Children.Add(new MediaTreeViewDirectoryViewModel(this, fullPath, MediaTypes.Directory, 1, this.isFileVisible, this.visibleExtension));
                         this.SortChildren();
                     }
                 });
@@ -386,10 +391,10 @@ sub.FullName);
             {
                 if (regex.IsMatch(fullPath) && Utility.FileSystemUtils.IsExistFile(fullPath))
                 {
-                    var children = this.Children.Select(x => x as MediaTreeViewDirectoryViewModel).ToList();
-                    bool hasItem = children.Any(x => x != null && x.Path.Equals(fullPath));
                     this.ExecuteUIThreadAction(() =>
                     {
+                        var children = this.Children.Select(x => x as MediaTreeViewDirectoryViewModel).ToList();
+                        bool hasItem = children.Any(x => x != null && x.Path.Equals(fullPath));
                         if (!hasItem)
                         {
                             this.Children.Add(new MediaTreeViewDirectoryViewModel(this, fullPath, MediaTypes.File, 1, false));
