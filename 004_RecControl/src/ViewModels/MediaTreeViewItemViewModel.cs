@@ -282,6 +282,17 @@ namespace RecControl.ViewModels
             catch (Exception ex)
             {
                 Logger.WriteWarn("Exception has occurred! exception={0}", ex.ToString());
+
+                if (Children != null)
+                {
+                    addList.Foreach(x => x.Dispose());
+                    hasList.Foreach(x => x.Dispose());
+                    return;
+                }
+            }
+            finally
+            {
+                Mouse.OverrideCursor = null;
             }
 
             // UI drive deletion
