@@ -267,17 +267,17 @@ namespace RecControl.ViewModels
                 // 新着情報のポート数を取る
                 newpagePorts.Foreach(serverPortsPair =>
                 {
-                    newpageRecPortsNum = serverPortsPair.Value.Where(port => port is RecordingControlViewModel).Select(port => port as RecordingControlViewModel).Count();
-                    newpagePlayPortsNum = serverPortsPair.Value.Where(port => port is PlaybackControlViewModel).Select(port => port as PlaybackControlViewModel).Count();
-                    newpageRPPortsNum = serverPortsPair.Value.Where(port => port is RpControlViewModel).Select(port => port as RpControlViewModel).Count();
+                    newpageRecPortsNum += serverPortsPair.Value.Where(port => port is RecordingControlViewModel).Select(port => port as RecordingControlViewModel).Count();
+                    newpagePlayPortsNum += serverPortsPair.Value.Where(port => port is PlaybackControlViewModel).Select(port => port as PlaybackControlViewModel).Count();
+                    newpageRPPortsNum += serverPortsPair.Value.Where(port => port is RpControlViewModel).Select(port => port as RpControlViewModel).Count();
                 });
 
                 // 今のページのポート数を取る
                 this.pagePorts.Foreach(serverPortsPair =>
                 {
-                    oldpageRecPortsNum = serverPortsPair.Value.Where(port => port is RecordingControlViewModel).Select(port => port as RecordingControlViewModel).Count();
-                    oldpagePlayPortsNum = serverPortsPair.Value.Where(port => port is PlaybackControlViewModel).Select(port => port as PlaybackControlViewModel).Count();
-                    oldpageRPPortsNum = serverPortsPair.Value.Where(port => port is RpControlViewModel).Select(port => port as RpControlViewModel).Count();
+                    oldpageRecPortsNum += serverPortsPair.Value.Where(port => port is RecordingControlViewModel).Select(port => port as RecordingControlViewModel).Count();
+                    oldpagePlayPortsNum += serverPortsPair.Value.Where(port => port is PlaybackControlViewModel).Select(port => port as PlaybackControlViewModel).Count();
+                    oldpageRPPortsNum += serverPortsPair.Value.Where(port => port is RpControlViewModel).Select(port => port as RpControlViewModel).Count();
                 });
 
                 if (newpageRecPortsNum == oldpageRecPortsNum && newpagePlayPortsNum == oldpagePlayPortsNum && newpageRPPortsNum == oldpageRPPortsNum)
@@ -288,9 +288,10 @@ namespace RecControl.ViewModels
             // URM以外のポート数が同じ場合は再表示を行わない
             else if (ServerModelUtil.IsUrm(RecControl.Models.ServerConnectionManager.GetInstance().GetServerModel(newpagePorts.Keys.ToList().First())) == false)
             {
-                // 新しいページにサーバが追加されていない
-                // またはポート数が変化していない場合はリロードしない
-                if (newpagePorts.Keys.Except(this.pagePorts.Keys).NotAny() == true ||
+                // サーバ構成が変化しておらず
+                // かつポート数が変化していない場合はリロードしない
+                if (newpagePorts.Keys.Except(this.pagePorts.Keys).NotAny() == true &&
+                this.pagePorts.Keys.Except(newpagePorts.Keys).NotAny() == true &&
                 newpagePorts.Values.Select(x => x.Count()).Sum() == this.pagePorts.Values.Select(x => x.Count()).Sum())
                 {
                     return;
