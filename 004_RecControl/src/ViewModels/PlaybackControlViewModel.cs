@@ -920,11 +920,11 @@ namespace RecControl.ViewModels
         {
             if (Framerate != null)
             {
-                if (!Framerate.Field.Equals(this.FpsStringDictionary[FPSItems.NORMAL]))
+                if (!string.Format("{0}", this.Framerate.Field).Equals(this.FpsStringDictionary[FPSItems.NORMAL]) || !string.Format("{0}", (Math.Round(this.Framerate.Field)) * this.Framerate.Multi).Equals(this.FpsStringDictionary[FPSItems.MULTI]))
                 {
                     double wf;
                     //MulitがF以外でポートの初期化完了前なら、selectedspeedはなしにする
-                    if (!double.TryParse(this.FpsStringDictionary[FPSItems.MULTI], out wf) || (double.TryParse(this.FpsStringDictionary[FPSItems.MULTI], out wf) && (Math.Round(this.Framerate.Field) * this.Framerate.Multi) != double.Parse(this.FpsStringDictionary[FPSItems.MULTI])))
+                    if (!string.Format("{0}", this.Framerate.Field).Equals(this.FpsStringDictionary[FPSItems.NORMAL]) || !double.TryParse(this.FpsStringDictionary[FPSItems.MULTI], out wf) || (double.TryParse(this.FpsStringDictionary[FPSItems.MULTI], out wf) && (Math.Round(this.Framerate.Field) * this.Framerate.Multi) != double.Parse(this.FpsStringDictionary[FPSItems.MULTI])))
                     {
                         if (selectedSpeedItem == null)
                         {
