@@ -208,8 +208,6 @@ namespace RecControl.ViewModels
 		}
 		public void SetSelectedItems(IList items)
 		{
-			SelectedRecordingCollection.Foreach(x => x.Dispose());
-
 			SelectedRecordingCollection.Clear();
 			items.Cast<RecordingControlViewModel>().Foreach(x => SelectedRecordingCollection.Add(x));
 		}
@@ -425,6 +423,11 @@ namespace RecControl.ViewModels
 				IngestManager.GetWarningCompleted -= OnIngestManagerGetWarningCompleted;
 			}
 
+			if (disposing)
+			{
+				remainingTimer.Stop();
+			}
+
 			base.Dispose(disposing);
 		}
 
@@ -439,7 +442,7 @@ namespace RecControl.ViewModels
 					{
 						Logger.WriteInfo("Begin Recording. {0}", Utils.CreatePortIdLog(rec.ServerId, rec.PortId));
 
-						var serverInfo = selectedServerInfoList.FirstOrDefault(x => x.ServerId == rec.ServerId);
+						var serverInfo = selectedServerInfoList == null ? null : selectedServerInfoList.FirstOrDefault(x => x.ServerId == rec.ServerId);
 						if (serverInfo == null)
 						{
 							Logger.WriteWarn("Not ConnectComplate Port. {0}", Utils.CreatePortIdLog(rec.ServerId, rec.PortId));
@@ -807,8 +810,11 @@ namespace RecControl.ViewModels
 				Task.Run(() =>
 					{
 						Thread.Sleep(1000);
-						var messageId = IngestManager.GetRemainingTimeAsync(e.ServerId, new List<int>() { port.PortId });
-						messageIdPortIdDictionary.Add(messageId, port.PortId);
+						lock (lockObject)
+						{
+							var messageId = IngestManager.GetRemainingTimeAsync(e.ServerId, new List<int>() { port.PortId });
+							messageIdPortIdDictionary.Add(messageId, port.PortId);
+						}
 					});
 			}
 			port.IsLoop = e.IsLoop;
@@ -824,7 +830,10 @@ namespace RecControl.ViewModels
 			lock (lockObject)
 			{
 				int portId = 0;
-				messageIdPortIdDictionary.TryGetValue(e.MessageId, out portId);
+				if (!messageIdPortIdDictionary.TryGetValue(e.MessageId, out portId))
+				{
+					return;
+				}
 				messageIdPortIdDictionary.Remove(e.MessageId);
 
 				var port = PortCollection.FirstOrDefault(x => x.PortId == portId && x.ServerId == e.ServerId);
@@ -1062,12 +1071,12 @@ namespace RecControl.ViewModels
 				if (filterdServerInfoList == null || filterdServerInfoList.Count == 0)
 					return;
 
-				this.selectedServerInfoList = filterdServerInfoList;
+				this.selectedServerInfoList = this.selectedServerInfoList == null ? filterdServerInfoList : this.selectedServerInfoList.Where(x => ServerIdList.Contains(x.ServerId) && !filterdServerInfoList.Any(n => n.ServerId == x.ServerId)).Concat(filterdServerInfoList).ToList();
 				foreach (var serverInfo in this.selectedServerInfoList)
 				{
 					lock (PortCollection)
 					{
-						foreach (var port in PortCollection)
+						foreach (var port in PortCollection.Where(x => x.ServerId == serverInfo.ServerId))
 						{
 							var transferInfo = serverInfo.TransferInfoDictionary[port.Number];
 							Logger.WriteInfo("Init RecPort. serverId: {0} portId: {1}, isTransfer: {2}, MainDestination: {3}", serverInfo.ServerId, port.Number, transferInfo.AutoTransfer, transferInfo.MainDestination);
