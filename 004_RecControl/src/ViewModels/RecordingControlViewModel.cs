@@ -38,7 +38,7 @@ namespace RecControl.ViewModels
         }
         ~RecordingControlViewModel()
         {
-            this.IsSimulPlayMode = false;
+            this.isSimulPlayMode = false;
         }
         public event EventHandler<RecordingRequestEventArgs> StartRequest;
         public event EventHandler<RecordingRequestEventArgs> StopRequest;
@@ -572,7 +572,7 @@ namespace RecControl.ViewModels
                         this.FilePath,
                         ServerConnectionManager.GetInstance().GetServerModel(this.ServerId)),
                     this.SubTransferPath, this.SubBackupTransferPath,
-                    beginSubTransfer, beginSubBakupTransfer);
+                    beginSubTransfer, beginSubBakupTransfer, true);
             }
         }
 
@@ -951,6 +951,7 @@ namespace RecControl.ViewModels
                     this.IsSimulPlayMode &&
                     this.simulPlayRequested == false)
                 {
+                    this.simulPlayRequested = true;
                     Task
                         .Factory
                         .StartNew(() =>
