@@ -68,6 +68,7 @@ namespace RecControl.ViewModels
         private string recordingFileName;
 
         private bool simulPlayRequested = false;
+        private readonly object simulPlayLock = new object();
         #region Constructor
         public RpControlViewModel(int number, int serverId, int portId, IngestManager ingestManager)
         {
@@ -90,7 +91,7 @@ namespace RecControl.ViewModels
 
         ~RpControlViewModel()
         {
-            IsSimulPlayMode = false;
+            this.isSimulPlayMode = false;
         }
         #endregion
 
@@ -922,9 +923,8 @@ namespace RecControl.ViewModels
             {
                 this.FilePath = e.Name;
             }
-            if(e.ServerId == this.ServerId && e.PortId == this.PortId && this.IsSimulPlayMode == true && !string.IsNullOrEmpty(e.Name) && this.simulPlayRequested == false)
+            if(e.ServerId == this.ServerId && e.PortId == this.PortId && this.IsSimulPlayMode == true && !string.IsNullOrEmpty(e.Name) && this.TryClaimSimulPlay())
             {
-                this.simulPlayRequested = true;
                 Task.Factory.StartNew(() =>
                 {
                     //一定時間待つ処理
@@ -944,7 +944,7 @@ namespace RecControl.ViewModels
 
         private void OnStartRecordingCompleted(object sender, StartRecordingCompletedEventArgs e)
         {
-            if(e.ServerId == this.ServerId && e.PortId == this.PortId && this.IsSimulPlayMode == true && this.simulPlayRequested == false)
+            if(e.ServerId == this.ServerId && e.PortId == this.PortId && this.IsSimulPlayMode == true && this.TryClaimSimulPlay())
             {
                 Task.Factory.StartNew(() =>
                 {
@@ -957,10 +957,22 @@ namespace RecControl.ViewModels
                     if (handler != null)
                     {
                         handler.Invoke(this, new ClipOpenAndPlaybackRequestEventArgs(this.ServerId, this.PortId + 1, e.FileName, Framerate.Multi));
-                        this.simulPlayRequested = true;
                     }
                     this.recordingFileName = e.FileName;
                 });
+            }
+        }
+
+        private bool TryClaimSimulPlay()
+        {
+            lock (this.simulPlayLock)
+            {
+                if (this.simulPlayRequested)
+                {
+                    return false;
+                }
+                this.simulPlayRequested = true;
+                return true;
             }
         }
 
