@@ -187,7 +187,7 @@ namespace RecControl.ViewModels
 
         public void SetSelectedItems(IList items)
         {
-            this.SelectedRpPortCollection.Foreach(x => x.Dispose());
+            this.SelectedRpPortCollection.Where(x => !this.PortCollection.Contains(x)).Foreach(x => x.Dispose());
 
             this.SelectedRpPortCollection.Clear();
             items.Cast<RpControlViewModel>().Foreach(
@@ -215,7 +215,7 @@ namespace RecControl.ViewModels
         {
             this.IngestManager.StatusChanged -= this.OnIngestManagerStatusChanged;//RecordingControlの状態変化
             this.IngestManager.GetRemainingTimeCompleted -= this.OnIngestManagerGetRemainingTimeCompleted;//残り時間の変化のみ
-
+            this.IngestManager.AudioLevelChanged -= this.OnIngestManagerAudioLevelChanged;//Audioのレベルの変化
             this.IngestManager.FrameCountChanged -= this.OnIngestManagerFrameCountChanged;//Timecodeのカウントの変化
             this.IngestManager.VideoChanged -= this.OnIngestManagerVideoChanged;
             this.IngestManager.HasProxyChanged -= this.OnIngestManagerHasProxyChanged;
@@ -225,6 +225,7 @@ namespace RecControl.ViewModels
         {
             if (disposing && (this.IngestManager != null))
             {
+                this.remainingTimer.Stop();
                 this.IngestManager.StatusChanged -= this.OnIngestManagerStatusChanged;//RecordingControlの状態変化
                 this.IngestManager.GetRemainingTimeCompleted -= this.OnIngestManagerGetRemainingTimeCompleted;//残り時間の変化のみ
                 this.IngestManager.AudioLevelChanged -= this.OnIngestManagerAudioLevelChanged;//Audioのレベルの変化
@@ -285,7 +286,7 @@ namespace RecControl.ViewModels
                     {
                         Logger.WriteInfo("Begin Recording. {0}", Utils.CreatePortIdLog(rec.ServerId, rec.PortId));
 
-                        var serverInfo = this.selectedServerInfoList.FirstOrDefault(x => x.ServerId == rec.ServerId);
+                        var serverInfo = this.selectedServerInfoList == null ? null : this.selectedServerInfoList.FirstOrDefault(x => x.ServerId == rec.ServerId);
                         if (serverInfo == null)
                         {
                             Logger.WriteWarn("Not ConnectComplate Port. {0}", Utils.CreatePortIdLog(rec.ServerId, rec.PortId));
@@ -527,7 +528,10 @@ namespace RecControl.ViewModels
             lock (this.lockObject)
             {
                 int portId = 0;
-                this.messageIdPortIdDictionary.TryGetValue(e.MessageId, out portId);
+                if (!this.messageIdPortIdDictionary.TryGetValue(e.MessageId, out portId))
+                {
+                    return;
+                }
                 this.messageIdPortIdDictionary.Remove(e.MessageId);
 
                 var targetRec = this.PortCollection.FirstOrDefault(x => x.PortId == portId && x.ServerId == e.ServerId);
@@ -689,11 +693,11 @@ namespace RecControl.ViewModels
                     return;
                 }
 
-                this.selectedServerInfoList = newList;
+                this.selectedServerInfoList = this.selectedServerInfoList == null ? newList : this.selectedServerInfoList.Where(x => this.ServerIdList.Contains(x.ServerId) && !newList.Any(n => n.ServerId == x.ServerId)).Concat(newList).ToList();
 
                 foreach (var serverInfo in this.selectedServerInfoList)
                 {
-                    foreach (var recPort in this.PortCollection)
+                    foreach (var recPort in this.PortCollection.Where(x => x.ServerId == serverInfo.ServerId))
                     {
                         var transferInfo = serverInfo.TransferInfoDictionary[recPort.Number];
                         Logger.WriteInfo("Init RecPort. serverId: {0} portId: {1}, isTransfer: {2}, MainDestination: {3}", serverInfo.ServerId, recPort.Number, transferInfo.AutoTransfer, transferInfo.MainDestination);
