@@ -425,11 +425,11 @@ namespace RecControl.ViewModels
 
                     e.ServerInfoList.ForEach(p =>
                     {
-                        if (this.ServerCollection.Where(x => x.ServerInfo.ServerId == p.ServerId).Count() == 0)
+                        if (!p.Removed && this.ServerCollection.Where(x => x.ServerInfo.ServerId == p.ServerId).Count() == 0)
                         {
                             this.ServerCollection.Add(new SettingServerInfoViewModel(p));
                         }
-                        else if (this.ServerCollection.Where(x => x.ServerInfo.ServerId == p.ServerId).Count() == 1)
+                        else if (!p.Removed && this.ServerCollection.Where(x => x.ServerInfo.ServerId == p.ServerId).Count() == 1)
                         {
                             var server = this.ServerCollection.Single(x => x.ServerInfo.ServerId == p.ServerId);
                             server.ServerInfo = p;
