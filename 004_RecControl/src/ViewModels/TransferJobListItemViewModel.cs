@@ -47,7 +47,7 @@ namespace RecControl.ViewModels
                     bool isRetrDMY = false;
                     if (!string.IsNullOrEmpty(fileName) && fileName.EndsWith(".mov") && isRetrieve == true)
                     {
-                        if (setProgress > 50)
+                        if (this.Progress > 50)
                         {
                             this.TransferdSize = (this.TransferdSize * 2) - this.FileSize;
                         }
@@ -228,6 +228,7 @@ namespace RecControl.ViewModels
             #endregion
         }
         private ProgressItemSource progressItemSource = new ProgressItemSource(0, 0, 0, null, null, null, false, null);
+        private long lastTransferdSize;
 
         #region メンバ変数
         private string id;
@@ -472,7 +473,8 @@ namespace RecControl.ViewModels
         public void SetProgressItem(int? progress, long? transferdSize, long? fileSize, bool isRetrieve)
         {
             int progressTmp = progress ?? ProgressItem.Progress;
-            long transferdSizeTmp = transferdSize ?? ProgressItem.TransferdSize;
+            long transferdSizeTmp = transferdSize ?? lastTransferdSize;
+            lastTransferdSize = transferdSizeTmp;
             long fileSizeTmp = fileSize ?? ProgressItem.FileSize;
             if (Status == TransferJobStatus.Completed)
             {
