@@ -137,6 +137,10 @@ namespace RecControl.ViewModels
         }
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                this.ingestManager.NewFolderCompleted -= OnNewFolderCompleted;
+            }
             if (disposing && this.Collection != null)
             {
                 Mouse.OverrideCursor = Cursors.Wait;
