@@ -352,6 +352,8 @@ namespace RecControl.ViewModels
                     ingestManager.GetExternalClipListCompleted -= OnIngestManagerGetExternalClipListCompleted;
                     ingestManager.GetNasTransferDestPathConfigCompleted -= OnIngestManagerGetNasTransferDestPathConfigCompleted;
                 }
+
+                ServerConnectionManager.GetInstance().ConnectCompleted -= OnServerConnectionManagerConnectCompleted;
             }
 
             base.Dispose(disposing);
@@ -542,7 +544,7 @@ namespace RecControl.ViewModels
             if (parent.Children != null && parent.Children.Any() && searchList.Any())
             {
                 var nextItem = parent.Children.Select(x => x as UrmMediaTreeViewDirectoryViewModel)
-                                            .FirstOrDefault(x => x.Header.Equals(searchList.First()));
+                                            .FirstOrDefault(x => x != null && x.Header.Equals(searchList.First()));
 
                 if (nextItem != null)
                 {
@@ -734,7 +736,7 @@ namespace RecControl.ViewModels
                         this.clipListTimer.Stop();
                     });
                 }
-                else if (e.Exception.MessageString.Contains("0x00E58100"))
+                else if (e.Exception.MessageString.Contains("0x00E58100") && this.selectedItem != null && this.selectedItem.IsNasItem)
                 {
                     // NASログイン失敗
                     var aliasItem = this.selectedItem;
@@ -934,7 +936,12 @@ namespace RecControl.ViewModels
                         }
                         catch
                         {
-                            //今回特に処理しない
+                            //次回の周期で再取得する
+                            this.selectedItem.IsLoading = false;
+                            if (clipListTimer != null && clipListTimer.Status == PollingTimerStatus.Run)
+                            {
+                                clipListTimer.RunDelay();
+                            }
                         }
                     }
                     // 返さない場合
@@ -991,7 +998,7 @@ namespace RecControl.ViewModels
         {
             if (this.IsPollingActive && e.ServerId == ServerId && e.ItemList.Any() && SelectedItem != null)
             {
-                if(e.ItemList.Where(x => SelectedItem.Path.StartsWith(x.Path)).FirstOrDefault() != null)
+                if(e.ItemList.Where(x => SelectedItem.Path == x.Path || SelectedItem.Path.StartsWith(x.Path + "/")).FirstOrDefault() != null)
                 {
                     var errorMessage = XmlResources.GetXmlResources().UrmMediaListRefreshFolderNotExistsErrorMessage;
                     var actBeforeDlg = new Action(() =>
