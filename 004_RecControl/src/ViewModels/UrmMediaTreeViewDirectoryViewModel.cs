@@ -320,7 +320,7 @@ namespace RecControl.ViewModels
             {
                 var now = Children.Select(x => x as UrmMediaTreeViewDirectoryViewModel).ToList();
                 var vm = now.FirstOrDefault(x => { return x != null && x.Path == oldFullPath; });
-                var selectedHeader = now.Where(x => x.IsSelected).Select(x => x.Header.ToString()).FirstOrDefault();
+                var selectedHeader = now.Where(x => x != null && x.IsSelected).Select(x => x.Header.ToString()).FirstOrDefault();
                 if (selectedHeader != null && selectedHeader.Equals(oldName))
                 {
                     selectedHeader = name;
@@ -371,17 +371,18 @@ namespace RecControl.ViewModels
                     try
                     {
                         var dir = new DirectoryInfo(Path);
-                        Mouse.OverrideCursor = Cursors.Wait;
+                        ExecuteUIThreadAction(() => { Mouse.OverrideCursor = Cursors.Wait; });
                         // 子の確認
                         if (!dir.GetDirectoriesEx().Any())
                         {
                             ExecuteUIThreadAction(() => { ClearChildren(); });
                         }
-                        Mouse.OverrideCursor = null;
+                        ExecuteUIThreadAction(() => { Mouse.OverrideCursor = null; });
                     }
                     catch (Exception ex)
                     {
                         Logger.WriteWarn("Exception has occured! exception={0}", ex.ToString());
+                        ExecuteUIThreadAction(() => { Mouse.OverrideCursor = null; });
                         ExecuteUIThreadAction(() => { ClearChildren(); });
                     }
                 }
@@ -391,7 +392,7 @@ namespace RecControl.ViewModels
         private void RemoveListItem(string fullPath)
         {
             var now = Children.Select(x => x as UrmMediaTreeViewDirectoryViewModel).ToList();
-            var rem = now.FirstOrDefault(x => { return x.Path.Equals(fullPath); });
+            var rem = now.FirstOrDefault(x => { return x != null && x.Path.Equals(fullPath); });
             if (rem != null)
             {
                 ExecuteUIThreadAction(() => { RemoveChild(rem); });
@@ -415,7 +416,11 @@ namespace RecControl.ViewModels
                     this.IsExpanded = true;
                     this.IsSelected = false;
 
-                    this.Children.FirstOrDefault(x => x.Path == e.FullPath).IsSelected = true;
+                    var created = this.Children.FirstOrDefault(x => e.Name.Equals(x.Header));
+                    if (created != null)
+                    {
+                        created.IsSelected = true;
+                    }
                 });
                 this.IsCreated = false;
             }
@@ -436,13 +441,14 @@ namespace RecControl.ViewModels
         {
             if (FileSystemUtils.IsExistDirectory(fullPath))
             {
-                var now = Children.Select(x => x as UrmMediaTreeViewDirectoryViewModel).ToList();
-                var hasItem = now.Any(x => { return x != null && x.Path.Equals(fullPath); });
+                var name = System.IO.Path.GetFileName(fullPath);
                 ExecuteUIThreadAction(() =>
                 {
+                    var now = Children.Select(x => x as UrmMediaTreeViewDirectoryViewModel).ToList();
+                    var hasItem = now.Any(x => { return x != null && name.Equals(x.Header); });
                     if (!hasItem)
                     {
-                        Children.Add(new UrmMediaTreeViewDirectoryViewModel(this, fullPath, MediaTypes.Directory, 1));
+                        Children.Add(new UrmMediaTreeViewDirectoryViewModel(this, name, MediaTypes.Directory, 1));
                         SortChildren();
                     }
                 });
@@ -683,11 +689,13 @@ namespace RecControl.ViewModels
                     try
                     {
                         // UIのパスをフルパスにする
-                        var urmPath = UrmNasConfigUtil.ConvertUiPathToUrmPath(Path, target);
+                        var urmPath = UrmNasConfigUtil.ConvertUiPathToUrmPath(Path, target ?? NasConfigInfo);
                         ingestManager.GetExternalClipListAsync(ServerId, urmPath);
                     }
                     catch
-                    { }
+                    {
+                        ScheduleForceGetExternalClipList();
+                    }
                 }
             }
         }
