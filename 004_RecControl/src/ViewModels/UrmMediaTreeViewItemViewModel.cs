@@ -380,7 +380,7 @@ namespace RecControl.ViewModels
                 if (Path.Any())
                 {
                     this.IsExpanded = false;
-                    this.ClearChildren();
+                    if (this.Children != null) this.ClearChildren();
                     RaiseErrorMessenger(Header + " の設定が変更されました。");
                 }
 
