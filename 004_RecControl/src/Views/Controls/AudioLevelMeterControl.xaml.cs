@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -89,7 +90,7 @@ namespace RecControl.Views.Controls
         private void CreateMeter()
         {
             MemoryStack.Children.Clear();
-            var rectHeight = (this.ActualHeight + 1) / MeterCount - 1;
+            var rectHeight = Math.Max(0, (this.ActualHeight + 1) / MeterCount - 1);
             string baseName = "Meter";
             for (int i = 0; i < MeterCount; i++)
             {
@@ -117,7 +118,7 @@ namespace RecControl.Views.Controls
         /// <returns></returns>
         private int CalcMeter()
         {
-            return (int)(((double)meterValue / MeterMaxValue) * 100 / 5);
+            return (int)(((double)meterValue / MeterMaxValue) * MeterCount);
         }
     }
 }
