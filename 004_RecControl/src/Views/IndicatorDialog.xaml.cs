@@ -26,6 +26,14 @@ namespace RecControl.Views
             // 画面表示時に読み込んだ画像を表示させる
             pictureBox.InitialImage = drowingImage;
             pictureBox.Image = drowingImage;
+
+            // 画面を閉じたときに読み込んだ画像を解放する
+            Closed += (sender, e) =>
+            {
+                pictureBox.Image = null;
+                pictureBox.InitialImage = null;
+                drowingImage.Dispose();
+            };
         }
     }
 }
