@@ -29,6 +29,14 @@ namespace RecControl.Views
             pictureBox.InitialImage = drowingImage;
             pictureBox.Image = drowingImage;
             pictureBox.SizeMode = PictureBoxSizeMode.CenterImage;
+
+            // 画面を閉じたときに読み込んだ画像を解放する
+            Closed += (s, e) =>
+            {
+                pictureBox.Image = null;
+                pictureBox.InitialImage = null;
+                drowingImage.Dispose();
+            };
         }
 
         /// <summary>
