@@ -56,11 +56,13 @@ namespace RecControl.Tests.DeviceJobs
             Assert.Equal((0, true, "NAS1", "vol1"), (nas.NasNo, nas.PathConfigEnable, nas.NasAliasName, nas.RootDirectoryPath));
         }
 
-        [Fact]
-        public async Task CcuBasicConfig_ReadAtConnect_UpdatesModelAndCcuNumber()
+        [Theory]
+        [InlineData("HDCU3500", ServerModel.HDCU3500)]
+        [InlineData("HDCU5000", ServerModel.HDCU5000)]
+        public async Task CcuBasicConfig_ReadAtConnect_UpdatesModelAndCcuNumber(string modelName, ServerModel model)
         {
             var (manager, server, urm) = await ConnectHdcu();
-            urm.Find<SystemSim>().Properties["Product"] = new Dictionary<string, object> { { "Manufacturer", "Simulated" }, { "ModelName", "HDCU3500" }, { "SerialNumber", "1234567" } };
+            urm.Find<SystemSim>().Properties["Product"] = new Dictionary<string, object> { { "Manufacturer", "Simulated" }, { "ModelName", modelName }, { "SerialNumber", "1234567" } };
             urm.Find<UrmSeriesSim>().CcuNumber = "7";
             var disconnected = Next<Ingest.Device.ServerInfoEventArgs>(h => manager.DisconnectCompleted += h);
             manager.DisconnectAsync(server.ServerId);
@@ -70,9 +72,9 @@ namespace RecControl.Tests.DeviceJobs
             await Connect(manager, server);
 
             await Eventually(() => manager.GetCachedServerInfoList().Any(x => x.ServerId == server.ServerId && x.CCUNo == "7"));
-            Assert.Equal(ServerModel.HDCU3500, manager.GetCachedServerInfoList().Single(x => x.ServerId == server.ServerId).ServerModel);
+            Assert.Equal(model, manager.GetCachedServerInfoList().Single(x => x.ServerId == server.ServerId).ServerModel);
             var stored = (await Initialize(NewManager())).Single();
-            Assert.Equal(("7", ServerModel.HDCU3500), (stored.CCUNo, stored.ServerModel));
+            Assert.Equal(("7", model), (stored.CCUNo, stored.ServerModel));
         }
 
         static async Task<GetWarningCompletedEventArgs> Warning(IngestManager manager, int serverId)

@@ -77,6 +77,18 @@ namespace RecControl.Tests.IngestRules
         }
 
         [Fact]
+        public void Job_ServerAndUserNames_ReadAsText()
+        {
+            var job = Job("READY");
+            job.ServerName = "NAS-A";
+            job.UserName = "operator";
+            var info = new JobDataInfo(job.Record());
+
+            Assert.Equal("NAS-A", info.ServerName);
+            Assert.Equal("operator", info.UserName);
+        }
+
+        [Fact]
         public void NasConfig_Disabled_GivesNoPath()
         {
             var info = new UrmNasConfigInfo(UrmSeriesSim.NasConfigRecord(1, false, "NAS-B", "/share/b/"));

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using LangResource;
@@ -47,6 +48,27 @@ namespace RecControl.Tests.LangResource
         public void GetElementValue_UnknownName_ReturnsEmptyString()
         {
             Assert.Equal(string.Empty, XmlResourceManager.GetInstance().GetElementValue("noSuchElement"));
+        }
+
+        [Fact]
+        public void ReadXmlResource_ElementLookupFollowsTheFileLoaded()
+        {
+            string other = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(other, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources.xml"))
+                .Replace("<playPortPrefix>Play {0}</playPortPrefix>", "<playPortPrefix>Wiedergabe {0}</playPortPrefix>"));
+            try
+            {
+                // An absolute path is kept as it is by the Path.Combine in ReadXmlResource.
+                XmlResourceManager.ReadXmlResource(other);
+
+                Assert.Equal("Wiedergabe {0}", XmlResources.GetXmlResources().PlayPortPrefix);
+                Assert.Equal("Wiedergabe {0}", XmlResourceManager.GetInstance().GetElementValue("playPortPrefix"));
+            }
+            finally
+            {
+                XmlResourceManager.ReadXmlResource("Resources.xml");
+                File.Delete(other);
+            }
         }
     }
 }

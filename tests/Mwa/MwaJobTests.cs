@@ -206,6 +206,88 @@ namespace RecControl.Tests.Mwa
             Assert.Equal("/archive/clip009.mxf", job.Src);
         }
 
+        [Fact]
+        public void TransferJobInfo_WithoutCreateTime_IsBuiltWithTheBasisTime()
+        {
+            var transfer = new Ingest.MWA.Data.TransferJobDetailTransfer("mwa://REC-1/clip001.mxf", "/dst");
+            transfer.CreateTime = "";
+
+            var info = new TransferJobInfo(null, "job-1", TransferStatus.Queued, transfer, 0, "/dst", "template");
+
+            Assert.Equal(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc), info.CreateTime.ToUniversalTime());
+        }
+
+        [Fact]
+        public async Task TransferStatusList_ServerMissingFromTheFileList_StillReportsAllChanged()
+        {
+            StartMwa();
+            var manager = await StartManager();
+            var server = await Register(manager, "REC-1", ServerModel.PWS4400);
+            await RegisterTransferJob(manager, server, "clip001.mxf");
+
+            var all = Next<EventArgs>(h => manager.AllTransferStatusListChanged += h);
+            manager.GetTransferStatusListAsync(new List<int> { server.ServerId }, TransferStatus.None, new Dictionary<int, List<string>>());
+            await all;
+        }
+
+        [Fact]
+        public async Task Refresh_ServerRegisteredElsewhere_DoesNotThrow()
+        {
+            StartMwa();
+            var manager = await StartManager();
+            await Register(manager, "REC-1", ServerModel.PWS4400);
+            await Register(await StartManager(), "REC-2", ServerModel.PWS4500);
+
+            var refreshed = await manager.GetServerInfoAsync();
+            Assert.Equal(new[] { "REC-1" }, refreshed.Select(x => x.Name));
+        }
+
+        [Fact]
+        public async Task Startup_OldServerWithAMissingPort_IsMigratedAndSaved()
+        {
+            StartMwa();
+            var manager = await StartManager();
+            var server = await Register(manager, "REC-1", ServerModel.PWS4400);
+            server.NameRuleInfoDictionary.Remove(8);
+            server.TransferInfoDictionary.Remove(8);
+            var saved = Next<Ingest.MWA.ServerInfoEventArgs>(h => manager.GetSingleServerInfoCompleted += h);
+            manager.UpdateServerInfoPortSettingAsync(server);
+            await saved;
+
+            var read = (await Initialize(NewManager())).Single();
+            Assert.Equal(8, read.NameRuleInfoDictionary.Count);
+        }
+
+        [Fact]
+        public async Task Startup_ServerWhoseLocationIsGone_LaterServersStillLoad()
+        {
+            StartMwa();
+            var manager = await StartManager();
+            var lost = await Register(manager, "REC-1", ServerModel.PWS4400);
+            var other = ServerInfo.Create();
+            other.Name = "REC-2";
+            other.ServerModel = ServerModel.PWS4500;
+            other.ControlConnectionInfo.Host = "127.0.0.5";
+            other.TransferConnectionInfo.Host = "127.0.0.5";
+            var registered = Next<Ingest.MWA.ServerInfoEventArgs>(h => manager.RegisterServerInfoCompleted += h);
+            manager.RegisterServerInfoAsync(other);
+            await registered;
+            using (var http = new HttpClient())
+                await http.DeleteAsync(Environment.GetEnvironmentVariable("MWA_BASE_URI") + "locations/" + lost.LocationId);
+
+            var servers = await Initialize(NewManager());
+            Assert.Equal(new[] { ("REC-2", ServerModel.PWS4500) }, servers.Select(x => (x.Name, x.ServerModel)));
+        }
+
+        [Theory]
+        [InlineData("clip001", "/dst/clip001")]
+        [InlineData("CON", "/dst/_CON")]
+        public void TransferBody_NameWithoutExtension_IsBuilt(string name, string dest)
+        {
+            var body = new TransferJobManager("http://127.0.0.1:1/").CreateInputBody("REC-1", name, "/dst");
+            Assert.Contains("<string>" + dest + "</string>", body);
+        }
+
         // ---- helpers ----
 
         static async Task<string> RegisterTransferJob(IngestManager manager, ServerInfo server, string file, bool retry = false)
