@@ -1,158 +1,263 @@
 /*
- * Template for trigger actions that show a modal dialog of type DialogView. Invoke asks the
- * derived class for a ViewModel, sets its caption and shows the dialog with that ViewModel as
- * DataContext. It then passes the ViewModel, the original message and the outcome to Callback.
- * Derived classes decide what the ViewModel holds and whether to reply. The new() constraint is
- * what lets the base create the window itself.
+ * Base for trigger actions that open a window of type T, with a view model from CreateViewModel,
+ * and pass the user's result back. With IsModal the window blocks, and the result reaches
+ * ResultAction after ShowDialog returns, before the view model is disposed. Otherwise the window
+ * stays open beside the app, its view model is kept in DialogVM, and the result is delivered when
+ * the view model calls CloseDialogAction. The dialog field holds the open window and is cleared
+ * when it closes, which is how a later Invoke knows whether one exists.
  */
-using RecControl.MVVM;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interactivity;
-using Utility;
+using RecControl.MVVM;
 
 namespace RecControl.Behaviors
 {
-    /// <summary>
-    /// ダイアログを表示するTriggerActionのベースクラスとして使用する抽象クラス
-    /// </summary>
-    /// <typeparam name="DialogView">Behaviorのジェネリック型引数（ビューの型)</typeparam>
-    public abstract class DialogActionBase<DialogView> : TriggerAction<FrameworkElement>
-        where DialogView : Window, new()
+    public abstract class DialogActionBase<T> : TriggerAction<FrameworkElement> where T : Window, new()
     {
-        #region コンストラクタ
+        public static readonly DependencyProperty OkCommandProperty
+            = DependencyProperty.Register(nameof(OkCommand),
+                typeof(ICommand), typeof(DialogActionBase<T>), new UIPropertyMetadata(null));
+
+        public static readonly DependencyProperty CancelCommandProperty
+            = DependencyProperty.Register(nameof(CancelCommand),
+                typeof(ICommand), typeof(DialogActionBase<T>), new UIPropertyMetadata(null));
+
+        public static readonly DependencyProperty IsModalCommandProperty
+            = DependencyProperty.Register(nameof(IsModal),
+                typeof(bool), typeof(DialogActionBase<T>), new UIPropertyMetadata(true));
+
+        public static readonly DependencyProperty IsSingletonCommandProperty
+            = DependencyProperty.Register(nameof(IsSingleton),
+                typeof(bool), typeof(DialogActionBase<T>), new UIPropertyMetadata(true));
 
         /// <summary>
-        /// コンストラクタ
+        /// When Owner is null, the action hooks the main window's Closing event instead, so that
+        /// the dialog still closes with the app.
         /// </summary>
-        public DialogActionBase()
-        {
+        public static readonly DependencyProperty OwnerProperty
+            = DependencyProperty.Register(nameof(Owner),
+                typeof(Window), typeof(DialogActionBase<T>), new PropertyMetadata { PropertyChangedCallback = null });
 
+        public ICommand OkCommand
+        {
+            get { return (ICommand)GetValue(OkCommandProperty); }
+            set { SetValue(OkCommandProperty, value); }
         }
 
-        #endregion
-
-        #region 依存関係プロパティ
-
-        #region コマンド
-
-        /// <summary>
-        /// Commandの依存関係プロパティ
-        /// </summary>
-        public static readonly DependencyProperty CommandProperty =
-            DependencyProperty.Register("Command", typeof(ICommand),
-                                        typeof(DialogActionBase<DialogView>),
-                                        new UIPropertyMetadata());
-
-        /// <summary>
-        /// 実行するコマンド
-        /// </summary>
-        public ICommand Command
+        public ICommand CancelCommand
         {
-            // Declared for derived actions; Invoke in this class never executes it.
-            get { return (ICommand)GetValue(CommandProperty); }
-            set { SetValue(CommandProperty, value); }
+            get { return (ICommand)GetValue(CancelCommandProperty); }
+            set { SetValue(CancelCommandProperty, value); }
         }
 
-        #endregion
-
-        #region コマンド引数
-
-        /// <summary>
-        /// CommandParameterの依存関係プロパティ
-        /// </summary>
-        public static readonly DependencyProperty CommandParameterProperty =
-            DependencyProperty.Register("CommandParameter", typeof(object),
-                                        typeof(DialogActionBase<DialogView>),
-                                        new UIPropertyMetadata());
-
-        /// <summary>
-        /// Commandに渡すパラメータ
-        /// </summary>
-        public object CommandParameter
+        public bool IsModal
         {
-            get { return GetValue(CommandParameterProperty); }
-            set { SetValue(CommandParameterProperty, value); }
+            get { return (bool)GetValue(IsModalCommandProperty); }
+            set { SetValue(IsModalCommandProperty, value); }
         }
 
-        #endregion
-
-        #region タイトル
-
-        /// <summary>
-        /// タイトルの依存関係プロパティ
-        /// </summary>
-        public static readonly DependencyProperty CaptionProperty =
-            DependencyProperty.Register("Caption", typeof(string),
-                                        typeof(DialogActionBase<DialogView>),
-                                        new UIPropertyMetadata());
-
-        /// <summary>
-        /// タイトル
-        /// </summary>
-        public string Caption
+        public bool IsSingleton
         {
-            // Null and empty string are treated alike: both make Invoke use the DialogTitle
-            // resource instead.
-            get { return (string)GetValue(CaptionProperty); }
-            set { SetValue(CaptionProperty, value); }
+            get { return (bool)GetValue(IsSingletonCommandProperty); }
+            set { SetValue(IsSingletonCommandProperty, value); }
         }
 
-        #endregion
-
-        #endregion
-
-        #region メソッド
+        public Window Owner
+        {
+            get { return (Window)GetValue(OwnerProperty); }
+            set { SetValue(OwnerProperty, value); }
+        }
 
         /// <summary>
-        /// 呼び出されるとき
+        /// Window currently open from this action, or null. It is set when the window is created
+        /// and cleared by CloseAction.
         /// </summary>
-        /// <param name="parameter"></param>
+        private T dialog;
+        /// <summary>
+        /// View model of the modeless window. It outlives a single Invoke and is disposed here only
+        /// when a new modeless window replaces it.
+        /// </summary>
+        protected RecControl.MVVM.DialogViewModelBase DialogVM { get; set; }
+
         protected override void Invoke(object parameter)
         {
-            // Action実行時に引数パラメータに渡されてくるMessageEventArgsオブジェクト
+            // An existing window is brought forward, but the call still goes on below.
+            if (dialog != null)
+            {
+                dialog.Activate();
+            }
+
             MessageEventArgs args = parameter as MessageEventArgs;
-            Logger.WriteTrace("DialogActionBase.Invoke");
-            // 引数パラメータがnullではない場合は、抽象メソッドにパラメータを渡す
-            // 引数パラメータが受け渡されてくることもあるから　これは省略しない
-            DialogViewModelBase vm;
-            // CreateViewModel always receives a non-null argument: without a message, a new
-            // MessageEventArgs wrapping a new Message is built for it. Callback below still gets
-            // the original args, which are null in that case.
-            if (args != null)
-                vm = CreateViewModel(args);
-            else vm = this.CreateViewModel(new MessageEventArgs(new Message()));
 
-            // タイトルをコードベースから設定
-            vm.Caption = (this.Caption != null && this.Caption != "") ? this.Caption : Properties.Resources.DialogTitle;
+            if (IsModal)
+            {
+                // The view model is disposed when ShowDialog returns, so the commands and Callback
+                // receive it while it is still live.
+                using (RecControl.MVVM.DialogViewModelBase vm = CreateViewModel(args))
+                {
+                    dialog = new T
+                    {
+                        DataContext = vm,
+                    };
+                    dialog.Closing += OnClosingDialog;
+                    dialog.Owner = Owner;
+                    if (Owner == null)
+                    {
+                        // Removing the handler before adding it keeps a single handler on the main
+                        // window however often Invoke runs.
+                        Application.Current.MainWindow.Closing -= OnMainClosingDialog;
+                        Application.Current.MainWindow.Closing += OnMainClosingDialog;
+                    }
 
-            // ダイアログ表示してViewModelを渡す
-            Window dialog = new DialogView { DataContext = vm };
-            // ShowDialog blocks until the dialog closes. A null result is turned into false for
-            // Callback, so derived classes see true only for a dialog closed with true.
-            bool? result = dialog.ShowDialog();
-            System.Diagnostics.Debug.Print("DialogActionBase.Invoke　result:" + result);
-            // モーダルダイアログの結果を、以下の抽象メソッドに渡す＝結果受け渡し
-            this.Callback(vm, args, result.HasValue ? result.Value : false);
+                    ShowModalDialog(args, vm);
+                }
+            }
+            else
+            {
+                if (dialog == null)
+                {
+                    // Disposes the view model of an earlier modeless window before a new one is
+                    // created.
+                    if (DialogVM != null)
+                    {
+                        DialogVM.Dispose();
+                    }
+
+                    DialogVM = CreateViewModel(args);
+
+                    dialog = new T
+                    {
+                        DataContext = DialogVM,
+                    };
+                    dialog.Closing += OnClosingDialog;
+                    dialog.Owner = Owner;
+                    if (Owner == null)
+                    {
+                        Application.Current.MainWindow.Closing -= OnMainClosingDialog;
+                        Application.Current.MainWindow.Closing += OnMainClosingDialog;
+                    }
+
+                    ShowModelessDialog(args, DialogVM);
+                }
+                else
+                {
+                    // With IsSingleton, an open window is restored from minimized and focused.
+                    // Without it, Show runs again on the same window, and a new close action that
+                    // uses these args is bound to the same DialogVM.
+                    if (IsSingleton)
+                    {
+                        if (dialog.WindowState == WindowState.Minimized) { dialog.WindowState = WindowState.Normal; }
+                        dialog.Activate();
+                    }
+                    else
+                    {
+                        ShowModelessDialog(args, DialogVM);
+                    }
+                }
+            }
         }
 
-        #endregion
-
-        #region 抽象メソッド
-
-        /// <summary>
-        /// ViewModelを作成する
-        /// </summary>
-        /// <returns>作成したViewModel</returns>
-        protected abstract DialogViewModelBase CreateViewModel(MessageEventArgs args);
+        protected abstract RecControl.MVVM.DialogViewModelBase CreateViewModel(MessageEventArgs args);
+        protected abstract void Callback(RecControl.MVVM.DialogViewModelBase vm, MessageEventArgs args, bool result);
 
         /// <summary>
-        /// 呼び出し成否の結果を反映する
+        /// Any close, whether asked for by the view model or made with the window's own controls,
+        /// clears the dialog field here without setting a result.
         /// </summary>
-        /// <param name="vm">ダイアログViewModel</param>
-        /// <param name="result">呼び出し成否</param>
-        protected abstract void Callback(DialogViewModelBase vm, MessageEventArgs args, bool result);
+        protected virtual void OnClosingDialog(object sender, CancelEventArgs e)
+        {
+            CloseAction(false);
+        }
 
-        #endregion
+        protected virtual void OnMainClosingDialog(object sender, CancelEventArgs e)
+        {
+            // The dialog is closed only when no earlier handler has cancelled the main window's
+            // close.
+            if ((dialog != null) && (e.Cancel == false))
+            {
+                dialog.Close();
+            }
+        }
+
+        /// <summary>
+        /// fromVM is true when the view model asked to close. A modal window then gets DialogResult,
+        /// which ends ShowDialog with that value; a modeless window has none and is closed instead.
+        /// </summary>
+        protected void CloseAction(bool fromVM, bool result = false)
+        {
+            if (dialog != null)
+            {
+                if (fromVM && !IsModal)
+                {
+                    var modeless = dialog;
+                    dialog = null;
+                    modeless.Close();
+                    return;
+                }
+                if (fromVM)
+                {
+                    dialog.DialogResult = result;
+                }
+                dialog = null;
+            }
+        }
+
+        private void ShowModelessDialog(MessageEventArgs args, DialogViewModelBase vm)
+        {
+            // The result is delivered before the dialog field is cleared.
+            vm.CloseDialogAction = (result) =>
+            {
+                if (vm != null)
+                {
+                    this.ResultAction(args, vm, result);
+                }
+                CloseAction(fromVM: true, result: result);
+            };
+            dialog.Show();
+        }
+
+        private void ShowModalDialog(MessageEventArgs args, DialogViewModelBase vm)
+        {
+            vm.CloseDialogAction = (result) =>
+            {
+                CloseAction(fromVM: true, result: result);
+            };
+
+            var showed = dialog.ShowDialog();
+
+            if (showed.HasValue)
+            {
+                ResultAction(args, vm, showed.Value);
+            }
+        }
+
+        /// <summary>
+        /// Without a MessageEventArgs, OkCommand gets the view model on true, and CancelCommand
+        /// gets it on false or when OkCommand is null. With one, the subclass's Callback handles
+        /// the result.
+        /// </summary>
+        private void ResultAction(MessageEventArgs args, DialogViewModelBase vm, bool result)
+        {
+            if (args == null)
+            {
+                if (result && OkCommand != null)
+                {
+                    OkCommand.Execute(vm);
+                }
+                else
+                {
+                    if (CancelCommand != null)
+                    {
+                        CancelCommand.Execute(vm);
+                    }
+                }
+            }
+            else
+            {
+                Callback(vm, args, result);
+            }
+        }
     }
 }
