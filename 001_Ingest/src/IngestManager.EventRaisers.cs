@@ -21,16 +21,16 @@ namespace Ingest
     {
         private async Task<TrasnferJobList> GetProgressAndQueuedJob()
         {
-            CompareJoinDataCollection data1 = new CompareJoinDataCollection();
-            data1.Add(new CompareData("status_name", Utils.ToString(TransferStatus.Ready), CompareOperator.Equal));
-            data1.Add(new CompareData("status_name", Utils.ToString(TransferStatus.InProgress), CompareOperator.Equal));
-            data1.Add(new CompareData("status_name", Utils.ToString(TransferStatus.Queued), CompareOperator.Equal));
+            CompareJoinDataCollection statusJoinData = new CompareJoinDataCollection();
+            statusJoinData.Add(new CompareData("status_name", Utils.ToString(TransferStatus.Ready), CompareOperator.Equal));
+            statusJoinData.Add(new CompareData("status_name", Utils.ToString(TransferStatus.InProgress), CompareOperator.Equal));
+            statusJoinData.Add(new CompareData("status_name", Utils.ToString(TransferStatus.Queued), CompareOperator.Equal));
 
-            CompareJoinDataCollection data2 = new CompareJoinDataCollection();
-            data2.Add(TransferJobTemplateNameCompareData);
-            data2.Add(RetrieveJobTemplateNameCompareData);
+            CompareJoinDataCollection templateJoinData = new CompareJoinDataCollection();
+            templateJoinData.Add(TransferJobTemplateNameCompareData);
+            templateJoinData.Add(RetrieveJobTemplateNameCompareData);
 
-            var data = new List<CompareJoinDataCollection>() { data1, data2 };
+            var data = new List<CompareJoinDataCollection>() { statusJoinData, templateJoinData };
             var ret = await mwaRestClient.GetStatusListAsync(
                 data,
                 -1,

@@ -205,18 +205,18 @@ namespace Ingest
                 updateInfo = serverInfoList.FirstOrDefault(x => e.ServerId == x.ServerId);
             }
 
-            var flag = false;
+            var isHdcuModel = false;
             if (updateInfo != null &&
                 (updateInfo.ServerModel == ServerModel.HDCU3500 ||
                  updateInfo.ServerModel == ServerModel.HDCU5000 ||
                  updateInfo.ServerModel == ServerModel.HDCU5500))
             {
-                flag = true;
+                isHdcuModel = true;
             }
 
             if (updateInfo != null && e != null && e.Product != null)
             {
-                if (flag)
+                if (isHdcuModel)
                 {
                     ServerDefine serverDefine = new PWS4500ServerDefine();
                     updateInfo.ServerDefine = serverDefine;
@@ -295,19 +295,19 @@ namespace Ingest
 
         private void UpdateOldErrorTransferJob(int serverId, List<string> srcFileList, string oldDstPath, string jobId)
         {
-            var statusNameCompareData2 =
+            var errorStatusCompareData =
                 new CompareData("status_name", Utils.ToString(TransferStatus.Error), CompareOperator.Equal);
-            var statusNameCompareData3 =
+            var inProgressStatusCompareData =
                 new CompareData("status_name", Utils.ToString(TransferStatus.InProgress), CompareOperator.Equal);
 
             var joinData = new CompareJoinDataCollection();
-            joinData.Add(statusNameCompareData2);
-            joinData.Add(statusNameCompareData3);
+            joinData.Add(errorStatusCompareData);
+            joinData.Add(inProgressStatusCompareData);
 
-            var joinData2 = new CompareJoinDataCollection();
-            joinData2.Add(TransferJobTemplateNameCompareData);
+            var templateJoinData = new CompareJoinDataCollection();
+            templateJoinData.Add(TransferJobTemplateNameCompareData);
 
-            var lists = new List<CompareJoinDataCollection> {joinData, joinData2};
+            var lists = new List<CompareJoinDataCollection> {joinData, templateJoinData};
 
             var result = mwaRestClient.GetStatusList(lists);
             if (result != null && result.Models != null && result.Models.Any())
@@ -358,19 +358,19 @@ namespace Ingest
 
         private void UpdateOldErrorTransferJob(int serverId, string srcFile)
         {
-            var statusNameCompareData2 =
+            var errorStatusCompareData =
                 new CompareData("status_name", Utils.ToString(TransferStatus.Error), CompareOperator.Equal);
-            var statusNameCompareData3 =
+            var inProgressStatusCompareData =
                 new CompareData("status_name", Utils.ToString(TransferStatus.InProgress), CompareOperator.Equal);
 
             var joinData = new CompareJoinDataCollection();
-            joinData.Add(statusNameCompareData2);
-            joinData.Add(statusNameCompareData3);
+            joinData.Add(errorStatusCompareData);
+            joinData.Add(inProgressStatusCompareData);
 
-            var joinData2 = new CompareJoinDataCollection();
-            joinData2.Add(TransferJobTemplateNameCompareData);
+            var templateJoinData = new CompareJoinDataCollection();
+            templateJoinData.Add(TransferJobTemplateNameCompareData);
 
-            var lists = new List<CompareJoinDataCollection> {joinData, joinData2};
+            var lists = new List<CompareJoinDataCollection> {joinData, templateJoinData};
 
             var result = mwaRestClient.GetStatusList(lists);
             if (result != null && result.Models != null && result.Models.Any())
@@ -408,8 +408,8 @@ namespace Ingest
                 }
 
                 UpdateSessionCount(serverInfo);
-                var result2 = await mwaRestClient.UpdateSession(serverInfo);
-                if (result2 == null)
+                var sessionResult = await mwaRestClient.UpdateSession(serverInfo);
+                if (sessionResult == null)
                 {
                     return;
                 }
@@ -441,7 +441,7 @@ namespace Ingest
             var result = await GetProgressAndQueuedJob();
             var keyName = "src";
             var location = serverInfo.LocationName;
-            var flag = false;
+            var isRunning = false;
             foreach (var job in result.Models)
             {
                 var detail = job.InputDetailsList.First(x => x.Key == keyName);
@@ -456,13 +456,13 @@ namespace Ingest
                             .SumString();
                     if (toDatas.Equals(string.Format("{0}{1}", dstPath, dstBackupPath)))
                     {
-                        flag = true;
+                        isRunning = true;
                         break;
                     }
                 }
             }
 
-            return flag;
+            return isRunning;
         }
     }
 }

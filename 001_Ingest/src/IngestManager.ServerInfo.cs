@@ -872,18 +872,18 @@ namespace Ingest
 
         private static bool MigrateLocationName(ServerInfo serverInfo)
         {
-            bool flag = false;
+            bool migrated = false;
             if ( serverInfo.Name.Equals(serverInfo.LocationName) )
             {
                 serverInfo.LocationName = Utils.ToLocationName(serverInfo.TransferConnectionInfo.Host);
-                flag = true;
+                migrated = true;
             }
-            return flag;
+            return migrated;
         }
 
         private static bool MigratePortSetting(ServerInfo serverInfo)
         {
-            bool flag = false;
+            bool migrated = false;
             if ( serverInfo.NameRuleInfoDictionary.Count != serverInfo.ServerDefine.MaxRecPortCount ||
                 serverInfo.TransferInfoDictionary.Count != serverInfo.ServerDefine.MaxRecPortCount )
             {
@@ -893,9 +893,9 @@ namespace Ingest
                     serverInfo.NameRuleInfoDictionary.Add(i, new NameRuleInfo(label, CameraPosition.C, 1, 1));
                     serverInfo.TransferInfoDictionary.Add(i, new TransferInfo(false, string.Empty, string.Empty, string.Empty, string.Empty));
                 }
-                flag = true;
+                migrated = true;
             }
-            return flag;
+            return migrated;
         }
         private async Task GetRegisteredServerInfo()
         {

@@ -419,10 +419,10 @@ namespace Ingest
             jobtemplate.Add(TransferJobTemplateNameCompareData);
             jobtemplate.Add(RetrieveJobTemplateNameCompareData);
             list.Add(jobtemplate);
-            var list2 = await mwaRestClient.GetStatusListAsync(list);
+            var jobList = await mwaRestClient.GetStatusListAsync(list);
             //全ファイル取得
-            if (list2 != null) {
-                var archiveList = list2.Models.Where(x => x.TemplateName == TransferJobTemplateNameCompareData.Value.ToString()).ToList();//アーカイブ受け取りの際のみ、処理を制限するため
+            if (jobList != null) {
+                var archiveList = jobList.Models.Where(x => x.TemplateName == TransferJobTemplateNameCompareData.Value.ToString()).ToList();//アーカイブ受け取りの際のみ、処理を制限するため
                 serverList.ForEach(serverId => {
                     //ローケション名の取得
                     string location;
@@ -444,7 +444,7 @@ namespace Ingest
                             serverFileList[serverId].Add(ArchiveHighPath + "\\" + fileName);
                         }
                     }
-                    NotifyTransferStatusList(serverId, archiveList, list2, serverFileList);
+                    NotifyTransferStatusList(serverId, archiveList, jobList, serverFileList);
                 });
             }
             } catch (Exception e) {
@@ -512,15 +512,15 @@ namespace Ingest
             try {
                 var list = new List<CompareJoinDataCollection>();//全件取得
                 //対象データ名での絞込み
-                var iscontainsTT = new CompareJoinDataCollection();
-                iscontainsTT.Add(TransferJobTemplateNameCompareData);
-                iscontainsTT.Add(RetrieveJobTemplateNameCompareData);
-                list.Add(iscontainsTT);
+                var jobtemplate = new CompareJoinDataCollection();
+                jobtemplate.Add(TransferJobTemplateNameCompareData);
+                jobtemplate.Add(RetrieveJobTemplateNameCompareData);
+                list.Add(jobtemplate);
 
                 //全ファイル取得
-                var list2 = await mwaRestClient.GetStatusListAsync(list);
+                var jobList = await mwaRestClient.GetStatusListAsync(list);
                 List<TransferJobInfo> transferList;
-                if (list2 == null)
+                if (jobList == null)
                 {
                     await Task.Run(() =>
                     {
@@ -530,7 +530,7 @@ namespace Ingest
                     return;
                 }
 
-                transferList = list2.Models
+                transferList = jobList.Models
                         .SelectMany(x => ConvertTransferJobInfoList(x))
                         .Where(x => x.ServerInfo != null)
                         .Where(x => x.Retried == false).ToList();

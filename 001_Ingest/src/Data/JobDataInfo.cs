@@ -196,9 +196,9 @@ namespace Ingest.Data
                                    + ConfigData.Substring(Index + 68 * 2 * 8 + 2 * 2, 1 * 2)
                                    + ConfigData.Substring(Index + 68 * 2 * 8 + 1 * 2, 1 * 2)
                                    + ConfigData.Substring(Index + 68 * 2 * 8, 1 * 2);
-            long longnumber1;
-            longnumber1 = long.Parse(this.TotalTransferSize, System.Globalization.NumberStyles.HexNumber);
-            this.TotalTransferSize = longnumber1.ToString();
+            long totalTransferSize;
+            totalTransferSize = long.Parse(this.TotalTransferSize, System.Globalization.NumberStyles.HexNumber);
+            this.TotalTransferSize = totalTransferSize.ToString();
 
             this.TransferedSize = ConfigData.Substring(Index + 69 * 2 * 8 + 7 * 2, 1 * 2)
                                 + ConfigData.Substring(Index + 69 * 2 * 8 + 6 * 2, 1 * 2)
@@ -208,9 +208,9 @@ namespace Ingest.Data
                                 + ConfigData.Substring(Index + 69 * 2 * 8 + 2 * 2, 1 * 2)
                                 + ConfigData.Substring(Index + 69 * 2 * 8 + 1 * 2, 1 * 2)
                                 + ConfigData.Substring(Index + 69 * 2 * 8, 1 * 2);
-            long longnumber2;
-            longnumber2 = long.Parse(this.TransferedSize, System.Globalization.NumberStyles.HexNumber);
-            this.TransferedSize = longnumber2.ToString();
+            long transferedSize;
+            transferedSize = long.Parse(this.TransferedSize, System.Globalization.NumberStyles.HexNumber);
+            this.TransferedSize = transferedSize.ToString();
 
             if (this.JobStatus.Equals("COMPLETED"))
             {

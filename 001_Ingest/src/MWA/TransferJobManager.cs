@@ -293,8 +293,8 @@ namespace Ingest.MWA
             string url = string.Empty;
             if (compareDataList != null)
             {
-                string input2 = Utils.ToFilterString(compareDataList);
-                url = url.Length > 0 ? String.Format("{0}&{1}", url, input2) : input2;
+                string filter = Utils.ToFilterString(compareDataList);
+                url = url.Length > 0 ? String.Format("{0}&{1}", url, filter) : filter;
             }
 
             return this.baseUri + ActivityInstanceApi +
@@ -310,8 +310,8 @@ namespace Ingest.MWA
             }
             if (compareDataList != null)
             {
-                string input2 = Utils.ToFilterString(compareDataList);
-                url = url.Length > 0 ? String.Format("{0}&{1}", url, input2) : input2;
+                string filter = Utils.ToFilterString(compareDataList);
+                url = url.Length > 0 ? String.Format("{0}&{1}", url, filter) : filter;
             }
             if (offset > -1)
             {
@@ -397,9 +397,9 @@ namespace Ingest.MWA
         private KeyValuePair CreatePairSrcPath(String serverName, String fileName)
         {
             Logger.WriteDebug("serverName: {0}, fileName: {1}", serverName, fileName);
-            var input1 = "src";
-            var input2 = this.CreateSrcUri(serverName, fileName);
-            return new KeyValuePair(input1, input2);
+            var key = "src";
+            var value = this.CreateSrcUri(serverName, fileName);
+            return new KeyValuePair(key, value);
         }
 
         /// <summary>
@@ -425,9 +425,9 @@ namespace Ingest.MWA
                 }
             }
 
-            var input1 = "src";
-            var input2 = this.ConvertDestPath(srcDir, validFileName);
-            return new KeyValuePair(input1, input2);
+            var key = "src";
+            var value = this.ConvertDestPath(srcDir, validFileName);
+            return new KeyValuePair(key, value);
         }
 
         /// <summary>
@@ -453,12 +453,12 @@ namespace Ingest.MWA
                 }
             }
 
-            var input1 = "dests";
+            var key = "dests";
             var dstArry = dstDires.Select(
                 dir => ConvertDestPath(dir, validFileName)).ToArray();
-            var input2 = Utils.ToXMLString(new DestPathListData { DestPaths = dstArry });
+            var value = Utils.ToXMLString(new DestPathListData { DestPaths = dstArry });
 
-            return new KeyValuePair(input1, input2);
+            return new KeyValuePair(key, value);
         }
 
         /// <summary>
@@ -470,9 +470,9 @@ namespace Ingest.MWA
         private KeyValuePair CreatePairRetrieveDestPath(String serverName, String fileName)
         {
             Logger.WriteDebug("serverName: {0}, fileName: {1}", serverName, fileName);
-            var input1 = "dest";
-            var input2 = this.CreateSrcUri(serverName, fileName);
-            return new KeyValuePair(input1, input2);
+            var key = "dest";
+            var value = this.CreateSrcUri(serverName, fileName);
+            return new KeyValuePair(key, value);
         }
 
         /// <summary>
