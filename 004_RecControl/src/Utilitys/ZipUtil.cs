@@ -138,9 +138,8 @@ namespace RecControl.Utilitys
             }
             foreach (var src in srcFileList)
             {
-                var d = src;
-                var s = Path.Combine(dstDir, Path.GetFileName(src));
-                MoveFileToDirectory(d, s);
+                var dstFilePath = Path.Combine(dstDir, Path.GetFileName(src));
+                MoveFileToDirectory(src, dstFilePath);
             }
         }
 

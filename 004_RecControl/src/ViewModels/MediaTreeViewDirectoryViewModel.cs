@@ -467,10 +467,10 @@ sub.FullName);
             {
                 try
                 {
-                    bool i = Directory.Exists(this.watcher.Path);
+                    bool exists = Directory.Exists(this.watcher.Path);
                     const int RETRY_LIMIT = 1 * 1000;   // * 50ms = 50秒
                     int retryCount = 0;
-                    while (!i)
+                    while (!exists)
                     {
                         if (retryCount >= RETRY_LIMIT)
                         {
@@ -478,7 +478,7 @@ sub.FullName);
                             return;
                         }
                         System.Threading.Thread.Sleep(50);
-                        i = Directory.Exists(this.watcher.Path);
+                        exists = Directory.Exists(this.watcher.Path);
                         retryCount++;
                     }
 

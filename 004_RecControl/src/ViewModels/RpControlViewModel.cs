@@ -796,9 +796,9 @@ namespace RecControl.ViewModels
         private void OpenAction(object param)
         {
             // TransferStatusがRetrieving,Cancelling_Retrieveの場合、ClipをOpenしないコードを追加。
-            var param2 = param as Tuple<string, TransferStatus>;
-            string fileName = param2.Item1;
-            TransferStatus status = param2.Item2;
+            var tuple = param as Tuple<string, TransferStatus>;
+            string fileName = tuple.Item1;
+            TransferStatus status = tuple.Item2;
 
             if (status == TransferStatus.Retrieving || status == TransferStatus.Cancelling_Retrieve)
             {

@@ -226,15 +226,15 @@ namespace RecControl.ViewModels
         {
 	        var wnd      = System.Windows.Application.Current.Windows.GetEnumerator();
 	        var lastWnd  = default(System.Windows.Window);
-	        var tempWnd2 = default(System.Windows.Window);
+	        var newestWnd = default(System.Windows.Window);
             while ( wnd.MoveNext() )
             {
-                lastWnd  = tempWnd2;
-                tempWnd2 = wnd.Current as System.Windows.Window;
+                lastWnd  = newestWnd;
+                newestWnd = wnd.Current as System.Windows.Window;
             }
-            if ( !(tempWnd2 is Views.FolderSelectDialog) && !(tempWnd2 is Views.UrmFolderSelectDialog))
+            if ( !(newestWnd is Views.FolderSelectDialog) && !(newestWnd is Views.UrmFolderSelectDialog))
             {
-                lastWnd = tempWnd2;
+                lastWnd = newestWnd;
             }
             return lastWnd;
         }

@@ -152,11 +152,11 @@ namespace RecControl.ViewModels
 
         private void RaiseMacroDialogAction() 
         {
-            Action<Message> messenger1 = (m => 
+            Action<Message> callback = (m => 
             {
                 this.CursorPosition = (m.Body as SettingCustomNameRulesControlViewModel).CursorPosition;
             });
-            this.RaiseInsertMacroExpressionDialogMessenger.Raise(new Message(this), messenger1);
+            this.RaiseInsertMacroExpressionDialogMessenger.Raise(new Message(this), callback);
         }
 
         private bool isLoaded;

@@ -678,26 +678,26 @@ namespace RecControl.ViewModels
 
             Action<Message> callback = m =>
                                            {
-                                               var server2 = m.Response as ServerInfo;
-                                               if (server2 != null)
+                                               var editedServerInfo = m.Response as ServerInfo;
+                                               if (editedServerInfo != null)
                                                {
                                                    // UDPはTCPと同じホスト名を利用する
-                                                   if (server2.ServerModel == ServerModel.CCUUDP ||
-                                                       server2.ServerModel == ServerModel.PWSUDP ||
-                                                       server2.ServerModel == ServerModel.PWSAAGUDP)
+                                                   if (editedServerInfo.ServerModel == ServerModel.CCUUDP ||
+                                                       editedServerInfo.ServerModel == ServerModel.PWSUDP ||
+                                                       editedServerInfo.ServerModel == ServerModel.PWSAAGUDP)
                                                    {
-                                                       server2.TransferConnectionInfo.Host =
-                                                           server2.ControlConnectionInfo.Host;
+                                                       editedServerInfo.TransferConnectionInfo.Host =
+                                                           editedServerInfo.ControlConnectionInfo.Host;
                                                    }
                                                    else
                                                    {
                                                        // 自動転送機能障害対策：自動転送機能の転送開始失敗の原因として接続情報の更新誤りを修正
-                                                       server2.ControlConnectionInfo.User = "";
-                                                       server2.ControlConnectionInfo.Pw = "";
-                                                server2.TransferConnectionInfo.User = "";
-                                                server2.TransferConnectionInfo.Pw = "";
+                                                       editedServerInfo.ControlConnectionInfo.User = "";
+                                                       editedServerInfo.ControlConnectionInfo.Pw = "";
+                                                editedServerInfo.TransferConnectionInfo.User = "";
+                                                editedServerInfo.TransferConnectionInfo.Pw = "";
                                                    }
-                                                   this.IngestManager.UpdateServerInfoAsync(server2);
+                                                   this.IngestManager.UpdateServerInfoAsync(editedServerInfo);
                                                }
                                            };
 

@@ -304,9 +304,9 @@ namespace RecControl.ViewModels
                     return foundItem;
                 }
 
-                var path2 = path.Substring(foundItem.Path.Length + 1);
-                var pathList2 = path2.Split('/').ToList();
-                if (pathList2.Any())
+                var relativePath = path.Substring(foundItem.Path.Length + 1);
+                var relativePathList = relativePath.Split('/').ToList();
+                if (relativePathList.Any())
                 {
                     if (!foundItem.IsExpanded)
                     {
@@ -317,7 +317,7 @@ namespace RecControl.ViewModels
                         }
                     }
 
-                    foundItem = SearchItem(foundItem, pathList2);
+                    foundItem = SearchItem(foundItem, relativePathList);
                 }
             }
 
