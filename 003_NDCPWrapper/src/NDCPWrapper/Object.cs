@@ -289,11 +289,11 @@ namespace NDCPWrapper
 		/// flag as a single byte.
 		/// </summary>
 		[HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
 			// True means the call came from Dispose(). That branch goes through OnDispose and
 			// returns early, so kdj is reached exactly once per call on either branch.
-			if (A_0)
+			if (disposing)
 			{
 				this.OnDispose();
 				return;
