@@ -330,7 +330,7 @@ internal unsafe partial class Module1
 
     static void** transfererVtbl;
 
-    internal static NDCPWrapper.Transferer.TransfererObjectListener* jql(NDCPWrapper.Transferer.TransfererObjectListener* self, NDCPWrapper.Transferer.TransfererObject obj)
+    internal static NDCPWrapper.Transferer.TransfererObjectListener* SetTransfererObjectListener(NDCPWrapper.Transferer.TransfererObjectListener* self, NDCPWrapper.Transferer.TransfererObject obj)
     {
         if (transfererVtbl == null)
         {
@@ -362,7 +362,7 @@ internal unsafe partial class Module1
 
     static void** pws4000SeriesVtbl;
 
-    internal static NDCPWrapper.PWS4000Series.PWS4000SeriesObjectListener* iwv(NDCPWrapper.PWS4000Series.PWS4000SeriesObjectListener* self, NDCPWrapper.PWS4000Series.PWS4000SeriesObject obj)
+    internal static NDCPWrapper.PWS4000Series.PWS4000SeriesObjectListener* SetPWS4000SeriesObjectListener(NDCPWrapper.PWS4000Series.PWS4000SeriesObjectListener* self, NDCPWrapper.PWS4000Series.PWS4000SeriesObject obj)
     {
         if (pws4000SeriesVtbl == null)
         {
@@ -384,7 +384,7 @@ internal unsafe partial class Module1
 
     static void** urmSeriesVtbl;
 
-    internal static NDCPWrapper.UrmSeries.UrmSeriesObjectListener* jrn(NDCPWrapper.UrmSeries.UrmSeriesObjectListener* self, NDCPWrapper.UrmSeries.UrmSeriesObject obj)
+    internal static NDCPWrapper.UrmSeries.UrmSeriesObjectListener* SetUrmSeriesObjectListener(NDCPWrapper.UrmSeries.UrmSeriesObjectListener* self, NDCPWrapper.UrmSeries.UrmSeriesObject obj)
     {
         if (urmSeriesVtbl == null)
         {
@@ -418,7 +418,7 @@ internal unsafe partial class Module1
 
     static void** externalControllerVtbl;
 
-    internal static NDCPWrapper.ExternalController.ExternalControllerObjectListener* iuk(NDCPWrapper.ExternalController.ExternalControllerObjectListener* self, NDCPWrapper.ExternalController.ExternalControllerObject obj)
+    internal static NDCPWrapper.ExternalController.ExternalControllerObjectListener* SetExternalControllerObjectListener(NDCPWrapper.ExternalController.ExternalControllerObjectListener* self, NDCPWrapper.ExternalController.ExternalControllerObject obj)
     {
         if (externalControllerVtbl == null)
         {

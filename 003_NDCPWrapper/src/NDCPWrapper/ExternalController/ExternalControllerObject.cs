@@ -97,7 +97,7 @@ namespace NDCPWrapper.ExternalController
             {
                 if (memory != null)
                 {
-                    constructed = Module1.iuk((ExternalControllerObjectListener*)memory, this);
+                    constructed = Module1.SetExternalControllerObjectListener((ExternalControllerObjectListener*)memory, this);
                     succeeded = true;
                 }
                 else

@@ -103,7 +103,7 @@ namespace NDCPWrapper.PWS4000Series
 			{
 				if (memory != null)
 				{
-					constructed = Module1.iwv((PWS4000SeriesObjectListener*)memory, this);
+					constructed = Module1.SetPWS4000SeriesObjectListener((PWS4000SeriesObjectListener*)memory, this);
 					succeeded = true;
 				}
 				else

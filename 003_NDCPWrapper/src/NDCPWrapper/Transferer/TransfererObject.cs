@@ -213,7 +213,7 @@ namespace NDCPWrapper.Transferer
             {
                 if (memory != null)
                 {
-                    constructed = Module1.jql((TransfererObjectListener*)memory, this);
+                    constructed = Module1.SetTransfererObjectListener((TransfererObjectListener*)memory, this);
                     succeeded = true;
                 }
                 else

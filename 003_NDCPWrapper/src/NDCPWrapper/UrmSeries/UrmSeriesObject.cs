@@ -245,7 +245,7 @@ namespace NDCPWrapper.UrmSeries
             {
                 if (memory != null)
                 {
-                    constructed = Module1.jrn((UrmSeriesObjectListener*)memory, this);
+                    constructed = Module1.SetUrmSeriesObjectListener((UrmSeriesObjectListener*)memory, this);
                     succeeded = true;
                 }
                 else
