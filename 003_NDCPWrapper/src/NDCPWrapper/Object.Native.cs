@@ -90,7 +90,7 @@ namespace NDCPWrapper
 		/// <summary>
 		/// Releases the native object; a second call finds the pointer cleared and does nothing.
 		/// </summary>
-		private unsafe void kdj()
+		private unsafe void ReleaseObjectImpl()
 		{
 			if (this.object_impl_ != null)
 			{

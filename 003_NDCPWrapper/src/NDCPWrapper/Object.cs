@@ -4,7 +4,7 @@
  * remove accessors lock on the instance, and a matching protected raise_ method takes a copy of
  * that field and invokes it, so derived wrappers fire events through those methods. The stored
  * pointer is used by InitializeListener, which hands it and a native listener to
- * Module1.RegisterObjectListener. Disposal ends in kdj whether it runs with true or false.
+ * Module1.RegisterObjectListener. Disposal ends in ReleaseObjectImpl whether it runs with true or false.
  */
 namespace NDCPWrapper
 {
@@ -43,12 +43,12 @@ namespace NDCPWrapper
 		}
 
 		/// <summary>
-		/// Called only from Dispose(bool) when its argument is true. It ends in the same kdj call
+		/// Called only from Dispose(bool) when its argument is true. It ends in the same ReleaseObjectImpl call
 		/// that the false branch makes directly, so both branches finish with that call.
 		/// </summary>
 		private void OnDispose()
 		{
-			this.kdj();
+			this.ReleaseObjectImpl();
 		}
 
 		public string ObjectClassName
@@ -292,20 +292,20 @@ namespace NDCPWrapper
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
 			// True means the call came from Dispose(). That branch goes through OnDispose and
-			// returns early, so kdj is reached exactly once per call on either branch.
+			// returns early, so ReleaseObjectImpl is reached exactly once per call on either branch.
 			if (disposing)
 			{
 				this.OnDispose();
 				return;
 			}
-			this.kdj();
+			this.ReleaseObjectImpl();
 		}
 
 		public void Dispose()
 		{
 			this.Dispose(true);
 			// Stops the runtime from finalizing an object that is already disposed. Nothing guards
-			// against a second Dispose(), which would call kdj again.
+			// against a second Dispose(), which would call ReleaseObjectImpl again.
 			GC.SuppressFinalize(this);
 		}
 	}
