@@ -30,20 +30,20 @@ namespace NDCPWrapper
                 bool tofinally = false;
                 // Allocates a 24-byte block. If the block comes back null, no native client is
                 // built and the wrapper is created around a null pointer.
-                ms.ndcp.WSClient* ptr1 = (ms.ndcp.WSClient*)Module1.AllocateBlock(24ul);
-                ms.ndcp.WSClient* ptr2;
+                ms.ndcp.WSClient* allocated = (ms.ndcp.WSClient*)Module1.AllocateBlock(24ul);
+                ms.ndcp.WSClient* created;
                 try
                 {
-                    if (ptr1 != null)
+                    if (allocated != null)
                     {
-                        ptr2 = Module1.CreateWebSocketClient(ptr1);
+                        created = Module1.CreateWebSocketClient(allocated);
                         // Set only after CreateWebSocketClient returns, so if it throws, the flag
                         // stays false and the finally block frees the block instead of leaking it.
                         tofinally = true;
                     }
                     else
                     {
-                        ptr2 = null;
+                        created = null;
                         tofinally = true;
                     }
                 }
@@ -51,11 +51,11 @@ namespace NDCPWrapper
                 {
                     if (tofinally == false)
                     {
-                        Module1.delete((void*)ptr1, 24ul);
+                        Module1.delete((void*)allocated, 24ul);
                     }
                 }
 
-                return new WSClient(ptr2);
+                return new WSClient(created);
             }
         }
 
