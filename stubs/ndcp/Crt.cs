@@ -107,8 +107,8 @@ internal unsafe partial class Module1
     }
 
     // ---- C++/CLI module lock and onexit tables
-    internal static void* ExitListBuffer;
-    internal static int ExitListIndex;
+    internal static void* _lock;
+    internal static int _ref_count;
     internal static delegate*<void>* fut;
     internal static delegate*<void>* fux;
     internal static ulong fuu;
@@ -118,18 +118,18 @@ internal unsafe partial class Module1
 
     internal static void jvc(object value)
     {
-        ExitListBuffer = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
+        _lock = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
     }
 
     internal static object jvd()
     {
-        return ExitListBuffer == null ? null : GCHandle.FromIntPtr(new IntPtr(ExitListBuffer)).Target;
+        return _lock == null ? null : GCHandle.FromIntPtr(new IntPtr(_lock)).Target;
     }
 
     internal static void jve()
     {
-        if (ExitListBuffer != null)
-            GCHandle.FromIntPtr(new IntPtr(ExitListBuffer)).Free();
-        ExitListBuffer = null;
+        if (_lock != null)
+            GCHandle.FromIntPtr(new IntPtr(_lock)).Free();
+        _lock = null;
     }
 }

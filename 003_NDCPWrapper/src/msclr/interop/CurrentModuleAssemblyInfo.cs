@@ -19,9 +19,9 @@ internal unsafe partial class Module1
     [SecurityCritical]
     internal static ValueType GetHandleValue()
     {
-        if (Module1.ExitListBuffer != null)
+        if (Module1._lock != null)
         {
-            System.IntPtr pthis = new System.IntPtr(Module1.ExitListBuffer);
+            System.IntPtr pthis = new System.IntPtr(Module1._lock);
             return (ValueType)GCHandle.FromIntPtr(pthis);
         }
         else
@@ -34,7 +34,7 @@ internal unsafe partial class Module1
     [SecurityCritical]
     internal static void SetHandleValue(object value)
     {
-        Module1.ExitListBuffer = null;
+        Module1._lock = null;
         Module1.jvc(value);
     }
         
@@ -52,17 +52,17 @@ internal unsafe partial class Module1
         if (!Module1.HasSyncObject())
         {
             Module1.SetHandleValue(new object());
-            Module1.ExitListIndex = 0;
+            Module1._ref_count = 0;
         }
-        Module1.ExitListIndex = Module1.ExitListIndex + 1;
+        Module1._ref_count = Module1._ref_count + 1;
     }
         
     [DebuggerStepThrough]
     [SecurityCritical]
     internal static void ReleaseLock()
     {
-        Module1.ExitListIndex = Module1.ExitListIndex + -1;
-        if (Module1.ExitListIndex == 0)
+        Module1._ref_count = Module1._ref_count + -1;
+        if (Module1._ref_count == 0)
         {
             Module1.jve();
         }
