@@ -31,11 +31,10 @@ namespace Ingest
             templateJoinData.Add(RetrieveJobTemplateNameCompareData);
 
             var data = new List<CompareJoinDataCollection>() { statusJoinData, templateJoinData };
-            var ret = await mwaRestClient.GetStatusListAsync(
+            return await mwaRestClient.GetStatusListAsync(
                 data,
                 -1,
                 -1);
-            return ret;
         }
 
         private async Task<ServerInfo> GetSingleServerInfo(int serverId)

@@ -350,8 +350,7 @@ namespace Ingest.Device
         {
             Datetime dt = clipInfo.ModifyDatetime;
             DateTime dateTime = new DateTime(dt.Year, dt.Month, dt.Day, dt.Hour, dt.Minute, dt.Second);
-            FileInfo fileInfo = new FileInfo(FileInfoType.File, clipInfo.ClipName, dateTime, clipInfo.FileSize);
-            return fileInfo;
+            return new FileInfo(FileInfoType.File, clipInfo.ClipName, dateTime, clipInfo.FileSize);
         }
 
         /// <summary>

@@ -137,8 +137,7 @@ namespace Ingest.MWA
     public string ToCompareExpression()
     {
       string compareData = string.Join(",", this.compareDataList.Select(o => o.ToCompareExpression()).ToArray());
-      string result = string.Format("filter={0}", compareData);
-      return result;
+      return string.Format("filter={0}", compareData);
     }
   }
 }

@@ -307,8 +307,7 @@ namespace Ingest.MWA
                 var deserializer = new DataContractJsonSerializer(typeof(KeyValuePair[]));
                 using (var ms = new MemoryStream(bytes))
                 {
-                    var obj = deserializer.ReadObject(ms) as KeyValuePair[];
-                    return obj;
+                    return deserializer.ReadObject(ms) as KeyValuePair[];
                 }
             }
             catch (Exception ex)
@@ -341,8 +340,7 @@ namespace Ingest.MWA
             var bytes = Encoding.UTF8.GetBytes(xmlString);
             using (MemoryStream ms = new MemoryStream(bytes))
             {
-                var ret = (T)xs.Deserialize(ms);
-                return ret;
+                return (T)xs.Deserialize(ms);
             }
         }
 

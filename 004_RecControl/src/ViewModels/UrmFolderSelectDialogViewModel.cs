@@ -261,9 +261,7 @@ namespace RecControl.ViewModels
         {
             this.ExecuteUIThreadAction(() =>
             {
-                string s = message;
-
-                this.ErrorMessenger.Raise(new Message(s), m =>
+                this.ErrorMessenger.Raise(new Message(message), m =>
                 {
                     var result = m.Response as bool?;
                 });
