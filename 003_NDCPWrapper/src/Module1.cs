@@ -10,11 +10,11 @@ internal partial class Module1
 {
   internal static unsafe void ResetVersionStateA(StdLib.uf* _Al, NdcpTypes.Version* _Ptr)
   {
-    ise(_Ptr, (uint)0);
+    ise(_Ptr, 0);
   }
   internal static unsafe void ResetVersionStateB(StdLib.uf* allocator, NdcpTypes.Version* _Ptr)
   {
-    ise(_Ptr, (uint)0);
+    ise(_Ptr, 0);
   }
   internal static unsafe void DisposeEmptyBuffer(StdLib.um* buffer)
   {
@@ -122,7 +122,7 @@ internal partial class Module1
   {
     System.IntPtr ptr2 = new System.IntPtr(*(long*) handle);
     GCHandle thisHandle = (GCHandle) ptr2;
-    thisHandle.Target = (object) t;
+    thisHandle.Target = t;
     return handle;
   }
   [System.Security.SecurityCritical, DebuggerStepThrough]
@@ -136,7 +136,7 @@ internal partial class Module1
   [System.Security.SecuritySafeCritical, DebuggerStepThrough]
   internal static unsafe uy* AllocExternalControllerHandle(uy* handle)
   {
-    GCHandle gcHandle = GCHandle.Alloc((object) null);
+    GCHandle gcHandle = GCHandle.Alloc(null);
     System.IntPtr ptr2 = (System.IntPtr) gcHandle;
     *(long*) handle = (long) ptr2.ToPointer();
     return handle;
@@ -217,7 +217,7 @@ internal partial class Module1
   {
     System.IntPtr ptr2 = new System.IntPtr(*(long*) handle);
     GCHandle thisHandle = (GCHandle) ptr2;
-    thisHandle.Target = (object) t;
+    thisHandle.Target = t;
     return handle;
   }
   [System.Security.SecurityCritical, DebuggerStepThrough]
@@ -231,7 +231,7 @@ internal partial class Module1
   [DebuggerStepThrough, System.Security.SecuritySafeCritical]
   internal static unsafe vm* AllocPws4000SeriesHandle(vm* handle)
   {
-    GCHandle gcHandle = GCHandle.Alloc((object) null);
+    GCHandle gcHandle = GCHandle.Alloc(null);
     System.IntPtr ptr2 = (System.IntPtr) gcHandle;
     *(long*) handle = (long) ptr2.ToPointer();
     return handle;
@@ -257,7 +257,7 @@ internal partial class Module1
   {
     System.IntPtr ptr2 = new System.IntPtr(*(long*) handle);
     GCHandle thisHandle = (GCHandle) ptr2;
-    thisHandle.Target = (object) t;
+    thisHandle.Target = t;
     return handle;
   }
   [System.Security.SecurityCritical, DebuggerStepThrough]
@@ -271,7 +271,7 @@ internal partial class Module1
   [DebuggerStepThrough, System.Security.SecuritySafeCritical]
   internal static unsafe vq* AllocRpHandle(vq* handle)
   {
-    GCHandle gcHandle = GCHandle.Alloc((object) null);
+    GCHandle gcHandle = GCHandle.Alloc(null);
     System.IntPtr ptr2 = (System.IntPtr) gcHandle;
     *(long*) handle = (long) ptr2.ToPointer();
     return handle;
@@ -288,7 +288,7 @@ internal partial class Module1
   {
     System.IntPtr ptr2 = new System.IntPtr(*(long*) handle);
     GCHandle thisHandle = (GCHandle) ptr2;
-    thisHandle.Target = (object) t;
+    thisHandle.Target = t;
     return handle;
   }
   [DebuggerStepThrough, System.Security.SecurityCritical]
@@ -302,7 +302,7 @@ internal partial class Module1
   [System.Security.SecuritySafeCritical, DebuggerStepThrough]
   internal static unsafe vr* AllocSdiHandle(vr* handle)
   {
-    GCHandle gcHandle = GCHandle.Alloc((object) null);
+    GCHandle gcHandle = GCHandle.Alloc(null);
     System.IntPtr ptr2 = (System.IntPtr) gcHandle;
     *(long*) handle = (long) ptr2.ToPointer();
     return handle;
@@ -353,7 +353,7 @@ internal partial class Module1
   {
     if (_count > 2147483647LU)
       throw new ArgumentOutOfRangeException("Size of string exceeds INT_MAX.");
-    int count = (int) Module1.MultiByteToWideChar(3U, 0U, (sbyte*)_str, (int) _count, (char*)null, 0);
+    int count = Module1.MultiByteToWideChar(3U, 0U, _str, (int) _count, (char*)null, 0);
     ulong wideCount = (ulong) count;
     if (wideCount == 0L && _count != 0UL)
       throw new ArgumentException("Conversion from MultiByte to WideChar failed.  Please check the content of the string and/or locale settings.");
@@ -840,7 +840,7 @@ internal partial class Module1
   }
   internal static unsafe char** IdentityCharPointerPointer(char** _Val)
   {
-    return (char**) _Val;
+    return _Val;
   }
   internal static unsafe void NoOpAeoPointer(StdLib.aeo* allocator, char** _Ptr)
   {
@@ -857,7 +857,7 @@ internal partial class Module1
   }
   internal static unsafe StdLib.aft** IdentityNodePointerPointer(StdLib.aft** _Val)
   {
-    return (StdLib.aft**) _Val;
+    return _Val;
   }
   internal static unsafe void NoOpAdyNodePointer(StdLib.ady* allocator, StdLib.aft** _Ptr)
   {
@@ -871,7 +871,7 @@ internal partial class Module1
   }
   internal static unsafe StdLib.ahu* IdentityAhu(StdLib.ahu* _Val)
   {
-    return (StdLib.ahu*) _Val;
+    return _Val;
   }
   internal static unsafe void ResetAhu(StdLib.ady* allocator, StdLib.ahu* _Ptr)
   {
