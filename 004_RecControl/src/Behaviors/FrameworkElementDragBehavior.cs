@@ -50,13 +50,13 @@ namespace RecControl.Behaviors
             this.AssociatedObject.PreviewDragOver -= OnAssociatedObjectPreviewDragOver;
         }
 
-        // Description: ListのドラッグでListアイテムの選択が正しい動作^Fix #387 PreviewMouseLeftButtonDownからドラッグを開始する
+        // Description: ListのドラッグでListアイテムの選択が正しい動作: PreviewMouseLeftButtonDownからドラッグを開始する
         private void OnAssociatedObjectPreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             // With two or more clicks in the media list, no drag state is recorded and the grid
             // receives the double click untouched.
             var obj = this.AssociatedObject.DataContext;
-            if (e.ClickCount >= 2 && obj is MediaListControlViewModel) // Fix #433 プレビューボタンダブルクリックでリスト再生
+            if (e.ClickCount >= 2 && obj is MediaListControlViewModel) // プレビューボタンダブルクリックでリスト再生
                 return;
             // Only the list panes start tracking here; the recording pane uses the bubbling
             // MouseLeftButtonDown handler below instead.
@@ -210,7 +210,7 @@ namespace RecControl.Behaviors
                         // dragged.
                         if (dragTarget.SelectedFileInfoCollection != null && dragTarget.SelectedFileInfoCollection.Count == 1)
                         {
-                            // Fix #303 複数検索サーバードラッグアンドドロップ
+                            // 複数検索サーバードラッグアンドドロップ
                             data.SetData(dragTarget.SelectedFileInfoCollection[0]);
                         }
                         else if (dragTarget.SelectedFileInfoCollection != null && dragTarget.SelectedFileInfoCollection.Count > 1)

@@ -24,7 +24,7 @@ namespace RecControl.Behaviors
             // focusability is forced on attach.
             this.AssociatedObject.Focusable = true;
             this.AssociatedObject.PreviewMouseDown += OnAssociatedObjectPreviewMouseDown;
-            // Description: Fix #380 DataGridにTabキーでフォーカス
+            // Description: DataGridにTabキーでフォーカス
             this.AssociatedObject.GotKeyboardFocus += OnAssociatedObjectGotKeyboardFocus;
         }
 
