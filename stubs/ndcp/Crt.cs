@@ -109,24 +109,24 @@ internal unsafe partial class Module1
     // ---- C++/CLI module lock and onexit tables
     internal static void* _lock;
     internal static int _ref_count;
-    internal static delegate*<void>* fut;
-    internal static delegate*<void>* fux;
-    internal static ulong fuu;
+    internal static delegate*<void>* __onexitbegin_m;
+    internal static delegate*<void>* __onexitend_m;
+    internal static ulong __exit_list_size;
     internal static delegate*<void>* __onexitbegin_app_domain;
     internal static delegate*<void>* __onexitend_app_domain;
     internal static ulong __exit_list_size_app_domain;
 
-    internal static void jvc(object value)
+    internal static void _lock_Set(object value)
     {
         _lock = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
     }
 
-    internal static object jvd()
+    internal static object _lock_Get()
     {
         return _lock == null ? null : GCHandle.FromIntPtr(new IntPtr(_lock)).Target;
     }
 
-    internal static void jve()
+    internal static void _lock_Destruct()
     {
         if (_lock != null)
             GCHandle.FromIntPtr(new IntPtr(_lock)).Free();

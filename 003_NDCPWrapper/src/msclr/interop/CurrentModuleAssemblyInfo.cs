@@ -35,14 +35,14 @@ internal unsafe partial class Module1
     internal static void SetHandleValue(object value)
     {
         Module1._lock = null;
-        Module1.jvc(value);
+        Module1._lock_Set(value);
     }
         
     [DebuggerStepThrough]
     [SecurityCritical]
     internal static bool HasSyncObject()
     {
-        return Module1.jvd() != null;
+        return Module1._lock_Get() != null;
     }
         
     [DebuggerStepThrough]
@@ -64,7 +64,7 @@ internal unsafe partial class Module1
         Module1._ref_count = Module1._ref_count + -1;
         if (Module1._ref_count == 0)
         {
-            Module1.jve();
+            Module1._lock_Destruct();
         }
     }
         
@@ -72,14 +72,14 @@ internal unsafe partial class Module1
     [SecurityCritical]
     internal static void EnterLock()
     {
-        Monitor.Enter(Module1.jvd());
+        Monitor.Enter(Module1._lock_Get());
     }
         
     [SecurityCritical]
     [DebuggerStepThrough]
     internal static void ExitLock()
     {
-        Monitor.Exit(Module1.jvd());
+        Monitor.Exit(Module1._lock_Get());
     }
         
     [DebuggerStepThrough]
@@ -133,9 +133,9 @@ internal unsafe partial class Module1
         if (Module1.HasSyncObject() == returnValue)
         {
             System.IntPtr hGlobal = Marshal.AllocHGlobal(256);
-            Module1.fut = (delegate*<void>*)Module1.EncodePointer(hGlobal.ToPointer());
-            Module1.fux = Module1.fut;
-            Module1.fuu = 32ul;
+            Module1.__onexitbegin_m = (delegate*<void>*)Module1.EncodePointer(hGlobal.ToPointer());
+            Module1.__onexitend_m = Module1.__onexitbegin_m;
+            Module1.__exit_list_size = 32ul;
             result = 1;
         }
         return result;
