@@ -44,11 +44,11 @@ internal partial class Module1
   }
   internal static unsafe void DeallocateObjectInfoRange(StdLib.un* allocator, NdcpTypes.ObjectInfo* _Ptr, ulong _Count)
   {
-    hmv(_Ptr, _Count, 96LU);
+    _Deallocate(_Ptr, _Count, 96LU);
   }
   internal static unsafe void DeallocateObjectInfoRangeAlt(StdLib.up* allocator, NdcpTypes.ObjectInfo* _Ptr, ulong _Count)
   {
-    hmv(_Ptr, _Count, 96LU);
+    _Deallocate(_Ptr, _Count, 96LU);
   }
   internal static unsafe StdLib.up* CastToUpPointer(StdLib.ur* self)
   {
@@ -464,7 +464,7 @@ internal partial class Module1
   }
   internal static unsafe void FreeAdzBuffer(StdLib.adz* self)
   {
-    Module1.hmv((void*) *(long*) self, 1UL, 96LU);
+    Module1._Deallocate((void*) *(long*) self, 1UL, 96LU);
   }
   internal static unsafe StdLib.aei* ConstructEmptyAei(StdLib.aei* self, StdLib.aei* result, StdLib.NilTag nil)
   {
@@ -520,7 +520,7 @@ internal partial class Module1
   }
   internal static unsafe void DeallocateClipFileInfoRange(StdLib.afn* allocator, NdcpTypes.ClipFileInfo* _Ptr, ulong _Count)
   {
-    Module1.hmv(_Ptr, _Count, 48LU);
+    Module1._Deallocate(_Ptr, _Count, 48LU);
   }
   internal static unsafe StdLib.afn* CastToAfn(StdLib.adw* self)
   {
@@ -547,7 +547,7 @@ internal partial class Module1
   }
   internal static unsafe void DeallocateNode(StdLib.adz* self, StdLib.aft* _Pnode)
   {
-    Module1.hmv(_Pnode, 1UL, 96LU);
+    Module1._Deallocate(_Pnode, 1UL, 96LU);
   }
   internal static unsafe StdLib.afu* CopyArToAfu(StdLib.ar* self, StdLib.afu* result)
   {
@@ -581,11 +581,11 @@ internal partial class Module1
   }
   internal static unsafe void DeallocateUnpackStacks(StdLib.aei* allocator, msgpack.v1.detail.unpack_stack* _Ptr, ulong _Count)
   {
-    Module1.hmv(_Ptr, _Count, 64LU);
+    Module1._Deallocate(_Ptr, _Count, 64LU);
   }
   internal static unsafe msgpack.v1.detail.unpack_stack* AllocateUnpackStacks(StdLib.aei* allocator, ulong _Count)
   {
-    return (msgpack.v1.detail.unpack_stack*) Module1.hjr(_Count, 64UL, true);
+    return (msgpack.v1.detail.unpack_stack*) Module1._Allocate(_Count, 64UL, true);
   }
   internal static unsafe StdLib.ael* CastToAelAlt(StdLib.aek* self)
   {
@@ -603,7 +603,7 @@ internal partial class Module1
   }
   internal static unsafe void DeallocateChars(StdLib.aeo* allocator, char* _Ptr, ulong _Count)
   {
-    Module1.hmv(_Ptr, _Count, 2UL);
+    Module1._Deallocate(_Ptr, _Count, 2UL);
   }
   internal static unsafe StdLib.aeo* ConstructEmptyAeo(StdLib.aeo* self, StdLib.aeo* result, StdLib.NilTag nil)
   {
@@ -631,7 +631,7 @@ internal partial class Module1
   }
   internal static unsafe void DeallocateClipFileInfoBuffer(StdLib.ahc* allocator, NdcpTypes.ClipFileInfo* _Ptr, ulong _Count)
   {
-    Module1.hmv(_Ptr, _Count, 48LU);
+    Module1._Deallocate(_Ptr, _Count, 48LU);
   }
   internal static unsafe StdLib.afu* ConstructAfuFromNode(StdLib.afu* self, StdLib.aft* _Pnode, StdLib.ahd* _Plist)
   {
@@ -650,7 +650,7 @@ internal partial class Module1
   }
   internal static unsafe void DeallocateNodes(StdLib.ady* allocator, StdLib.aft* _Ptr, ulong _Count)
   {
-    Module1.hmv(_Ptr, _Count, 96LU);
+    Module1._Deallocate(_Ptr, _Count, 96LU);
   }
   [SpecialName]
   internal static unsafe StdLib.afs* AssignAfs(StdLib.afs* self, StdLib.afs* other)
@@ -687,11 +687,11 @@ internal partial class Module1
   }
   internal static unsafe msgpack.v1.detail.unpack_stack* AllocateUnpackStacksAgb(StdLib.agb* allocator, ulong _Count)
   {
-    return (msgpack.v1.detail.unpack_stack*) Module1.hjr(_Count, 64UL, true);
+    return (msgpack.v1.detail.unpack_stack*) Module1._Allocate(_Count, 64UL, true);
   }
   internal static unsafe void DeallocateUnpackStacksAgb(StdLib.agb* allocator, msgpack.v1.detail.unpack_stack* _Ptr, ulong _Count)
   {
-    Module1.hmv(_Ptr, _Count, 64LU);
+    Module1._Deallocate(_Ptr, _Count, 64LU);
   }
   [SpecialName]
   internal static unsafe StdLib.agb* AssignAgb(StdLib.agb* self, StdLib.agb* other)
@@ -720,7 +720,7 @@ internal partial class Module1
   }
   internal static unsafe void DeallocateCharsAgh(StdLib.agh* allocator, char* _Ptr, ulong _Count)
   {
-    Module1.hmv(_Ptr, _Count, 2UL);
+    Module1._Deallocate(_Ptr, _Count, 2UL);
   }
   [SpecialName]
   internal static unsafe StdLib.agh* AssignAgh(StdLib.agh* self, StdLib.agh* other)
@@ -759,7 +759,7 @@ internal partial class Module1
   }
   internal static unsafe void DeallocateNodesAfs(StdLib.afs* allocator, StdLib.aft* _Ptr, ulong _Count)
   {
-    Module1.hmv(_Ptr, _Count, 96LU);
+    Module1._Deallocate(_Ptr, _Count, 96LU);
   }
   internal static unsafe StdLib.aft** AftPointerPointerAlt(StdLib.adz* self)
   {
@@ -783,7 +783,7 @@ internal partial class Module1
   }
   internal static unsafe char* AllocateCharsAeo(StdLib.aeo* allocator, ulong _Count)
   {
-    return (char*) Module1.hjr(_Count, 2UL, true);
+    return (char*) Module1._Allocate(_Count, 2UL, true);
   }
   internal static unsafe StdLib.aht* ConstructAhtFromNode(StdLib.aht* self, StdLib.aft* _Pnode, StdLib.ahd* _Plist)
   {
@@ -792,7 +792,7 @@ internal partial class Module1
   }
   internal static unsafe StdLib.aft* AllocateNodesAdy(StdLib.ady* allocator, ulong _Count)
   {
-    return (StdLib.aft*) Module1.hjr(_Count, 96UL, true);
+    return (StdLib.aft*) Module1._Allocate(_Count, 96UL, true);
   }
   internal static unsafe StdLib.ahd* CastToAhdAlt(StdLib.adz* self)
   {
@@ -804,7 +804,7 @@ internal partial class Module1
   }
   internal static unsafe char* AllocateCharsAgh(StdLib.agh* allocator, ulong _Count)
   {
-    return (char*) Module1.hjr(_Count, 2UL, true);
+    return (char*) Module1._Allocate(_Count, 2UL, true);
   }
   internal static unsafe StdLib.ahd* CastToAhdAlt2(StdLib.afq* self)
   {
@@ -812,7 +812,7 @@ internal partial class Module1
   }
   internal static unsafe StdLib.aft* AllocateNodesAfs(StdLib.afs* allocator, ulong _Count)
   {
-    return (StdLib.aft*) Module1.hjr(_Count, 96UL, true);
+    return (StdLib.aft*) Module1._Allocate(_Count, 96UL, true);
   }
   internal static unsafe ulong MaxSizeAghAlt(StdLib.agh* self)
   {

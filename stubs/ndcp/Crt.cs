@@ -42,12 +42,12 @@ internal unsafe partial class Module1
     }
 
     // ---- std::allocator<T>::allocate / deallocate
-    internal static void* hjr(ulong count, ulong size, bool zero)
+    internal static void* _Allocate(ulong count, ulong size, bool zero)
     {
         return NativeMemory.AllocZeroed((nuint)(count * size));
     }
 
-    internal static void hmv(void* ptr, ulong count, ulong size)
+    internal static void _Deallocate(void* ptr, ulong count, ulong size)
     {
         NativeMemory.Free(ptr);
     }
