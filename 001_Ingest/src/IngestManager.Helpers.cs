@@ -335,10 +335,10 @@ namespace Ingest
             var joinData = new CompareJoinDataCollection();
             joinData.Add(statusNameCompareData);
 
-            var joinData2 = new CompareJoinDataCollection();
-            joinData2.Add(RetrieveJobTemplateNameCompareData);
+            var templateJoinData = new CompareJoinDataCollection();
+            templateJoinData.Add(RetrieveJobTemplateNameCompareData);
 
-            var lists = new List<CompareJoinDataCollection> {joinData, joinData2};
+            var lists = new List<CompareJoinDataCollection> {joinData, templateJoinData};
 
             var result = mwaRestClient.GetStatusList(lists);
             if (result != null && result.Models != null && result.Models.Any())
