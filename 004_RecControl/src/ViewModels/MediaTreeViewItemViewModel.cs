@@ -276,8 +276,6 @@ namespace RecControl.ViewModels
                         }
                     }
                 });
-
-                Mouse.OverrideCursor = null;
             }
             catch (Exception ex)
             {
