@@ -59,24 +59,17 @@ namespace RecControl.Tests.DeviceJobs
             Assert.Equal(server.ServerId, (await disconnected).ServerId);
         }
 
-        [Fact]
-        public async Task Hdcu_DisconnectedAndConnectedAgain_AnswersRemainingTime()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public async Task DisconnectedAndConnectedAgain_AnswersRemainingTime(bool hdcu)
         {
-            var (manager, server, _) = await ConnectHdcu();
-            var disconnected = Next<ServerInfoEventArgs>(h => manager.DisconnectCompleted += h);
-            manager.DisconnectAsync(server.ServerId);
-            await disconnected;
-            await Connect(manager, server);
-
-            var remaining = Next<GetRemainingTimeCompletedEventArgs>(h => manager.GetRemainingTimeCompleted += h);
-            Assert.NotEqual(0u, manager.GetRemainingTimeAsync(server.ServerId, new System.Collections.Generic.List<int> { 1 }));
-            Assert.True((await remaining).RemaingTime > 0);
-        }
-
-        [Fact]
-        public async Task Pws_DisconnectedAndConnectedAgain_AnswersRemainingTime()
-        {
-            var (manager, server, _) = await ConnectPws();
+            Ingest.IngestManager manager;
+            ServerInfo server;
+            if (hdcu)
+                (manager, server, _) = await ConnectHdcu();
+            else
+                (manager, server, _) = await ConnectPws();
             var disconnected = Next<ServerInfoEventArgs>(h => manager.DisconnectCompleted += h);
             manager.DisconnectAsync(server.ServerId);
             await disconnected;
