@@ -184,7 +184,7 @@ namespace RecControl.Models {
                 return false;
             }
 
-            for (int idx = 0; idx < connectDictionary.Count; idx++) {
+            foreach (int idx in connectDictionary.Keys) {
                 try {
                     if (connectDictionary[idx].State != ConnectionState.Connected &&
                         connectDictionary[idx].State != ConnectionState.Disconnected &&
