@@ -343,6 +343,8 @@ namespace RecControl.Models {
 
             /// <summary>指定したサーバへの接続解除を要求（サーバ削除通知された場合）</summary>
             public void RequestDisconnectByRemove() {
+                this.ingestManager.ConnectCompleted -= OnIngestManagerConnectCompleted;
+                this.ingestManager.DisconnectCompleted -= OnIngestManagerDisconnectCompleted;
                 this.ingestManager.DisconnectByRemoveAsync(this.serverId);
                 this.ChangeState(); // State が変わらないのでステートマシン取る際の引数はダミー
 
