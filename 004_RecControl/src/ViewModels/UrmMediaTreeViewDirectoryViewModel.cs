@@ -43,6 +43,11 @@ namespace RecControl.ViewModels
         /// </summary>
         private string createdChildPath;
 
+        /// <summary>
+        /// 親のポーリング状態変更のハンドラ（Dispose時に解除する）
+        /// </summary>
+        private EventHandler<InnerPropertyChangedEventArgs<bool>> parentPollingActivatedOrPassivatedHandler;
+
         #endregion field
 
         #region constructor
@@ -80,7 +85,7 @@ namespace RecControl.ViewModels
             Parent = parent;
             ServerId = parent.ServerId;
             IsPollingActive = parent.IsPollingActive;
-            parent.PollingActivatedOrPassivated += (sender, e) =>
+            parentPollingActivatedOrPassivatedHandler = (sender, e) =>
             {
                 if (e == null)
                 {
@@ -88,6 +93,7 @@ namespace RecControl.ViewModels
                 }
                 IsPollingActive = e.Value;
             };
+            parent.PollingActivatedOrPassivated += parentPollingActivatedOrPassivatedHandler;
             if (string.IsNullOrEmpty(parent.Path))
             {
                 Path = path;
@@ -281,6 +287,7 @@ namespace RecControl.ViewModels
 
             if (disposing)
             {
+                Parent.PollingActivatedOrPassivated -= parentPollingActivatedOrPassivatedHandler;
                 if (ingestManager != null)
                 {
                     ingestManager.GetExternalClipListCompleted -= OnIngestManagerGetExternalClipListCompleted;
