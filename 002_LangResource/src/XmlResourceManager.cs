@@ -51,16 +51,7 @@ namespace LangResource
 
             Uri uri = new Uri(System.Reflection.Assembly.GetAssembly(typeof(XmlResourceManager)).CodeBase);
             string xmlDocumentPath = Path.Combine(Path.GetDirectoryName(uri.LocalPath), filename);
-            XmlDocument xmlDoc = new XmlDocument();
-            xmlDoc.XmlResolver = null;
-            xmlDoc.Load(xmlDocumentPath);
-
-            var xpath = String.Format("/XmlResourceInfo/*");
-            this.elementValueDictionary = new Dictionary<string, string>();
-            foreach (XmlNode node in xmlDoc.SelectNodes(xpath))
-            {
-                this.elementValueDictionary.Add(node.Name, node.InnerText);
-            }
+            this.elementValueDictionary = LoadElementValues(xmlDocumentPath);
         }
 
         public static XmlResourceManager GetInstance()
