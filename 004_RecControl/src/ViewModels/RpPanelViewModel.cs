@@ -187,8 +187,6 @@ namespace RecControl.ViewModels
 
         public void SetSelectedItems(IList items)
         {
-            this.SelectedRpPortCollection.Where(x => !this.PortCollection.Contains(x)).Foreach(x => x.Dispose());
-
             this.SelectedRpPortCollection.Clear();
             items.Cast<RpControlViewModel>().Foreach(
                 x =>
