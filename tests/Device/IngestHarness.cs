@@ -74,13 +74,13 @@ namespace RecControl.Tests
         }
 
         /// <summary>Registers a server as the settings dialog does; HDCU models carry their login.</summary>
-        protected static async Task<ServerInfo> Register(IngestManager manager, string name, ServerModel model, string controlHost = "127.0.0.1")
+        protected static async Task<ServerInfo> Register(IngestManager manager, string name, ServerModel model, string controlHost = "127.0.0.1", string transferHost = "127.0.0.1")
         {
             var server = ServerInfo.Create();
             server.Name = name;
             server.ServerModel = model;
             server.ControlConnectionInfo.Host = controlHost;
-            server.TransferConnectionInfo.Host = "127.0.0.1";
+            server.TransferConnectionInfo.Host = transferHost;
             if (ServerModelUtil.IsUrm(model))
             {
                 server.ControlConnectionInfo.User = "admin";

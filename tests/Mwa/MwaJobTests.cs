@@ -264,14 +264,7 @@ namespace RecControl.Tests.Mwa
             StartMwa();
             var manager = await StartManager();
             var lost = await Register(manager, "REC-1", ServerModel.PWS4400);
-            var other = ServerInfo.Create();
-            other.Name = "REC-2";
-            other.ServerModel = ServerModel.PWS4500;
-            other.ControlConnectionInfo.Host = "127.0.0.5";
-            other.TransferConnectionInfo.Host = "127.0.0.5";
-            var registered = Next<Ingest.MWA.ServerInfoEventArgs>(h => manager.RegisterServerInfoCompleted += h);
-            manager.RegisterServerInfoAsync(other);
-            await registered;
+            await Register(manager, "REC-2", ServerModel.PWS4500, "127.0.0.5", "127.0.0.5");
             using (var http = new HttpClient())
                 await http.DeleteAsync(Environment.GetEnvironmentVariable("MWA_BASE_URI") + "locations/" + lost.LocationId);
 
